@@ -1,0 +1,74 @@
+using UnityEngine;
+using System.Collections;
+
+[RequireComponent(typeof(GUITexture))]
+public class musSincText : MonoBehaviour {
+
+	Texture2D tex;
+	int dir = 0;
+
+	// Use this for initialization
+	void Start () {
+
+		int	randStart = FileNameResolver.ResolveIndex (ResourceBootstrap.LookupString (13500));
+		
+		if(randStart > 0)
+			StartCoroutine(WaitAndGetWord(randStart, false));
+	
+	}
+
+	IEnumerator WaitAndGetWord(int artId, bool forceReload) {
+				
+		string variant = string.Empty;
+
+		if(forceReload)
+			variant = "music/";
+
+		string cacheFileName = FileNameResolver.ComputeHASH ("mask/" + artId + ".png" + variant);
+
+
+		// Cache file name is a hash of the art path, so forced reloads look up a different file
+		// than the first load.
+		WWW request = new WWW("file://" + Application.persistentDataPath + "/" + cacheFileName + ".png"); // the path to the file on your device
+
+		yield return request;
+		
+		if(!string.IsNullOrEmpty(request.error))
+		{    
+			Debug.Log("Error getting image: " + request.error); 
+			dir = 3;
+		}
+		else if (request.texture.width == 8 && request.texture.height == 8)
+		{
+			dir = 3;
+		}
+		else
+		{
+			if(!forceReload)
+				dir = 1;
+			else
+				dir = 2;
+		}
+		// Runs even after an error, so the error image still gets assigned.
+		Debug.Log ("got texture with " + request.texture.width);
+		guiTexture.texture = request.texture;
+	
+	}
+
+	public void ReloadArt() {
+
+		int randStart = FileNameResolver.ResolveIndex (ResourceBootstrap.LookupString (13500));
+		
+		if(randStart > 0)
+			StartCoroutine(WaitAndGetWord(randStart, true));
+	}
+
+	/// <summary>
+	/// 0 until a load finishes or if the index is not positive, 3 missing, 1 normal art, 2 music
+	/// art.
+	/// </summary>
+	public int GetLoadState() {
+
+		return dir;
+	}
+}
