@@ -176,7 +176,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 		{
 			baseURL = Application.persistentDataPath;
 			baseURL = baseURL.Replace(ResourceBootstrap.LookupString(11750),string.Empty);
-			string nomeArquivo = FileNameResolver.ays(ResourceBootstrap.LookupString(11569));
+			string nomeArquivo = FileNameResolver.GetString(ResourceBootstrap.LookupString(11569));
 			linkFase = ResourceBootstrap.LookupString(15274) + baseURL + ResourceBootstrap.LookupString(11577) + nomeArquivo;
 			WWW reader = new WWW(linkFase);
 			linkFase = baseURL + ResourceBootstrap.LookupString(11577) + nomeArquivo;
@@ -221,7 +221,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 			{
 				if(GameObject.Find(ResourceBootstrap.LookupString(1381)).GetComponent<musSincText>().GetLoadState() == 3)
 				{
-					gerarComGeraFXML(FileNameResolver.ayu(ResourceBootstrap.LookupString(13500)));
+					gerarComGeraFXML(FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500)));
 					yield break;
 				}
 				yield return null;
@@ -237,8 +237,8 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 		audioWaveFormTexDir.SetPixels(blankColorArray,0);
 		if(!geraImg)
 		{
-			string arquivoQualquer3 = FileNameResolver.aza(string.Concat(ResourceBootstrap.LookupString(14411), FileNameResolver.ayu(ResourceBootstrap.LookupString(13500)), ResourceBootstrap.LookupString(14415)));
-			string componente2 = FileHelper.adg(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + arquivoQualquer3 + ResourceBootstrap.LookupString(15291));
+			string arquivoQualquer3 = FileNameResolver.Md5Sum(string.Concat(ResourceBootstrap.LookupString(14411), FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500)), ResourceBootstrap.LookupString(14415)));
+			string componente2 = FileHelper.ReadAllText(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + arquivoQualquer3 + ResourceBootstrap.LookupString(15291));
 			// The data file holds key/value pairs. The first character of each separator string
 			// splits records and then keys from values. Values are parsed with the invariant
 			// culture.
@@ -496,7 +496,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 			audioWaveFormTexDir.Apply();
 			if(geraImg)
 			{
-				FileHelper.adi(ResourceBootstrap.LookupString(2042), audioWaveFormTexMeio.EncodeToPNG());
+				FileHelper.WriteAllBytes(ResourceBootstrap.LookupString(2042), audioWaveFormTexMeio.EncodeToPNG());
 			}
 			// Only the first pass (multiposs 0) records the recording as processed and fades the
 			// screen in. Later passes redraw under the existing view.
@@ -543,7 +543,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 						if(showBar == 0)
 						{
 							Debug.Log(ResourceBootstrap.LookupString(2021) + linkFase);
-							if(FileHelper.adf(linkFase))
+							if(FileHelper.Exists(linkFase))
 							{
 								FileHelper.adk(linkFase);
 							}
@@ -644,8 +644,8 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 										FileNameResolver.ayv(ResourceBootstrap.LookupString(11538),ajusteFinal);
 										string arquivoQualquer2 = ResourceBootstrap.LookupString(1841) + ajusteInicio +
 										ResourceBootstrap.LookupString(1851) + ajusteFinal + 
-										ResourceBootstrap.LookupString(1827) + FileNameResolver.ays(ResourceBootstrap.LookupString(7570));
-										FileHelper.adj(baseURL + ResourceBootstrap.LookupString(11577) + FileNameResolver.ays(ResourceBootstrap.LookupString(7582)) + ResourceBootstrap.LookupString(9879),arquivoQualquer2);
+										ResourceBootstrap.LookupString(1827) + FileNameResolver.GetString(ResourceBootstrap.LookupString(7570));
+										FileHelper.WriteAllText(baseURL + ResourceBootstrap.LookupString(11577) + FileNameResolver.GetString(ResourceBootstrap.LookupString(7582)) + ResourceBootstrap.LookupString(9879),arquivoQualquer2);
 										fadeSc.FadeToLevel(ResourceBootstrap.LookupString(11365));
 									}
 								}
@@ -740,7 +740,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 			{
 				if(GameObject.Find(ResourceBootstrap.LookupString(1381)).GetComponent<musSincText>().GetLoadState() == 3)
 				{
-					gerarComGeraFXML(FileNameResolver.ayu(ResourceBootstrap.LookupString(13500)));
+					gerarComGeraFXML(FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500)));
 					yield break;
 				}
 				yield return null;
@@ -757,14 +757,14 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 		// preparaTextura.
 		if(num < maxGer)
 		{
-			arquivoQualquer = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + num);
+			arquivoQualquer = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + num);
 		}
 		else
 		{
-			arquivoQualquer = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + num + ResourceBootstrap.LookupString(14415));
+			arquivoQualquer = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + num + ResourceBootstrap.LookupString(14415));
 		}
 		string deletar2 = Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + arquivoQualquer + ResourceBootstrap.LookupString(15291);
-		if(FileHelper.adf(deletar2))
+		if(FileHelper.Exists(deletar2))
 		{
 			FileHelper.adk(deletar2);
 		}

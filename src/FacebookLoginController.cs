@@ -123,7 +123,7 @@ public class FacebookLoginController : MonoBehaviour
 			string [] arrayLists;
 			string [] arrayValue;
 	
-			string arqNomeFr = FileNameResolver.Hash("friends"); 
+			string arqNomeFr = FileNameResolver.Md5Sum("friends"); 
 			
 			if(FileHelper.Exists(string.Concat(new object[]{ pathGF, "/data/fb/", arqNomeFr, ".gf" })))
 			{
@@ -262,7 +262,7 @@ public class FacebookLoginController : MonoBehaviour
 			form.AddField("dataA", FileNameResolver.GetString("idGravaG"));
 		}
 		form.AddField("friends", friendsId);
-		form.AddField("Seg", FileNameResolver.Hash(idRede + "-" + email + "-" + idGF + "-" + musLibTT));
+		form.AddField("Seg", FileNameResolver.Md5Sum(idRede + "-" + email + "-" + idGF + "-" + musLibTT));
 		
 		
 		WWW requisicao = new WWW(http + "://www.rhythm-game.example/mobile/asp/v1/inicial.asp", form);
@@ -341,13 +341,13 @@ public class FacebookLoginController : MonoBehaviour
 					}
 				}
 				
-				string arqNomeFr = FileNameResolver.Hash("friends"); 
+				string arqNomeFr = FileNameResolver.Md5Sum("friends"); 
 				
 				FileHelper.WriteAllText(string.Concat(new object[]{ pathGF, "/data/fb/", arqNomeFr, ".gf" }), friendsTxt);
 			}
 		}
 			
-		if(FileNameResolver.Hash(id + "-" + musLib + "-" + ptsGF + "-" + ptsGFd + "-" + idGFAtual).ToUpper() != seg.ToUpper())
+		if(FileNameResolver.Md5Sum(id + "-" + musLib + "-" + ptsGF + "-" + ptsGFd + "-" + idGFAtual).ToUpper() != seg.ToUpper())
 		{
 			deuErro = true;
 			
@@ -835,7 +835,7 @@ public class FacebookLoginController : MonoBehaviour
 			formD.AddField("idGFAtual", idGFAtual);
 			formD.AddField("ptsApar", ptsApar);
 			formD.AddField("ptsInsere", insereMais);
-			formD.AddField("Seg", FileNameResolver.Hash(idGFAtual + "-" + ptsApar + "-" + insereMais));
+			formD.AddField("Seg", FileNameResolver.Md5Sum(idGFAtual + "-" + ptsApar + "-" + insereMais));
 			
 			WWW requisicaoD = new WWW(http + "://www.rhythm-game.example/mobile/asp/v1/atualiza.asp", formD);
 			yield return requisicaoD;

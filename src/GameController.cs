@@ -313,7 +313,7 @@ public class GameController:MonoBehaviour {
 	/// the fret loop, and tempoAcerto must be known before musica and chart are started.
 	/// </summary>
 	void Start() {
-		if( FileNameResolver.ayu(ResourceBootstrap.LookupString(15208)) == 1 )
+		if( FileNameResolver.GetInt(ResourceBootstrap.LookupString(15208)) == 1 )
 			forcaSai = false;
 		timeSinceLevelLoadMoviescr = Time.timeSinceLevelLoad;
 		
@@ -416,10 +416,10 @@ public class GameController:MonoBehaviour {
 		
 		disparoButton.onClick.AddListener(TaskOnClick);
 		
-		if( FileNameResolver.ays(ResourceBootstrap.LookupString(14900)) != string.Empty )
-			estiloJogar = FileNameResolver.ays(ResourceBootstrap.LookupString(14900));
-		if( FileNameResolver.ayu(ResourceBootstrap.LookupString(14880)) != 0 )
-			savedPoints = FileNameResolver.ayu(ResourceBootstrap.LookupString(14880));
+		if( FileNameResolver.GetString(ResourceBootstrap.LookupString(14900)) != string.Empty )
+			estiloJogar = FileNameResolver.GetString(ResourceBootstrap.LookupString(14900));
+		if( FileNameResolver.GetInt(ResourceBootstrap.LookupString(14880)) != 0 )
+			savedPoints = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14880));
 		
 		GameObject.Find(ResourceBootstrap.LookupString(14889)).guiText.text = "" + savedPoints;
 		
@@ -449,7 +449,7 @@ public class GameController:MonoBehaviour {
 			           new float[] { -5f, -2.5f, 0f, 2.5f, 5f },
 			           ResourceBootstrap.LookupString(13811), 7.2f);
 		}
-		stickerVA = FileNameResolver.ayu(ResourceBootstrap.LookupString(13809));
+		stickerVA = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13809));
 		if( stickerVA != 1 )
 		{
 			GameObject.Find(ResourceBootstrap.LookupString(13816)).SetActive(false);
@@ -460,7 +460,7 @@ public class GameController:MonoBehaviour {
 			GameObject.Find(ResourceBootstrap.LookupString(13727)).SetActive(false);
 			GameObject.Find(ResourceBootstrap.LookupString(13700)).SetActive(false);			
 		}
-		tempStickerVA = FileNameResolver.ayu(ResourceBootstrap.LookupString(13787));
+		tempStickerVA = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13787));
 		// 0 means no stored preference, which is treated as 1 (tilt star power on). 2 means off.
 		if (tempStickerVA == 0) 
 			tempStickerVA = 1;
@@ -502,7 +502,7 @@ public class GameController:MonoBehaviour {
 		}
 		
 		tempoAcertoAux = tempoAcertoAux - 0.2f;
-		tempoAcertoAux = tempoAcertoAux - (FileNameResolver.ayu(ResourceBootstrap.LookupString(13623)) * 0.02083f);
+		tempoAcertoAux = tempoAcertoAux - (FileNameResolver.GetInt(ResourceBootstrap.LookupString(13623)) * 0.02083f);
 		tempoAcertoOriginal = tempoAcertoAux;
 		tempoAcertoAux = tempoAcertoAux + FileNameResolver.ayw(ResourceBootstrap.LookupString(13629));
 		// Example for the 5-lane style with a stored offset of 2 steps, an adjustment of 0 and
@@ -534,8 +534,8 @@ public class GameController:MonoBehaviour {
 		jogando = true;
 		setPauseButtonAlfa(0);
 		
-		quantPorMusicaTemp = FileNameResolver.ayu(ResourceBootstrap.LookupString(13500));
-		complInstrumentacionistaTemp = FileNameResolver.ayu(ResourceBootstrap.LookupString(13479));
+		quantPorMusicaTemp = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500));
+		complInstrumentacionistaTemp = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13479));
 		
 		musica.wz(quantPorMusicaTemp,complInstrumentacionistaTemp,limitador);
         chart.lu(quantPorMusicaTemp,estiloJogar,complInstrumentacionistaTemp);
@@ -776,7 +776,7 @@ public class GameController:MonoBehaviour {
 		musica.xb();
 		
 		if( !forcaSai )
-			mediaPlayer.ed();
+			mediaPlayer.Play();
 	} 
 	
 	/// <summary>
@@ -1599,11 +1599,11 @@ public class GameController:MonoBehaviour {
 		if( !forcaSai )
 		{
 			// Loops the background movie from 12000 ms once it passes 70800 ms.
-			if( mediaPlayer.ei() > 70800)
+			if( mediaPlayer.GetSeekPosition() > 70800)
 			{
-				mediaPlayer.ej(12000);
+				mediaPlayer.SeekTo(12000);
 			}
-			if( mediaPlayer.ei() > 1 && controleMovie == false )
+			if( mediaPlayer.GetSeekPosition() > 1 && controleMovie == false )
 			{
 				controleMovie = true;
 				
@@ -1615,7 +1615,7 @@ public class GameController:MonoBehaviour {
 					tempMediaMovie = tempMediaMovie+(Time.timeSinceLevelLoad - timeSinceLevelLoadMoviescr);
 					float temptimemovie = (12f - ( chart.lw(0,0)+4.425f-tempMediaMovie ) ) * 1000f;
 					
-					mediaPlayer.ej((int)temptimemovie);
+					mediaPlayer.SeekTo((int)temptimemovie);
 				}
 			}
 		}
@@ -1802,16 +1802,16 @@ public class GameController:MonoBehaviour {
 			posicionTouchFirst = new Vector3(3000,3000,0);
 		    GameObject.Find(ResourceBootstrap.LookupString(13391)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
 		    GameObject.Find(ResourceBootstrap.LookupString(14261)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
-			int interaceFinalTatics = FileNameResolver.ayu(ResourceBootstrap.LookupString(14242));
+			int interaceFinalTatics = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
 			
 			if( AdColonyVideoStatus() )
 			{ 
-			  FileNameResolver.ayt(ResourceBootstrap.LookupString(14242),interaceFinalTatics+5);
+			  FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242),interaceFinalTatics+5);
 			  AdColonyVideoShow(adColonyVideoStatus);
 			  playerTouchESC = true;
 			}
 			else
-			  	FileNameResolver.ayt(ResourceBootstrap.LookupString(14242),interaceFinalTatics+1);
+			  	FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242),interaceFinalTatics+1);
 			  
 			GameObject.Find(ResourceBootstrap.LookupString(13637)).transform.position = new Vector3(0.73f,0.65f,0.6f);		
 			GameObject.Find(ResourceBootstrap.LookupString(13494)).transform.position = new Vector3(0.73f,0.35f,0.6f);
@@ -1825,8 +1825,8 @@ public class GameController:MonoBehaviour {
 			posicionTouchFirst = new Vector3(3000,3000,0);
 	        GameObject.Find(ResourceBootstrap.LookupString(13391)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
 		    GameObject.Find(ResourceBootstrap.LookupString(14261)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
-			int interaceFinalTatics = FileNameResolver.ayu(ResourceBootstrap.LookupString(14242));
-			FileNameResolver.ayt(ResourceBootstrap.LookupString(14242),interaceFinalTatics+1);
+			int interaceFinalTatics = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
+			FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242),interaceFinalTatics+1);
 			  
 			GameObject.Find(ResourceBootstrap.LookupString(13637)).transform.position = new Vector3(0.73f,0.65f,0.6f);		
 			GameObject.Find(ResourceBootstrap.LookupString(13494)).transform.position = new Vector3(0.73f,0.35f,0.6f);
@@ -1923,8 +1923,8 @@ public class GameController:MonoBehaviour {
 	        GameObject.Find(ResourceBootstrap.LookupString(14292)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13663));
 			// Saves the offset and the tilt setting, and recomputes tempoAcerto from the new
 			// offset before resuming.
-			FileNameResolver.ayt(ResourceBootstrap.LookupString(14880),savedPoints);
-			FileNameResolver.ayt(ResourceBootstrap.LookupString(13787),tempStickerVA);
+			FileNameResolver.SetInt(ResourceBootstrap.LookupString(14880),savedPoints);
+			FileNameResolver.SetInt(ResourceBootstrap.LookupString(13787),tempStickerVA);
 			tempoAcerto = tempoAcertoAux - (savedPoints*0.02083f);
 			StartCoroutine(mostraBanner(false));
 	    	posicionTouchFirst = new Vector3(3000,3000,0);
@@ -2077,7 +2077,7 @@ public class GameController:MonoBehaviour {
 		{
 			float ajusteMovie = 0.75f;
 			float tempoMovie = (12f - (chart.lw(0,0) - ajusteMovie)) * 1000f;
-			mediaPlayer.ej((int)tempoMovie);
+			mediaPlayer.SeekTo((int)tempoMovie);
 		}
 		
 		StartCoroutine(contagemRegressiva(false));
@@ -2171,7 +2171,7 @@ public class GameController:MonoBehaviour {
 		}
 		
 		if( !forcaSai )
-			mediaPlayer.ef();
+			mediaPlayer.Pause();
 	}
 	
 	private void escondeFinal()
@@ -2287,11 +2287,11 @@ public class GameController:MonoBehaviour {
 		
 		// Only a new best for this song and style stores the score, the run summary and a fresh
 		// random token.
-		if( pontosFinal > FileNameResolver.ayu(ResourceBootstrap.LookupString(14411) + musicaId + estilo) )
+		if( pontosFinal > FileNameResolver.GetInt(ResourceBootstrap.LookupString(14411) + musicaId + estilo) )
 		{
 			recorde = ResourceBootstrap.LookupString(12708);
-			FileNameResolver.ayt(ResourceBootstrap.LookupString(14411) + musicaId + estilo, pontosValidos);
-			ScoreStore.axr(ResourceBootstrap.LookupString(14411) + musicaId + estilo, pontosValidos);
+			FileNameResolver.SetInt(ResourceBootstrap.LookupString(14411) + musicaId + estilo, pontosValidos);
+			ScoreStore.SetInt(ResourceBootstrap.LookupString(14411) + musicaId + estilo, pontosValidos);
 			
 			string separador = ResourceBootstrap.LookupString(14650);
 			string registro = musicaId + separador;
@@ -2304,15 +2304,15 @@ public class GameController:MonoBehaviour {
 			registro = registro + errosDisparo + separador;
 			registro = registro + notasPerdidas + separador;
 			registro += spRegistro;
-			FileNameResolver.ayr(ResourceBootstrap.LookupString(12713) + musicaId + estilo, registro);
+			FileNameResolver.SetString(ResourceBootstrap.LookupString(12713) + musicaId + estilo, registro);
 			
 			string aleatorio = "" + UnityEngine.Random.value;
-			FileNameResolver.ayr(ResourceBootstrap.LookupString(12689) + estilo, aleatorio);
+			FileNameResolver.SetString(ResourceBootstrap.LookupString(12689) + estilo, aleatorio);
 			ScoreStore.axq(ResourceBootstrap.LookupString(12689) + estilo, aleatorio);
-			ScoreStore.ayj();
+			ScoreStore.Save();
 		}
 		
-		if( FileNameResolver.ays(ResourceBootstrap.LookupString(12697)) == ResourceBootstrap.LookupString(12708) )
+		if( FileNameResolver.GetString(ResourceBootstrap.LookupString(12697)) == ResourceBootstrap.LookupString(12708) )
 		{
 			if( pontosValidos > 0 )
 				StartCoroutine(enviaPontuacao(pontosValidos, musicaId, estilo, recorde));
@@ -2332,12 +2332,12 @@ public class GameController:MonoBehaviour {
 	{
 		string separador = ResourceBootstrap.LookupString(13327);
 		string pastaDados = Application.persistentDataPath + ResourceBootstrap.LookupString(12842);
-		int idJogador = FileNameResolver.ayu(ResourceBootstrap.LookupString(13116));
+		int idJogador = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13116));
 		
 		if( recorde == ResourceBootstrap.LookupString(12708) )
 		{
-			string nomeJogador = FileNameResolver.ays(ResourceBootstrap.LookupString(13089));
-			int codigoJogador = FileNameResolver.ayu(ResourceBootstrap.LookupString(13102));
+			string nomeJogador = FileNameResolver.GetString(ResourceBootstrap.LookupString(13089));
+			int codigoJogador = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13102));
 			WWWForm formRecorde = new WWWForm();
 			formRecorde.AddField(ResourceBootstrap.LookupString(13116), idJogador);
 			formRecorde.AddField(ResourceBootstrap.LookupString(13083), nomeJogador);
@@ -2352,18 +2352,18 @@ public class GameController:MonoBehaviour {
 			formRecorde.AddField(ResourceBootstrap.LookupString(13141), errosDisparo);
 			formRecorde.AddField(ResourceBootstrap.LookupString(13149), notasPerdidas);
 			formRecorde.AddField(ResourceBootstrap.LookupString(13130), spRegistro);
-			formRecorde.AddField(ResourceBootstrap.LookupString(12979), FileNameResolver.ays(ResourceBootstrap.LookupString(12981)));
-			formRecorde.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.aza(idJogador + separador + nomeJogador + separador + pontosFinal + separador + musicaId + separador + estilo + separador + codigoJogador));
+			formRecorde.AddField(ResourceBootstrap.LookupString(12979), FileNameResolver.GetString(ResourceBootstrap.LookupString(12981)));
+			formRecorde.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.Md5Sum(idJogador + separador + nomeJogador + separador + pontosFinal + separador + musicaId + separador + estilo + separador + codigoJogador));
 			WWW envioRecorde = new WWW(urlServidor + ResourceBootstrap.LookupString(12966), formRecorde);
 			yield return envioRecorde;
 			
 			if( !string.IsNullOrEmpty(envioRecorde.error) )
 			{
 				Debug.Log(envioRecorde.error);
-				ScoreStore.axr(ResourceBootstrap.LookupString(13044) + musicaId + estilo, 1);
-				FileNameResolver.ayr(ResourceBootstrap.LookupString(12981), string.Empty);
+				ScoreStore.SetInt(ResourceBootstrap.LookupString(13044) + musicaId + estilo, 1);
+				FileNameResolver.SetString(ResourceBootstrap.LookupString(12981), string.Empty);
 			}
-			FileNameResolver.ayr(ResourceBootstrap.LookupString(12981), envioRecorde.text);
+			FileNameResolver.SetString(ResourceBootstrap.LookupString(12981), envioRecorde.text);
 			
 			string posicao = GameStatus.wi();
 			if( posicao == string.Empty )
@@ -2378,9 +2378,9 @@ public class GameController:MonoBehaviour {
 				Debug.Log(ranking.error);
 			else
 			{
-				string arquivoRanking = FileNameResolver.aza(ResourceBootstrap.LookupString(12839) + musicaId);
+				string arquivoRanking = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(12839) + musicaId);
 				if( FolderChecker.adb(pastaDados) )
-					FileHelper.adj(pastaDados + arquivoRanking + ResourceBootstrap.LookupString(15291), ranking.text);
+					FileHelper.WriteAllText(pastaDados + arquivoRanking + ResourceBootstrap.LookupString(15291), ranking.text);
 			}
 		}
 		
@@ -2389,7 +2389,7 @@ public class GameController:MonoBehaviour {
 		formTop.AddField(ResourceBootstrap.LookupString(13062), estilo);
 		formTop.AddField(ResourceBootstrap.LookupString(12816), pontosFinal);
 		formTop.AddField("id", idJogador);
-		formTop.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.aza(idJogador + separador + pontosFinal + separador + musicaId + separador + estilo));
+		formTop.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.Md5Sum(idJogador + separador + pontosFinal + separador + musicaId + separador + estilo));
 		WWW top = new WWW(urlServidor + ResourceBootstrap.LookupString(12827), formTop);
 		yield return top;
 		
@@ -2397,7 +2397,7 @@ public class GameController:MonoBehaviour {
 		{
 			Debug.Log(top.error);
 			string chavePendente = ResourceBootstrap.LookupString(12905) + musicaId + estilo + "id" + idJogador;
-			string pendente = FileNameResolver.ays(chavePendente);
+			string pendente = FileNameResolver.GetString(chavePendente);
 			bool guardar = true;
 			if( pendente != string.Empty )
 			{
@@ -2411,16 +2411,16 @@ public class GameController:MonoBehaviour {
 				}
 			}
 			if( guardar )
-				FileNameResolver.ayr(chavePendente, idJogador + separador + pontosFinal + separador + System.DateTime.Now.Month.ToString());
+				FileNameResolver.SetString(chavePendente, idJogador + separador + pontosFinal + separador + System.DateTime.Now.Month.ToString());
 			statusEnvio = 2;
 			if( finalScreenGO.activeSelf )
 				GameObject.Find(ResourceBootstrap.LookupString(14094)).guiText.text = ResourceBootstrap.LookupString(12911);
 			yield break;
 		}
 		
-		string arquivoTop = FileNameResolver.aza(ResourceBootstrap.LookupString(12883) + musicaId + estilo);
+		string arquivoTop = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(12883) + musicaId + estilo);
 		if( FolderChecker.adb(pastaDados) )
-			FileHelper.adj(pastaDados + arquivoTop + ResourceBootstrap.LookupString(15291), top.text);
+			FileHelper.WriteAllText(pastaDados + arquivoTop + ResourceBootstrap.LookupString(15291), top.text);
 		if( recorde != ResourceBootstrap.LookupString(12708) )
 			statusEnvio = 1;
 		if( finalScreenGO.activeSelf )
@@ -2448,9 +2448,9 @@ public class GameController:MonoBehaviour {
 			yield break;
 		}
 		
-		string arquivoPessoal = FileNameResolver.aza(ResourceBootstrap.LookupString(11665) + estilo);
+		string arquivoPessoal = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(11665) + estilo);
 		if( FolderChecker.adb(pastaDados) )
-			FileHelper.adj(pastaDados + arquivoPessoal + ResourceBootstrap.LookupString(15291), pessoal.text);
+			FileHelper.WriteAllText(pastaDados + arquivoPessoal + ResourceBootstrap.LookupString(15291), pessoal.text);
 		statusEnvio = 1;
 		if( finalScreenGO.activeSelf )
 			GameObject.Find(ResourceBootstrap.LookupString(14094)).guiText.text = ResourceBootstrap.LookupString(12891);
@@ -2474,7 +2474,7 @@ public class GameController:MonoBehaviour {
 	IEnumerator fimDeVida()
 	{
 		if( !forcaSai )
-			mediaPlayer.ef();
+			mediaPlayer.Pause();
 		if( stickerVA == 1 )
 		{
 			rodasAnim.enabled = false;
@@ -2516,7 +2516,7 @@ public class GameController:MonoBehaviour {
 		
 		tocaSFX(6);
 		if( !forcaSai )
-			mediaPlayer.ef();
+			mediaPlayer.Pause();
 		if( !pauseControlGO.activeSelf )
 			pauseControlGO.SetActive(true);
 		paused = true;

@@ -10,7 +10,7 @@ using UnityEngine.Advertisements;
 
 public class menuMus : MonoBehaviour
 {
-  protected fadeUI clFade;
+  protected ScreenFade clFade;
   public Texture listaES, listaEN;
   public GameObject musList, musListD, musListBot;
   musListX songList;
@@ -207,14 +207,14 @@ public class menuMus : MonoBehaviour
       ar.yr(true);
     }
 
-    modeKey = FileNameResolver.ays(ResourceBootstrap.LookupString(14900));
-    savedListVersion = FileNameResolver.ays(ResourceBootstrap.LookupString(12689) + modeKey);
+    modeKey = FileNameResolver.GetString(ResourceBootstrap.LookupString(14900));
+    savedListVersion = FileNameResolver.GetString(ResourceBootstrap.LookupString(12689) + modeKey);
     storedListVersion = ScoreStore.axv(ResourceBootstrap.LookupString(12689) + modeKey);
-    loginType = FileNameResolver.ays(ResourceBootstrap.LookupString(12697));
-    playerId = FileNameResolver.ayu(ResourceBootstrap.LookupString(13116));
-    playerName = FileNameResolver.ays(ResourceBootstrap.LookupString(13089));
+    loginType = FileNameResolver.GetString(ResourceBootstrap.LookupString(12697));
+    playerId = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13116));
+    playerName = FileNameResolver.GetString(ResourceBootstrap.LookupString(13089));
 
-    clFade = GetComponent<fadeUI>();
+    clFade = GetComponent<ScreenFade>();
     songList = GetComponent<musListX>();
     clCtrlFB = GetComponent<FacebookLoginController>();
 
@@ -269,6 +269,7 @@ public class menuMus : MonoBehaviour
 
     rankInfoPanel = GameObject.Find(ResourceBootstrap.LookupString(10079));
 
+    GameObject.Find(ResourceBootstrap.LookupString(10053)).GetComponent<Button>().onClick.AddListener(inviteFriendsPress);
     GameObject.Find(ResourceBootstrap.LookupString(10053)).SetActive(false);
 
     if (FB.IsLoggedIn)
@@ -315,18 +316,18 @@ public class menuMus : MonoBehaviour
       yield return null;
     }
 
-    unlockedCount = FileNameResolver.ayu(ResourceBootstrap.LookupString(13102));
-    viewMode = FileNameResolver.ayu(ResourceBootstrap.LookupString(9842));
+    unlockedCount = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13102));
+    viewMode = FileNameResolver.GetInt(ResourceBootstrap.LookupString(9842));
     // Players with fewer than 10 unlocked songs always get free play and the timer restarts;
     // others get free play again once 24 hours have passed since the stored time.
     if (unlockedCount < 10)
     {
       freePlay = 1;
-      FileNameResolver.ayr(ResourceBootstrap.LookupString(7514), DateTime.UtcNow.ToString());
+      FileNameResolver.SetString(ResourceBootstrap.LookupString(7514), DateTime.UtcNow.ToString());
     }
     else
     {
-      freePlayDate = FileNameResolver.ays(ResourceBootstrap.LookupString(7514));
+      freePlayDate = FileNameResolver.GetString(ResourceBootstrap.LookupString(7514));
       if (freePlayDate != string.Empty)
       {
         // If the stored date cannot be parsed the start stays at its default, so the age is huge
@@ -342,16 +343,16 @@ public class menuMus : MonoBehaviour
       else
       {
         freePlay = 1;
-        FileNameResolver.ayr(ResourceBootstrap.LookupString(7514), DateTime.UtcNow.ToString());
+        FileNameResolver.SetString(ResourceBootstrap.LookupString(7514), DateTime.UtcNow.ToString());
       }
     }
-    FileNameResolver.ayt(ResourceBootstrap.LookupString(13809), freePlay);
+    FileNameResolver.SetInt(ResourceBootstrap.LookupString(13809), freePlay);
 
     // Having more than 7 unlocked songs moves view mode 0 to 1 permanently.
     if (unlockedCount > 7 && viewMode == 0)
     {
       viewMode = 1;
-      FileNameResolver.ayt(ResourceBootstrap.LookupString(9842), viewMode);
+      FileNameResolver.SetInt(ResourceBootstrap.LookupString(9842), viewMode);
     }
 
     GameObject.Find(ResourceBootstrap.LookupString(10433)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13663));
@@ -364,7 +365,7 @@ public class menuMus : MonoBehaviour
       GameObject.Find(ResourceBootstrap.LookupString(6730)).transform.localPosition = new Vector3(1f, 0f, 0.12f);
     }
 
-    if (FileNameResolver.ayu(ResourceBootstrap.LookupString(15208)) != 1)
+    if (FileNameResolver.GetInt(ResourceBootstrap.LookupString(15208)) != 1)
     {
       GameObject.Find(ResourceBootstrap.LookupString(9254)).transform.localPosition = new Vector3(0.82f, 0.67f, 1.21f);
     }
@@ -400,9 +401,9 @@ public class menuMus : MonoBehaviour
     }
     GameObject.Find(ResourceBootstrap.LookupString(9935)).transform.position = new Vector3(0.5f, clampedY() * 0.1f + (-(lSize - rowOffset) * 0.25f + 0.62f), 0f);
 
-    if (FileNameResolver.ayu(ResourceBootstrap.LookupString(14242)) > 0)
+    if (FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242)) > 0)
     {
-      GameObject.Find(ResourceBootstrap.LookupString(8596)).guiText.text = string.Empty + FileNameResolver.ayu(ResourceBootstrap.LookupString(14242));
+      GameObject.Find(ResourceBootstrap.LookupString(8596)).guiText.text = string.Empty + FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
     }
 
     networkState = Application.internetReachability.ToString();
@@ -528,10 +529,10 @@ public class menuMus : MonoBehaviour
               // interrupted pass repeats on the next build.
               if (savedListVersion == string.Empty || savedListVersion != storedListVersion)
               {
-                int level = FileNameResolver.ayu(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey);
+                int level = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey);
                 if (level != 0)
                 {
-                  ScoreStore.axr(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey, level);
+                  ScoreStore.SetInt(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey, level);
                 }
                 if (i + 1 == rowCount)
                 {
@@ -541,16 +542,16 @@ public class menuMus : MonoBehaviour
                   }
                   else
                   {
-                    FileNameResolver.ayr(ResourceBootstrap.LookupString(12689) + modeKey, "1");
+                    FileNameResolver.SetString(ResourceBootstrap.LookupString(12689) + modeKey, "1");
                     ScoreStore.axq(ResourceBootstrap.LookupString(12689) + modeKey, "1");
                   }
-                  ScoreStore.ayj();
+                  ScoreStore.Save();
                 }
                 musListIde.transform.Find(ResourceBootstrap.LookupString(12816)).GetComponent<TextMesh>().text = string.Empty + level;
               }
               else
               {
-                musListIde.transform.Find(ResourceBootstrap.LookupString(12816)).GetComponent<TextMesh>().text = string.Empty + ScoreStore.axx(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey);
+                musListIde.transform.Find(ResourceBootstrap.LookupString(12816)).GetComponent<TextMesh>().text = string.Empty + ScoreStore.GetInt(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey);
               }
 
               bool needsDownload = false;
@@ -567,14 +568,14 @@ public class menuMus : MonoBehaviour
                   FolderChecker.adc(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder);
                   needsDownload = true;
                 }
-                else if (!FileHelper.adf(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(9879)))
+                else if (!FileHelper.Exists(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(9879)))
                 {
                   needsDownload = true;
                 }
                 else
                 {
-                  bonusFile = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + ResourceBootstrap.LookupString(9885));
-                  if (!FileHelper.adf(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + bonusFile + ResourceBootstrap.LookupString(15291)))
+                  bonusFile = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + ResourceBootstrap.LookupString(9885));
+                  if (!FileHelper.Exists(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + bonusFile + ResourceBootstrap.LookupString(15291)))
                   {
                     needsDownload = true;
                   }
@@ -609,10 +610,10 @@ public class menuMus : MonoBehaviour
             }
             else if (savedListVersion == string.Empty || savedListVersion != storedListVersion)
             {
-              int level = FileNameResolver.ayu(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey);
+              int level = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey);
               if (level != 0)
               {
-                ScoreStore.axr(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey, level);
+                ScoreStore.SetInt(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey, level);
               }
               if (i + 1 == rowCount)
               {
@@ -622,13 +623,13 @@ public class menuMus : MonoBehaviour
                 }
                 else
                 {
-                  FileNameResolver.ayr(ResourceBootstrap.LookupString(12689) + modeKey, "1");
+                  FileNameResolver.SetString(ResourceBootstrap.LookupString(12689) + modeKey, "1");
                   ScoreStore.axq(ResourceBootstrap.LookupString(12689) + modeKey, "1");
                 }
-                ScoreStore.ayj();
+                ScoreStore.Save();
               }
             }
-            totalScore += ScoreStore.axx(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey);
+            totalScore += ScoreStore.GetInt(ResourceBootstrap.LookupString(14411) + songList.GetCell(i, 5) + modeKey);
           }
         }
         else
@@ -783,7 +784,7 @@ public class menuMus : MonoBehaviour
     if (unlockedCount > 6 && viewMode == 0)
     {
       viewMode = 1;
-      FileNameResolver.ayt(ResourceBootstrap.LookupString(9842), viewMode);
+      FileNameResolver.SetInt(ResourceBootstrap.LookupString(9842), viewMode);
     }
   }
 
@@ -1092,7 +1093,7 @@ public class menuMus : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-          clFade.ada(ResourceBootstrap.LookupString(11389));
+          clFade.FadeToLevel(ResourceBootstrap.LookupString(11389));
           selectedSong = -1;
         }
 
@@ -1100,7 +1101,7 @@ public class menuMus : MonoBehaviour
         {
           tapReleased = false;
           audioSrc.audio.Play();
-          clFade.ada(ResourceBootstrap.LookupString(11389));
+          clFade.FadeToLevel(ResourceBootstrap.LookupString(11389));
           selectedSong = -1;
         }
 
@@ -1128,7 +1129,7 @@ public class menuMus : MonoBehaviour
           tapReleased = false;
           if (lSize < songList.GetRowCount())
           {
-            int coins = FileNameResolver.ayu(ResourceBootstrap.LookupString(14242));
+            int coins = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
             int price = int.Parse(songList.GetCell(lSize, 3), numberFormat);
             int nAdd = 1;
             // The purchase price and the count added must match what updateUnlockButton displays;
@@ -1143,9 +1144,9 @@ public class menuMus : MonoBehaviour
               // The unlocked count and the coin balance are both persisted before the rows are
               // rebuilt, so a crash after this point does not lose the unlock.
               unlockedCount = lSize + nAdd;
-              FileNameResolver.ayt(ResourceBootstrap.LookupString(13102), unlockedCount);
-              FileNameResolver.ayt(ResourceBootstrap.LookupString(14242), coins - price);
-              GameObject.Find(ResourceBootstrap.LookupString(8596)).guiText.text = string.Empty + FileNameResolver.ayu(ResourceBootstrap.LookupString(14242));
+              FileNameResolver.SetInt(ResourceBootstrap.LookupString(13102), unlockedCount);
+              FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242), coins - price);
+              GameObject.Find(ResourceBootstrap.LookupString(8596)).guiText.text = string.Empty + FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
               StartCoroutine(menumMsPressLoad());
             }
             else
@@ -1222,11 +1223,11 @@ public class menuMus : MonoBehaviour
                   // Song numbers from 1000 up use a different file name suffix, the same rule
                   // deleteSongFile and openSong use.
                   if (songNumber < 1000)
-                    au = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber);
+                    au = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber);
                   else
-                    au = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(14415));
+                    au = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(14415));
 
-                  if (FileHelper.adf(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + au + ResourceBootstrap.LookupString(15291)))
+                  if (FileHelper.Exists(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + au + ResourceBootstrap.LookupString(15291)))
                   {
                     holdDelete = true;
                     holdTriggered = true;
@@ -1377,11 +1378,11 @@ public class menuMus : MonoBehaviour
 
         // A level value that differs from ScoreStore's copy is pushed into ScoreStore before the
         // song is opened, so both hold the same value.
-        int mLevel = FileNameResolver.ayu(ResourceBootstrap.LookupString(14411) + selectedSong + modeKey);
-        if (mLevel != 0 && mLevel != ScoreStore.axx(ResourceBootstrap.LookupString(14411) + selectedSong + modeKey))
+        int mLevel = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14411) + selectedSong + modeKey);
+        if (mLevel != 0 && mLevel != ScoreStore.GetInt(ResourceBootstrap.LookupString(14411) + selectedSong + modeKey))
         {
-          ScoreStore.axr(ResourceBootstrap.LookupString(14411) + selectedSong + modeKey, mLevel);
-          ScoreStore.ayj();
+          ScoreStore.SetInt(ResourceBootstrap.LookupString(14411) + selectedSong + modeKey, mLevel);
+          ScoreStore.Save();
         }
         // Column 7 selects the flow: 0 opens the ranking, 1 opens a normal song and downloads it
         // if missing, the third value opens the bonus flow.
@@ -1415,9 +1416,9 @@ public class menuMus : MonoBehaviour
         {
           if (isReadyToShow())
           {
-            int sMC = FileNameResolver.ayu(ResourceBootstrap.LookupString(14242));
-            FileNameResolver.ayt(ResourceBootstrap.LookupString(14242), sMC + 5);
-            GameObject.Find(ResourceBootstrap.LookupString(8596)).guiText.text = string.Empty + FileNameResolver.ayu(ResourceBootstrap.LookupString(14242));
+            int sMC = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
+            FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242), sMC + 5);
+            GameObject.Find(ResourceBootstrap.LookupString(8596)).guiText.text = string.Empty + FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
             ShowAd(adNetwork);
           }
           StartCoroutine(dismis(false));
@@ -1444,7 +1445,7 @@ public class menuMus : MonoBehaviour
         GameObject.Find(ResourceBootstrap.LookupString(9020)).transform.localPosition = new Vector3(0.6f, 0.67f, 1.21f);
         viewMode = 1;
         relayoutRows();
-        FileNameResolver.ayt(ResourceBootstrap.LookupString(9842), viewMode);
+        FileNameResolver.SetInt(ResourceBootstrap.LookupString(9842), viewMode);
       }
 
       if (panelButtonReleased(GameObject.Find(ResourceBootstrap.LookupString(8997)).guiTexture))
@@ -1454,7 +1455,7 @@ public class menuMus : MonoBehaviour
         GameObject.Find(ResourceBootstrap.LookupString(9020)).transform.localPosition = new Vector3(0.82f, 0.67f, 1.21f);
         viewMode = 2;
         relayoutRows();
-        FileNameResolver.ayt(ResourceBootstrap.LookupString(9842), viewMode);
+        FileNameResolver.SetInt(ResourceBootstrap.LookupString(9842), viewMode);
       }
 
       if (soundAvailable)
@@ -1464,7 +1465,7 @@ public class menuMus : MonoBehaviour
           tapReleased = false;
           audioSrc.audio.Play();
           GameObject.Find(ResourceBootstrap.LookupString(9254)).transform.localPosition = new Vector3(0.6f, 0.67f, 1.21f);
-          FileNameResolver.ayt(ResourceBootstrap.LookupString(15208), 1);
+          FileNameResolver.SetInt(ResourceBootstrap.LookupString(15208), 1);
         }
 
         if (panelButtonReleased(GameObject.Find(ResourceBootstrap.LookupString(8980)).guiTexture))
@@ -1472,7 +1473,7 @@ public class menuMus : MonoBehaviour
           tapReleased = false;
           audioSrc.audio.Play();
           GameObject.Find(ResourceBootstrap.LookupString(9254)).transform.localPosition = new Vector3(0.82f, 0.67f, 1.21f);
-          FileNameResolver.ayt(ResourceBootstrap.LookupString(15208), 2);
+          FileNameResolver.SetInt(ResourceBootstrap.LookupString(15208), 2);
         }
       }
     }
@@ -1512,16 +1513,16 @@ public class menuMus : MonoBehaviour
     string fileName;
     if (mode == 1)
     {
-      fileName = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber);
-      if (FileHelper.adf(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291)))
+      fileName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber);
+      if (FileHelper.Exists(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291)))
         rankShowF();
       else
         StartCoroutine(downloadSong(songNumber, mode));
     }
     else if (mode == 2)
     {
-      fileName = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(14415));
-      if (!FileHelper.adf(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291)))
+      fileName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(14415));
+      if (!FileHelper.Exists(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291)))
         StartCoroutine(downloadSong(songNumber, mode));
       else
         prepareSong(false, false);
@@ -1543,7 +1544,7 @@ public class menuMus : MonoBehaviour
     GameObject.Find(ResourceBootstrap.LookupString(8202)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
     GameObject.Find(ResourceBootstrap.LookupString(8311)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
     inputBlockedUntil = Time.realtimeSinceStartup + 1.8f;
-    FileNameResolver.ayt(ResourceBootstrap.LookupString(9842), mode);
+    FileNameResolver.SetInt(ResourceBootstrap.LookupString(9842), mode);
     GameObject.Find(ResourceBootstrap.LookupString(9761)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
 
     // Raises the visible height back to 6 in 0.1 steps, re-clamping the list each step so it
@@ -1659,9 +1660,9 @@ public class menuMus : MonoBehaviour
       showDownloadError(1);
       yield break;
     }
-    string audioKey = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(15300));
+    string audioKey = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(15300));
     string audioPath = savePrefix + audioKey + ResourceBootstrap.LookupString(15291);
-    FileHelper.adi(audioPath, audioWww.bytes);
+    FileHelper.WriteAllBytes(audioPath, audioWww.bytes);
     // Progress steps differ by mode because mode 1 has one more large file whose progress fills
     // the rest of the bar.
     loadBar.localScale = new Vector3(downloadMode == 1 ? 0.05f : 0.2f, 1f, 1f);
@@ -1677,9 +1678,9 @@ public class menuMus : MonoBehaviour
       showDownloadError(1);
       yield break;
     }
-    string thumbKey = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(13709));
+    string thumbKey = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(13709));
     string thumbPath = savePrefix + thumbKey + ResourceBootstrap.LookupString(15291);
-    FileHelper.adi(thumbPath, thumbWww.bytes);
+    FileHelper.WriteAllBytes(thumbPath, thumbWww.bytes);
     loadBar.localScale = new Vector3(downloadMode == 1 ? 0.1f : 0.4f, 1f, 1f);
 
     WWW ratingWww = new WWW(webSite + ResourceBootstrap.LookupString(5295) + songNumber + ResourceBootstrap.LookupString(5346));
@@ -1693,9 +1694,9 @@ public class menuMus : MonoBehaviour
       showDownloadError(1);
       yield break;
     }
-    string ratingKey = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(13811));
+    string ratingKey = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(13811));
     string ratingPath = savePrefix + ratingKey + ResourceBootstrap.LookupString(15291);
-    FileHelper.adi(ratingPath, ratingWww.bytes);
+    FileHelper.WriteAllBytes(ratingPath, ratingWww.bytes);
     loadBar.localScale = new Vector3(downloadMode == 1 ? 0.15f : 0.6f, 1f, 1f);
 
     if (downloadMode == 1)
@@ -1719,9 +1720,9 @@ public class menuMus : MonoBehaviour
         showDownloadError(1);
         yield break;
       }
-      string levelKey = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber);
+      string levelKey = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber);
       string levelPath = savePrefix + levelKey + ResourceBootstrap.LookupString(15291);
-      FileHelper.adi(levelPath, levelWww.bytes);
+      FileHelper.WriteAllBytes(levelPath, levelWww.bytes);
       // panelBusy keeps the panel buttons inactive while the ranking opens.
       panelBusy = true;
       rankShowF();
@@ -1739,9 +1740,9 @@ public class menuMus : MonoBehaviour
         showDownloadError(1);
         yield break;
       }
-      string bannerKey = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(5330));
+      string bannerKey = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(5330));
       string bannerPath = savePrefix + bannerKey + ResourceBootstrap.LookupString(15291);
-      FileHelper.adi(bannerPath, bannerWww.bytes);
+      FileHelper.WriteAllBytes(bannerPath, bannerWww.bytes);
       loadBar.localScale = new Vector3(0.75f, 1f, 1f);
 
       WWW iconWww = new WWW(webSite + ResourceBootstrap.LookupString(5295) + songNumber + ResourceBootstrap.LookupString(5334));
@@ -1755,9 +1756,9 @@ public class menuMus : MonoBehaviour
         showDownloadError(1);
         yield break;
       }
-      string iconKey = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(9885));
+      string iconKey = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(9885));
       string iconPath = savePrefix + iconKey + ResourceBootstrap.LookupString(15291);
-      FileHelper.adi(iconPath, iconWww.bytes);
+      FileHelper.WriteAllBytes(iconPath, iconWww.bytes);
       loadBar.localScale = new Vector3(0.9f, 1f, 1f);
 
       WWW extraWww = new WWW(webSite + ResourceBootstrap.LookupString(5295) + songNumber + ResourceBootstrap.LookupString(5336));
@@ -1771,9 +1772,9 @@ public class menuMus : MonoBehaviour
         showDownloadError(1);
         yield break;
       }
-      string extraKey = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(14415));
+      string extraKey = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(14415));
       string extraPath = savePrefix + extraKey + ResourceBootstrap.LookupString(15291);
-      FileHelper.adi(extraPath, extraWww.bytes);
+      FileHelper.WriteAllBytes(extraPath, extraWww.bytes);
       loadBar.localScale = new Vector3(1f, 1f, 1f);
       prepareSong(true, false);
     }
@@ -1811,9 +1812,9 @@ public class menuMus : MonoBehaviour
   /// </summary>
   void prepareSong(bool downloaded, bool redownload)
   {
-    FileNameResolver.ayt(ResourceBootstrap.LookupString(13500), int.Parse(songList.GetCell(selectedSong, 5), numberFormat));
-    FileNameResolver.ayt(ResourceBootstrap.LookupString(13479), int.Parse(songList.GetCell(selectedSong, 7), numberFormat));
-    FileNameResolver.ayt(ResourceBootstrap.LookupString(13623), int.Parse(songList.GetCell(selectedSong, 6), numberFormat));
+    FileNameResolver.SetInt(ResourceBootstrap.LookupString(13500), int.Parse(songList.GetCell(selectedSong, 5), numberFormat));
+    FileNameResolver.SetInt(ResourceBootstrap.LookupString(13479), int.Parse(songList.GetCell(selectedSong, 7), numberFormat));
+    FileNameResolver.SetInt(ResourceBootstrap.LookupString(13623), int.Parse(songList.GetCell(selectedSong, 6), numberFormat));
     FileNameResolver.ayv(ResourceBootstrap.LookupString(13629), 0f);
     FileNameResolver.ayv(ResourceBootstrap.LookupString(11538), 0f);
     PlayerPrefs.SetString(ResourceBootstrap.LookupString(9903), songList.GetCell(selectedSong, 4));
@@ -1853,7 +1854,7 @@ public class menuMus : MonoBehaviour
     string xx = Path.GetFileName(files1[0]);
     // Without the marker file, or when a redownload was asked for, the first file's name is
     // adjusted and the scene change is started instead of the ranking.
-    if (!FileHelper.adf(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(9879)) || redownload)
+    if (!FileHelper.Exists(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(9879)) || redownload)
     {
       if (xx.Contains(ResourceBootstrap.LookupString(7590)))
       {
@@ -1864,14 +1865,14 @@ public class menuMus : MonoBehaviour
         xx = xx.Replace(ResourceBootstrap.LookupString(7592), ResourceBootstrap.LookupString(7598));
       }
 
-      FileNameResolver.ayr(ResourceBootstrap.LookupString(11569), bonusFolder + ResourceBootstrap.LookupString(15952) + xx);
-      FileNameResolver.ayr(ResourceBootstrap.LookupString(7570), xx);
-      FileNameResolver.ayr(ResourceBootstrap.LookupString(7582), bonusFolder);
-      clFade.ada(ResourceBootstrap.LookupString(12215));
+      FileNameResolver.SetString(ResourceBootstrap.LookupString(11569), bonusFolder + ResourceBootstrap.LookupString(15952) + xx);
+      FileNameResolver.SetString(ResourceBootstrap.LookupString(7570), xx);
+      FileNameResolver.SetString(ResourceBootstrap.LookupString(7582), bonusFolder);
+      clFade.FadeToLevel(ResourceBootstrap.LookupString(12215));
       return;
     }
 
-    string info = FileHelper.adg(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(9879));
+    string info = FileHelper.ReadAllText(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(9879));
     // The marker file holds key-value lines; only the two numeric values and "name" are read, all
     // with invariant parsing.
     string[] lines = info.Split(new char[] { ResourceBootstrap.LookupString(7590)[0] });
@@ -1901,7 +1902,7 @@ public class menuMus : MonoBehaviour
     {
       xx = fileName;
     }
-    FileNameResolver.ayr(ResourceBootstrap.LookupString(11569), bonusFolder + ResourceBootstrap.LookupString(15952) + xx);
+    FileNameResolver.SetString(ResourceBootstrap.LookupString(11569), bonusFolder + ResourceBootstrap.LookupString(15952) + xx);
     FileNameResolver.ayv(ResourceBootstrap.LookupString(13629), bbV0);
     FileNameResolver.ayv(ResourceBootstrap.LookupString(11538), bbV1);
 
@@ -1914,10 +1915,10 @@ public class menuMus : MonoBehaviour
   /// </summary>
   IEnumerator netSprite(string targetName, string avatarId)
   {
-    string avatarFile = FileNameResolver.aza(ResourceBootstrap.LookupString(5341) + avatarId);
+    string avatarFile = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(5341) + avatarId);
     string avatarPath = Application.persistentDataPath + ResourceBootstrap.LookupString(5313) + avatarFile + ResourceBootstrap.LookupString(15291);
 
-    if (!FileHelper.adf(avatarPath))
+    if (!FileHelper.Exists(avatarPath))
     {
       WWW avatarWww = new WWW(webSite + ResourceBootstrap.LookupString(5324) + avatarId + ResourceBootstrap.LookupString(5353));
       while (!avatarWww.isDone)
@@ -1927,7 +1928,7 @@ public class menuMus : MonoBehaviour
 
       if (FolderChecker.adb(Application.persistentDataPath + ResourceBootstrap.LookupString(10398)))
       {
-        FileHelper.adi(avatarPath, avatarWww.bytes);
+        FileHelper.WriteAllBytes(avatarPath, avatarWww.bytes);
       }
       GameObject.Find(targetName + ResourceBootstrap.LookupString(5144)).renderer.material.SetTexture(ResourceBootstrap.LookupString(13559), avatarWww.texture);
     }
@@ -2137,10 +2138,10 @@ public class menuMus : MonoBehaviour
     string friendsCache = string.Empty;
     if (rankType == 0)
     {
-      friendsCache = FileNameResolver.ays(ResourceBootstrap.LookupString(12905) + playerKey + modeKey + "id" + playerId);
+      friendsCache = FileNameResolver.GetString(ResourceBootstrap.LookupString(12905) + playerKey + modeKey + "id" + playerId);
       // Any pending friends entry forces a network reload so the stored value is sent to the
       // server and then cleared on success.
-      if (FileNameResolver.ays(ResourceBootstrap.LookupString(12905) + playerKey + modeKey + "id" + playerId) != string.Empty)
+      if (FileNameResolver.GetString(ResourceBootstrap.LookupString(12905) + playerKey + modeKey + "id" + playerId) != string.Empty)
         forceReload = true;
     }
 
@@ -2168,25 +2169,25 @@ public class menuMus : MonoBehaviour
 
       int rowIndex = 0;
       string responseText = string.Empty;
-      string cacheName = FileNameResolver.aza(ResourceBootstrap.LookupString(12839) + playerKey);
+      string cacheName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(12839) + playerKey);
       string cacheDir = Application.persistentDataPath + ResourceBootstrap.LookupString(12842);
       if (rankType == 0)
-        cacheName = FileNameResolver.aza(ResourceBootstrap.LookupString(12883) + playerKey + modeKey);
+        cacheName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(12883) + playerKey + modeKey);
       else if (rankType == 2)
-        cacheName = FileNameResolver.aza(ResourceBootstrap.LookupString(11665) + modeKey);
+        cacheName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(11665) + modeKey);
       string cacheFile = cacheDir + cacheName + ResourceBootstrap.LookupString(15291);
 
       int localRank = 0;
       int scoreFallback = 0;
       if (rankType != 2)
-        scoreFallback = ScoreStore.axx(ResourceBootstrap.LookupString(14411) + playerKey + modeKey);
+        scoreFallback = ScoreStore.GetInt(ResourceBootstrap.LookupString(14411) + playerKey + modeKey);
       localRank = GameStatus.wn(playerKey, rankType, modeKey);
 
       // Cached responses are used only when GameStatus.wn reports a value under 1440 and no reload
       // is forced; over 10 also enables the reload button so the player can refresh a cached list.
-      if (localRank < 1440 && !forceReload && FileHelper.adf(cacheFile))
+      if (localRank < 1440 && !forceReload && FileHelper.Exists(cacheFile))
       {
-        responseText = FileHelper.adg(cacheFile);
+        responseText = FileHelper.ReadAllText(cacheFile);
         if (localRank > 10)
           hasLocalCache = true;
       }
@@ -2213,7 +2214,7 @@ public class menuMus : MonoBehaviour
               if (DateTime.Now.Month.ToString() == friendsParts[2])
               {
                 requestForm.AddField(ResourceBootstrap.LookupString(12816), friendsParts[1]);
-                requestForm.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.aza(playerId + ResourceBootstrap.LookupString(13327) + friendsParts[1] + ResourceBootstrap.LookupString(13327) + playerKey + ResourceBootstrap.LookupString(13327) + modeKey));
+                requestForm.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.Md5Sum(playerId + ResourceBootstrap.LookupString(13327) + friendsParts[1] + ResourceBootstrap.LookupString(13327) + playerKey + ResourceBootstrap.LookupString(13327) + modeKey));
               }
             }
           }
@@ -2248,9 +2249,9 @@ public class menuMus : MonoBehaviour
           // On a network error the cached file is shown if present; for the friends table with no
           // cache, a single line with the player's own local score is built so the table is never
           // empty.
-          if (FileHelper.adf(cacheFile))
+          if (FileHelper.Exists(cacheFile))
           {
-            responseText = FileHelper.adg(cacheFile);
+            responseText = FileHelper.ReadAllText(cacheFile);
           }
           else if (rankType == 1)
           {
@@ -2266,7 +2267,7 @@ public class menuMus : MonoBehaviour
           responseText = rankWww.text;
           if (FolderChecker.adb(cacheDir))
           {
-            FileHelper.adj(cacheFile, responseText);
+            FileHelper.WriteAllText(cacheFile, responseText);
           }
         }
       }
@@ -2695,14 +2696,14 @@ public class menuMus : MonoBehaviour
 
     // A stored flag of 1 marks a score that still has to be posted, so the post runs even when the
     // list itself showed nothing new.
-    if (ScoreStore.axx(ResourceBootstrap.LookupString(13044) + playerKey + modeKey) == 1)
+    if (ScoreStore.GetInt(ResourceBootstrap.LookupString(13044) + playerKey + modeKey) == 1)
     {
       rowRankedByMe = true;
     }
     if (!rowRankedByMe)
       yield break;
 
-    int apiScore = FileNameResolver.ayu(ResourceBootstrap.LookupString(14411) + playerKey + modeKey);
+    int apiScore = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14411) + playerKey + modeKey);
     WWWForm postForm = new WWWForm();
     postForm.AddField(ResourceBootstrap.LookupString(13116), playerId);
     postForm.AddField(ResourceBootstrap.LookupString(13083), playerName);
@@ -2710,7 +2711,7 @@ public class menuMus : MonoBehaviour
     postForm.AddField(ResourceBootstrap.LookupString(14411), playerKey);
     postForm.AddField(ResourceBootstrap.LookupString(13062), modeKey);
     postForm.AddField(ResourceBootstrap.LookupString(13066), unlockedCount);
-    string extraData = FileNameResolver.ays(ResourceBootstrap.LookupString(12713) + playerKey + modeKey);
+    string extraData = FileNameResolver.GetString(ResourceBootstrap.LookupString(12713) + playerKey + modeKey);
     if (extraData != string.Empty)
     {
       string[] extraParts = extraData.Split(new string[] { ResourceBootstrap.LookupString(14650) }, StringSplitOptions.None);
@@ -2730,7 +2731,7 @@ public class menuMus : MonoBehaviour
     }
     // The signature field is built from the same values in the same order as the fields above;
     // changing any posted value without changing this string makes them disagree.
-    postForm.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.aza(playerId + ResourceBootstrap.LookupString(13327) + playerName + ResourceBootstrap.LookupString(13327) + apiScore + ResourceBootstrap.LookupString(13327) + playerKey + ResourceBootstrap.LookupString(13327) + modeKey + ResourceBootstrap.LookupString(13327) + unlockedCount));
+    postForm.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.Md5Sum(playerId + ResourceBootstrap.LookupString(13327) + playerName + ResourceBootstrap.LookupString(13327) + apiScore + ResourceBootstrap.LookupString(13327) + playerKey + ResourceBootstrap.LookupString(13327) + modeKey + ResourceBootstrap.LookupString(13327) + unlockedCount));
     WWW postWww = new WWW(webSite + ResourceBootstrap.LookupString(12966), postForm);
     yield return postWww;
     if (!string.IsNullOrEmpty(postWww.error))
@@ -2740,7 +2741,7 @@ public class menuMus : MonoBehaviour
     }
     // The pending flag is cleared only after a successful post, so a failed post is retried on the
     // next load.
-    if (ScoreStore.axx(ResourceBootstrap.LookupString(13044) + playerKey + modeKey) == 1)
+    if (ScoreStore.GetInt(ResourceBootstrap.LookupString(13044) + playerKey + modeKey) == 1)
     {
       ScoreStore.ayf(ResourceBootstrap.LookupString(13044) + playerKey + modeKey);
     }
@@ -2768,7 +2769,7 @@ public class menuMus : MonoBehaviour
       if (!string.IsNullOrEmpty(avatarWww.error))
       {
         Debug.Log(avatarWww.error);
-        if (cacheable && FileHelper.adf(cacheDir + facebookId + ResourceBootstrap.LookupString(4403)))
+        if (cacheable && FileHelper.Exists(cacheDir + facebookId + ResourceBootstrap.LookupString(4403)))
         {
           WWW fallbackWww = new WWW(ResourceBootstrap.LookupString(15274) + cacheDir + facebookId + ResourceBootstrap.LookupString(4403));
           while (!fallbackWww.isDone)
@@ -2780,7 +2781,7 @@ public class menuMus : MonoBehaviour
       {
         GameStatus.wl(facebookId, avatarWww.texture);
         if (cacheable)
-          FileHelper.adi(cacheDir + facebookId + ResourceBootstrap.LookupString(4403), avatarWww.bytes);
+          FileHelper.WriteAllBytes(cacheDir + facebookId + ResourceBootstrap.LookupString(4403), avatarWww.bytes);
       }
     }
 
@@ -2843,11 +2844,11 @@ public class menuMus : MonoBehaviour
   void launchGame()
   {
     PlayerPrefs.SetFloat(ResourceBootstrap.LookupString(9367), transform.position.y);
-    FileNameResolver.ayt(ResourceBootstrap.LookupString(13500), int.Parse(songList.GetCell(selectedSong, 5), numberFormat));
-    FileNameResolver.ayt(ResourceBootstrap.LookupString(13479), int.Parse(songList.GetCell(selectedSong, 7), numberFormat));
-    FileNameResolver.ayt(ResourceBootstrap.LookupString(13623), int.Parse(songList.GetCell(selectedSong, 6), numberFormat));
+    FileNameResolver.SetInt(ResourceBootstrap.LookupString(13500), int.Parse(songList.GetCell(selectedSong, 5), numberFormat));
+    FileNameResolver.SetInt(ResourceBootstrap.LookupString(13479), int.Parse(songList.GetCell(selectedSong, 7), numberFormat));
+    FileNameResolver.SetInt(ResourceBootstrap.LookupString(13623), int.Parse(songList.GetCell(selectedSong, 6), numberFormat));
     PlayerPrefs.SetString(ResourceBootstrap.LookupString(9903), songList.GetCell(selectedSong, 4));
-    clFade.ada(ResourceBootstrap.LookupString(11365));
+    clFade.FadeToLevel(ResourceBootstrap.LookupString(11365));
   }
 
   IEnumerator hideRank(bool animate)
@@ -2904,14 +2905,14 @@ public class menuMus : MonoBehaviour
     audioSrc.audio.Play();
     if (startingSong)
       return;
-    int coins = FileNameResolver.ayu(ResourceBootstrap.LookupString(14242));
+    int coins = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
     // Free play costs 10 coins and restarts the 24-hour timer.
     if (coins > 9)
     {
       freePlay = 1;
-      FileNameResolver.ayr(ResourceBootstrap.LookupString(7514), DateTime.UtcNow.ToString());
-      FileNameResolver.ayt(ResourceBootstrap.LookupString(13809), freePlay);
-      FileNameResolver.ayt(ResourceBootstrap.LookupString(14242), coins - 10);
+      FileNameResolver.SetString(ResourceBootstrap.LookupString(7514), DateTime.UtcNow.ToString());
+      FileNameResolver.SetInt(ResourceBootstrap.LookupString(13809), freePlay);
+      FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242), coins - 10);
       launchGame();
       startingSong = true;
     }
@@ -2933,8 +2934,8 @@ public class menuMus : MonoBehaviour
       return;
     ShowAd(adNetwork);
     freePlay = 1;
-    FileNameResolver.ayr(ResourceBootstrap.LookupString(7514), DateTime.UtcNow.ToString());
-    FileNameResolver.ayt(ResourceBootstrap.LookupString(13809), freePlay);
+    FileNameResolver.SetString(ResourceBootstrap.LookupString(7514), DateTime.UtcNow.ToString());
+    FileNameResolver.SetInt(ResourceBootstrap.LookupString(13809), freePlay);
     launchGame();
     startingSong = true;
   }
@@ -2945,7 +2946,7 @@ public class menuMus : MonoBehaviour
     if (!FB.IsLoggedIn)
       return;
 
-    clFade.ada(ResourceBootstrap.LookupString(13113));
+    clFade.FadeToLevel(ResourceBootstrap.LookupString(13113));
 
     // Facebook's request dialog is shown in portrait; the landscape side is saved so the callback
     // can restore it.
@@ -2966,7 +2967,7 @@ public class menuMus : MonoBehaviour
   {
     audioSrc.audio.Play();
     PlayerPrefs.SetString("logaIni", ResourceBootstrap.LookupString(12708));
-    clFade.ada(ResourceBootstrap.LookupString(9375));
+    clFade.FadeToLevel(ResourceBootstrap.LookupString(9375));
   }
 
   void reloadRankPress()
@@ -3004,11 +3005,11 @@ public class menuMus : MonoBehaviour
   {
     string fileName;
     if (songNumber >= 1000)
-      fileName = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(14415));
+      fileName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(14415));
     else
-      fileName = FileNameResolver.aza(ResourceBootstrap.LookupString(14411) + songNumber);
+      fileName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber);
 
-    if (FileHelper.adf(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291)))
+    if (FileHelper.Exists(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291)))
     {
       FileHelper.adk(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291));
     }
@@ -3025,7 +3026,7 @@ public class menuMus : MonoBehaviour
     Screen.autorotateToLandscapeRight = true;
     Screen.orientation = ScreenOrientation.AutoRotation;
 
-    clFade.acz();
+    clFade.BeginFadeIn();
   }
 
   void applyLanguage(string lang)

@@ -10,7 +10,7 @@ public class musSincText : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		int	randStart = FileNameResolver.ResolveIndex (ResourceBootstrap.LookupString (13500));
+		int	randStart = FileNameResolver.GetInt (ResourceBootstrap.LookupString (13500));
 		
 		if(randStart > 0)
 			StartCoroutine(WaitAndGetWord(randStart, false));
@@ -24,7 +24,7 @@ public class musSincText : MonoBehaviour {
 		if(forceReload)
 			variant = "music/";
 
-		string cacheFileName = FileNameResolver.ComputeHASH ("mask/" + artId + ".png" + variant);
+		string cacheFileName = FileNameResolver.Md5Sum ("mask/" + artId + ".png" + variant);
 
 
 		// Cache file name is a hash of the art path, so forced reloads look up a different file
@@ -57,7 +57,7 @@ public class musSincText : MonoBehaviour {
 
 	public void ReloadArt() {
 
-		int randStart = FileNameResolver.ResolveIndex (ResourceBootstrap.LookupString (13500));
+		int randStart = FileNameResolver.GetInt (ResourceBootstrap.LookupString (13500));
 		
 		if(randStart > 0)
 			StartCoroutine(WaitAndGetWord(randStart, true));

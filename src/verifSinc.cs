@@ -33,9 +33,8 @@ public class verifSinc : MonoBehaviour {
 		su = GameObject.Find ("setaPos").GetComponent<Animator>();
 		gaz = GameObject.Find ("setaNeg").GetComponent<Animator>();
 		
-		// Both fields use the same object, so the + and - handlers react to the same touch.
 		informAut = GameObject.Find("setaPos1").guiTexture;
-		informMen = GameObject.Find ("setaPos1").guiTexture;
+		informMen = GameObject.Find ("setaNeg1").guiTexture;
 		
 		syncLabel = GameObject.Find ("valoratua").guiText;
 		

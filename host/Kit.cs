@@ -1,0 +1,69 @@
+// Host helpers: build scene objects the way Unity's scene files would hold them (names, engine components, places).
+using UnityEngine;
+
+public static class Kit
+{
+	public static string L(int id) { return ResourceBootstrap.LookupString(id); }
+
+	public static GameObject Obj(string name, GameObject parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		return go;
+	}
+
+	public static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
+
+	// A GUITexture at a viewport place with a 100x60 pixel rectangle around it, so distinct places are distinct buttons.
+	public static GameObject GuiButton(string name, float vx, float vy, GameObject parent = null)
+	{
+		GameObject go = Obj(name, parent);
+		go.transform.position = new Vector3(vx, vy, 0f);
+		Add<GUITexture>(go).pixelInset = new Rect(-50f, -30f, 100f, 60f);
+		return go;
+	}
+
+	public static GameObject GuiText(string name, GameObject parent = null)
+	{
+		GameObject go = Obj(name, parent);
+		Add<GUIText>(go);
+		return go;
+	}
+
+	// Centre of a GUITexture's screen rectangle, or of the object's collider seen through Camera.main.
+	public static Vector2 ScreenPoint(GameObject go)
+	{
+		GUITexture t = Find<GUITexture>(go);
+		if (t != null)
+		{
+			Vector3 p = go.transform.position;
+			Rect r = t.pixelInset;
+			return new Vector2(p.x * Screen.width + r.x + r.width / 2f, p.y * Screen.height + r.y + r.height / 2f);
+		}
+		Collider c = Find<Collider>(go);
+		Vector3 w = go.transform.position + (c != null ? Vector3.Scale(go.transform.lossyScale, c.center) : Vector3.zero);
+		Vector3 s = Camera.main.WorldToScreenPoint(w);
+		return new Vector2(s.x, s.y);
+	}
+
+	// The component if the object has it; never adds one (GetComponent adds missing engine components).
+	public static T Find<T>(GameObject go) where T : Component
+	{
+		T[] all = go.GetComponents<T>();
+		return all.Length > 0 ? all[0] : null;
+	}
+
+	// A silent clip (blank art).
+	public static AudioClip Clip(string name, float seconds = 0.1f)
+	{
+		return AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
+	}
+
+	// ScreenFade's black cover and loading text, in every scene that has a ScreenFade.
+	public static void FadeObjects()
+	{
+		Add<GUITexture>(Obj(L(11328)));
+		GuiText(L(11333));
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Receiver of the device music library (iOSMusicGUI and NativeMusicBridge): plays the picked clip
+/// through the AudioSource on its object. The last one to wake is reached through ads.
+/// </summary>
+public class iOSMusic : MonoBehaviour {
+	
+	public static iOSMusic ads;
+	/// <summary>Passed to the native picker and loader (isHost).</summary>
+	public bool ShouldAppendToPlaylist;
+	public bool HasAudioClipStartedPlaying;
+	
+	public AudioSource iOSMusicAudioSource {
+		get { return audio; }
+	}
+	
+	void Awake () {
+		ads = this;
+	}
+}

@@ -1,0 +1,272 @@
+// Tests of the menu scene through the host beside the server stand-in: the catalogue, the menu's jobs (unlock, download,
+// ranking, launch), Facebook login and score sync; then the rules they rest on (list versions, unlock price, free play).
+// Values another scene would have left (coins earned in a game, the login scene's keys) are stored before a run and
+// saved, as the app saves PlayerPrefs when it quits.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The server stand-in with a song list version (81) above the menu's built-in table (80).
+public class NewerListServer : ServerFixture
+{
+	public NewerListServer() : base(RepoFile(Path.Combine("tests", "data", "menu", "newer"))) { }
+}
+
+public class MenuTests : SceneTest, IClassFixture<NewerListServer>
+{
+	readonly NewerListServer newer;
+
+	public MenuTests(ServerFixture server, NewerListServer newer) : base(server) { this.newer = newer; }
+
+	static GameObject Menu { get { return Find(L(9925)); } }
+	static musListX List { get { return Menu.GetComponent<musListX>(); } }
+	static string Data { get { return Application.persistentDataPath; } }
+	static string SavedFile(string key) { return Data + L(15280) + FileNameResolver.Md5Sum(key) + L(15291); }
+	static string SavedList { get { return SavedFile(L(4243)); } }
+	static string RowText(int row, int part) { return Find(L(9891) + row).transform.Find(L(part)).GetComponent<TextMesh>().text; }
+
+	// Another data folder (a device), with PlayerPrefs read afresh from it.
+	void Device(string name)
+	{
+		Driver.DataPath = Path.Combine(Root, name, "data");
+		Directory.CreateDirectory(Driver.DataPath);
+		Driver.Reset();
+	}
+
+	// The last list check was at another minute (musListX checks at most once a clock minute).
+	static void LastCheckElsewhen() { PlayerPrefs.SetInt(L(4260), (DateTime.Now.Minute + 30) % 60); }
+
+	static void Open(float seconds = 3f)
+	{
+		PlayerPrefs.Save();
+		Assert.True(HostApp.Open("menu"));
+		Driver.Run(seconds);
+	}
+
+	static FacebookLoginController Login(string profile)
+	{
+		string old = Environment.GetEnvironmentVariable("GAME_FB_PROFILE");
+		Environment.SetEnvironmentVariable("GAME_FB_PROFILE", profile);
+		try
+		{
+			LastCheckElsewhen();
+			Open();
+			FacebookLoginController fb = Menu.GetComponent<FacebookLoginController>();
+			Run("call L9925 FacebookLoginController CallFBLogin");
+			Driver.RunUntil(() => fb.logCorreto || fb.deuErro || fb.deuErroLogin || fb.deuErroLoginD, 10);
+			PlayerPrefs.Save();
+			return fb;
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_FB_PROFILE", old); }
+	}
+
+	string Profile(string id, string name, string friendId, string friendName)
+	{
+		string path = Path.Combine(Root, id + ".json");
+		File.WriteAllText(path, "{\"id\":\"" + id + "\",\"first_name\":\"" + name + "\",\"email\":\"" + id + "@example.com\",\"friends\":[{\"id\":\"" + friendId + "\",\"first_name\":\"" + friendName + "\"}]}");
+		return path;
+	}
+
+	// 1. The catalogue: the built-in table, the update check with nothing newer, then a newer list downloaded and saved.
+	[Fact]
+	public void Catalogue_BuiltInTable_UpdateCheck_NewerListSavedAndDecrypts()
+	{
+		LastCheckElsewhen();
+		Open();
+		Assert.True(List.IsListLoaded());
+		Assert.True(List.HasError());
+		Assert.Equal(84, List.GetRowCount());
+		Assert.Equal(L(4248), RowText(0, 13500));
+		Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
+		Assert.False(File.Exists(SavedList));
+
+		Driver.ServerAddress = newer.Address;
+		LastCheckElsewhen();
+		Open();
+		Assert.Equal(81, PlayerPrefs.GetInt(L(4286)));
+		Assert.Equal(1, PlayerPrefs.GetInt("musListAtu"));
+		string plain;
+		new ContentDecryptor().Decrypt(File.ReadAllText(SavedList), L(15251), out plain);
+		Assert.Contains(L(2102), plain);
+		Assert.Contains(L(2080), plain);
+		Assert.Contains("<" + L(15238) + ">", plain);
+		Assert.Contains(L(2094) + "=\"" + L(4123) + "\"", plain);
+		// Its element names are placeholders (digits), which no XML parser takes: the built-in table stays in use.
+		Assert.Equal(84, List.GetRowCount());
+	}
+
+	// 2. The menu: unlock a song with earned coins, download it from the server, its ranking, and play it.
+	[Fact]
+	public void Menu_UnlockWithCoins_DownloadSong_Ranking_LaunchGame()
+	{
+		FileNameResolver.SetInt(L(14242), 3);
+		LastCheckElsewhen();
+		Open();
+		Assert.Equal("1", Find(L(9751)).guiText.text);
+		Assert.Null(Find(L(9891) + 4));
+
+		Run("tap L9761", "wait 1");
+		Assert.Equal(5, PlayerPrefs.GetInt(L(13102)));
+		Assert.Equal(2, PlayerPrefs.GetInt(L(14242)));
+		Assert.Equal("2", Find(L(8596)).guiText.text);
+		Assert.Equal(L(4157), RowText(4, 13500));
+		Assert.Equal(L(4105), Find(L(9751)).guiText.text);
+
+		Run("drag 640 150 640 600", "wait 4", "tap L9891+4", "wait 3");
+		string song = ServerFixture.RepoFile(Path.Combine("stubs", "GameServer", "songs", "sample"));
+		Assert.Equal(File.ReadAllBytes(Path.Combine(song, "chart-1.txt")), File.ReadAllBytes(SavedFile(L(14411) + L(4123) + L(15300))));
+		Assert.Equal(File.ReadAllBytes(Path.Combine(song, "chart-2.txt")), File.ReadAllBytes(SavedFile(L(14411) + L(4123) + L(13709))));
+		Assert.Equal(File.ReadAllBytes(Path.Combine(song, "chart-3.txt")), File.ReadAllBytes(SavedFile(L(14411) + L(4123) + L(13811))));
+		Assert.Equal(File.ReadAllBytes(Path.Combine(song, "audio.mp3")), File.ReadAllBytes(SavedFile(L(14411) + L(4123))));
+
+		Assert.True(menuMus.isRankShown);
+		Assert.Equal(Vector3.one, Find("rankPainelGO").transform.localScale);
+		Assert.Equal(L(4157), Find(L(7663)).GetComponent<Text>().text);
+		Assert.Equal(L(4143), Find(L(7643)).GetComponent<Text>().text);
+		Assert.True(Find(L(10083)).activeSelf);
+		Assert.False(Find(L(7762)).GetComponent<Text>().enabled);
+		Assert.True(Find(L(6454)).GetComponent<Text>().enabled);
+
+		Run("click L10037", "wait 2");
+		Assert.Equal(L(11365), Application.loadedLevelName);
+		Assert.Equal(int.Parse(L(4123)), PlayerPrefs.GetInt(L(13500)));
+		Assert.Equal(1, PlayerPrefs.GetInt(L(13479)));
+	}
+
+	// 4. Facebook login and score sync: a player with a score signs in (created on the server, the score uploaded); a
+	// friend signs in on another device (friends file) and sees that player in the song's friends ranking; the first
+	// player on a new device gets the score back.
+	[Fact]
+	public void FacebookLogin_CreatesPlayer_SyncsScores_FriendsRankingShowsFriend()
+	{
+		string bia = "fb" + Guid.NewGuid().ToString("N"), ana = "fb" + Guid.NewGuid().ToString("N");
+		Device("bia");
+		ScoreStore.SetInt("mus1a", 500);
+		ScoreStore.Save();
+		Assert.True(Login(Profile(bia, "Bia", ana, "Ana")).logCorreto);
+		int biaId = FileNameResolver.GetInt("idGF");
+		Assert.True(biaId > 0);
+		Assert.Equal("ID: " + biaId, Find("configId").guiText.text);
+
+		Device("ana");
+		Assert.True(Login(Profile(ana, "Ana", bia, "Bia")).logCorreto);
+		int anaId = FileNameResolver.GetInt("idGF");
+		Assert.NotEqual(biaId, anaId);
+		Assert.Equal(bia + "-Bia-" + biaId, File.ReadAllText(Data + "/data/fb/" + FileNameResolver.Md5Sum("friends") + ".gf"));
+
+		// What the login scene (level L(9375), not part of this program) keeps for the menu: the login type and player.
+		FileNameResolver.SetString(L(12697), L(12708));
+		FileNameResolver.SetInt(L(13116), anaId);
+		Open();
+		Run("tap L9891+0", "wait 3");
+		Assert.Null(Find(L(4528) + 0));
+		Run("click L10088", "wait 3");
+		GameObject row = Find(L(4528) + 0);
+		Assert.NotNull(row);
+		Assert.Equal(Find(L(10083)).transform, row.transform.parent);
+		Assert.Equal(bia, GameStatus.friendIdFB(biaId.ToString()));
+		Assert.Equal("Bia", GameStatus.wk(bia));
+
+		Device("bia2");
+		Assert.True(Login(Profile(bia, "Bia", ana, "Ana")).logCorreto);
+		Assert.Equal(biaId, FileNameResolver.GetInt("idGF"));
+		Assert.Equal(500, ScoreStore.GetInt("mus1a"));
+		Assert.Equal(500, FileNameResolver.GetInt("mus1a"));
+	}
+
+	[Fact]
+	public void FacebookLogin_WithoutProfile_FailsCleanly()
+	{
+		FacebookLoginController fb = Login(null);
+		Assert.True(fb.deuErroLogin);
+		Assert.False(fb.logCorreto);
+		Assert.Equal(0, FileNameResolver.GetInt("idGF"));
+		Assert.Equal("", Find("configId").guiText.text);
+		Assert.False(File.Exists(Data + "/data/fb/" + FileNameResolver.Md5Sum("friends") + ".gf"));
+	}
+
+	// musListX: a saved version above the built-in one needs its saved list; without it, or with a damaged one, the
+	// version goes back to 0 and the built-in table is used. A check in the same clock minute as the last is skipped.
+	[Fact]
+	public void ListVersionRules_SavedListMissingOrDamaged_CheckOncePerMinute()
+	{
+		PlayerPrefs.SetInt(L(4286), 85);
+		Open();
+		Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
+		Assert.Equal(84, List.GetRowCount());
+
+		Device("damaged");
+		File.WriteAllText(SavedList, "not the list");
+		PlayerPrefs.SetInt(L(4286), 85);
+		Open();
+		Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
+		Assert.Equal(84, List.GetRowCount());
+
+		Device("minute");
+		Driver.ServerAddress = newer.Address;
+		int minute = DateTime.Now.Minute;
+		PlayerPrefs.SetInt(L(4260), minute);
+		Open();
+		if (DateTime.Now.Minute == minute)
+		{
+			Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
+			Assert.True(List.HasError());
+		}
+	}
+
+	// menuMus: when the saved list version differs from ScoreStore's (or none is saved), the levels kept in PlayerPrefs
+	// are copied into ScoreStore and the version with them; when they agree, the rows show ScoreStore's levels.
+	[Theory]
+	[InlineData("", "", 700, 700, "1")]
+	[InlineData("3", "2", 700, 700, "3")]
+	[InlineData("2", "2", 400, 400, "2")]
+	public void ListVersionRules_MenuCopiesLevelsWhenVersionsDiffer(string saved, string stored, int shown, int kept, string version)
+	{
+		string level = L(14411) + "1", key = L(12689);
+		FileNameResolver.SetInt(level, 700);
+		if (saved != "")
+			FileNameResolver.SetString(key, saved);
+		ScoreStore.SetInt(level, 400);
+		if (stored != "")
+			ScoreStore.axq(key, stored);
+		ScoreStore.Save();
+		Open();
+		Assert.Equal(shown.ToString(), RowText(0, 12816));
+		Assert.Equal(kept, ScoreStore.GetInt(level));
+		Assert.Equal(version, ScoreStore.axv(key));
+		Assert.Equal(version, FileNameResolver.GetString(key));
+	}
+
+	// The unlock takes the next song's price (1 coin) only when the coins cover it; otherwise the coins message shows.
+	[Theory]
+	[InlineData(0, 0, false)]
+	[InlineData(1, 0, true)]
+	public void UnlockRules_PriceMustBeCovered(int coins, int coinsAfter, bool unlocked)
+	{
+		AdColony.VideoAvailable = false;
+		FileNameResolver.SetInt(L(14242), coins);
+		Open();
+		Run("tap L9761", "wait 1");
+		Assert.Equal(unlocked ? 5 : 0, PlayerPrefs.GetInt(L(13102)));
+		Assert.Equal(coinsAfter, PlayerPrefs.GetInt(L(14242)));
+		Assert.Equal(unlocked, Find(L(9891) + 4) != null);
+		Assert.Equal(unlocked ? new Vector3(1f, 0f, 0f) : Vector3.zero, Find(L(8216)).transform.position);
+		if (!unlocked)
+			Assert.Equal(L(8529), Find(L(10552)).guiText.text);
+	}
+
+	// Free play: always with fewer than 10 songs unlocked; from 10 on, again 24 hours after the stored time.
+	[Theory]
+	[InlineData(5, 30, 1)]
+	[InlineData(10, 25, 0)]
+	[InlineData(10, 23, 1)]
+	public void FreePlayRules_TenSongsAndADay(int unlocked, int hoursAgo, int freePlay)
+	{
+		FileNameResolver.SetInt(L(13102), unlocked);
+		FileNameResolver.SetString(L(7514), DateTime.UtcNow.AddHours(-hoursAgo).ToString());
+		Open();
+		Assert.Equal(freePlay, PlayerPrefs.GetInt(L(13809)));
+	}
+}
