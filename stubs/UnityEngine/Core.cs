@@ -16,6 +16,11 @@ namespace UnityEngine
 		public virtual string name { get { return objName; } set { objName = value; } }
 
 		public static implicit operator bool(Object exists) { return (object)exists != null && !exists.destroyed; }
+		// As in Unity, a destroyed object compares equal to null.
+		public static bool operator ==(Object a, Object b) { bool an = !a, bn = !b; return an || bn ? an && bn : ReferenceEquals(a, b); }
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public override bool Equals(object o) { return ReferenceEquals(this, o); }
+		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static Object Instantiate(Object original) { return Clone(original, null, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
