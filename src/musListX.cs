@@ -100,6 +100,7 @@ public class musListX : MonoBehaviour
             // in MSL(false) falls back and starts MSL2 again: the second pass sees the same
             // minute, skips the request and sets mslb1.
             PlayerPrefs.SetInt(ResourceBootstrap.LookupString(4260), minute);
+            msluv = minute;
             wwwVersion = new WWW(mssite + ResourceBootstrap.LookupString(2194));
             while (!wwwVersion.isDone)
                 yield return null;
@@ -293,6 +294,7 @@ public class musListX : MonoBehaviour
         if (aux == 0)
         {
             PlayerPrefs.SetInt(ResourceBootstrap.LookupString(4286), 0);
+            msln2 = 0;
             StartMSL();
             StartCoroutine(MSL2());
         }
