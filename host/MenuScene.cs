@@ -19,9 +19,9 @@ public static class MenuScene
 	}
 
 	// A GUITexture whose place is all in its pixelInset, for the ones the scripts show at position 0 and hide at x 1.
-	static GameObject Placed(int id, float vx, float vy, GameObject parent = null)
+	static GameObject Placed(int id, float vx, float vy)
 	{
-		GameObject go = Kit.GuiButton(L(id), vx, vy, parent);
+		GameObject go = Kit.GuiButton(L(id), vx, vy);
 		go.transform.localPosition = Vector3.zero;
 		GUITexture t = go.guiTexture;
 		t.pixelInset = new Rect(vx * Screen.width + t.pixelInset.x, vy * Screen.height + t.pixelInset.y, t.pixelInset.width, t.pixelInset.height);
@@ -148,7 +148,9 @@ public static class MenuScene
 		UI<Button>(9905, rank);
 
 		// The inspector's prefabs: a song row (name, artist, score, background), a banner row, a row's action button,
-		// a ranking row (avatar, name, position, score).
+		// a ranking row (avatar, name, position, score). menuMus finds a ranking row's parts, and the banner's picture,
+		// as one name: row name + L(part), a path whose separator is in the hidden text; with placeholders no object
+		// has that name, so those finds give null (the parts are named by their lookups).
 		GameObject row = Driver.NewPrefab("musList");
 		TextMeshes(row, 13500, 9903, 12816);
 		Box(L(9850), row, Vector3.zero, new Vector3(16f, 2.4f, 0.2f));

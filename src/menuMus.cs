@@ -1378,10 +1378,10 @@ public class menuMus : MonoBehaviour
 
         // A level value that differs from ScoreStore's copy is pushed into ScoreStore before the
         // song is opened, so both hold the same value.
-        int mLevel = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14411) + selectedSong + modeKey);
-        if (mLevel != 0 && mLevel != ScoreStore.GetInt(ResourceBootstrap.LookupString(14411) + selectedSong + modeKey))
+        int mLevel = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14411) + songList.GetCell(selectedSong, 5) + modeKey);
+        if (mLevel != 0 && mLevel != ScoreStore.GetInt(ResourceBootstrap.LookupString(14411) + songList.GetCell(selectedSong, 5) + modeKey))
         {
-          ScoreStore.SetInt(ResourceBootstrap.LookupString(14411) + selectedSong + modeKey, mLevel);
+          ScoreStore.SetInt(ResourceBootstrap.LookupString(14411) + songList.GetCell(selectedSong, 5) + modeKey, mLevel);
           ScoreStore.Save();
         }
         // Column 7 selects the flow: 0 opens the ranking, 1 opens a normal song and downloads it

@@ -239,6 +239,22 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.Equal(version, FileNameResolver.GetString(key));
 	}
 
+	// Opening a row pushes its song's level from PlayerPrefs into ScoreStore under the song's number, not the row's.
+	[Fact]
+	public void OpenRow_CopiesTheLevelUnderTheSongNumber()
+	{
+		string song = L(14411) + L(4351), key = L(12689);
+		FileNameResolver.SetInt(song, 900);
+		FileNameResolver.SetString(key, "2");
+		ScoreStore.SetInt(song, 400);
+		ScoreStore.axq(key, "2");
+		ScoreStore.Save();
+		Open();
+		Run("tap L9891+1", "wait 1");
+		Assert.Equal(900, ScoreStore.GetInt(song));
+		Assert.Equal(0, ScoreStore.GetInt(L(14411) + "1"));
+	}
+
 	// The unlock takes the next song's price (1 coin) only when the coins cover it; otherwise the coins message shows.
 	[Theory]
 	[InlineData(0, 0, false)]
