@@ -207,7 +207,8 @@ public class menuMus : MonoBehaviour
       ar.yr(true);
     }
 
-    modeKey = FileNameResolver.GetString(ResourceBootstrap.LookupString(14900));
+    if (FileNameResolver.GetString(ResourceBootstrap.LookupString(14900)) != string.Empty)
+      modeKey = FileNameResolver.GetString(ResourceBootstrap.LookupString(14900));
     savedListVersion = FileNameResolver.GetString(ResourceBootstrap.LookupString(12689) + modeKey);
     storedListVersion = ScoreStore.axv(ResourceBootstrap.LookupString(12689) + modeKey);
     loginType = FileNameResolver.GetString(ResourceBootstrap.LookupString(12697));
@@ -397,7 +398,7 @@ public class menuMus : MonoBehaviour
     if (PlayerPrefs.GetFloat(ResourceBootstrap.LookupString(9367)) > 0f)
     {
       transform.position = new Vector3(0f, PlayerPrefs.GetFloat(ResourceBootstrap.LookupString(9367)), 0f);
-      GameObject.Find(ResourceBootstrap.LookupString(9800)).transform.position = new Vector3(0.5f, PlayerPrefs.GetFloat(ResourceBootstrap.LookupString(9367)) + 0.74f, 0f);
+      GameObject.Find(ResourceBootstrap.LookupString(9800)).transform.position = new Vector3(0.5f, PlayerPrefs.GetFloat(ResourceBootstrap.LookupString(9367)) * 0.1f + 0.74f, 0f);
     }
     GameObject.Find(ResourceBootstrap.LookupString(9935)).transform.position = new Vector3(0.5f, clampedY() * 0.1f + (-(lSize - rowOffset) * 0.25f + 0.62f), 0f);
 

@@ -160,8 +160,9 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		FileNameResolver.SetString(L(12697), L(12708));
 		FileNameResolver.SetInt(L(13116), anaId);
 		Open();
+		// The song's top list (the default style) holds Bia's synced score.
 		Run("tap L9891+0", "wait 3");
-		Assert.Null(Find(L(4528) + 0));
+		Assert.NotNull(Find(L(4528) + 0));
 		Run("click L10088", "wait 3");
 		GameObject row = Find(L(4528) + 0);
 		Assert.NotNull(row);
@@ -224,7 +225,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 	[InlineData("2", "2", 400, 400, "2")]
 	public void ListVersionRules_MenuCopiesLevelsWhenVersionsDiffer(string saved, string stored, int shown, int kept, string version)
 	{
-		string level = L(14411) + "1", key = L(12689);
+		string level = L(14411) + "1" + L(15300), key = L(12689) + L(15300);
 		FileNameResolver.SetInt(level, 700);
 		if (saved != "")
 			FileNameResolver.SetString(key, saved);
@@ -243,7 +244,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 	[Fact]
 	public void OpenRow_CopiesTheLevelUnderTheSongNumber()
 	{
-		string song = L(14411) + L(4351), key = L(12689);
+		string song = L(14411) + L(4351) + L(15300), key = L(12689) + L(15300);
 		FileNameResolver.SetInt(song, 900);
 		FileNameResolver.SetString(key, "2");
 		ScoreStore.SetInt(song, 400);
@@ -252,7 +253,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Open();
 		Run("tap L9891+1", "wait 1");
 		Assert.Equal(900, ScoreStore.GetInt(song));
-		Assert.Equal(0, ScoreStore.GetInt(L(14411) + "1"));
+		Assert.Equal(0, ScoreStore.GetInt(L(14411) + "1" + L(15300)));
 	}
 
 	// The unlock takes the next song's price (1 coin) only when the coins cover it; otherwise the coins message shows.
