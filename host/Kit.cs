@@ -31,7 +31,7 @@ public static class Kit
 		return go;
 	}
 
-	// Centre of a GUITexture's screen rectangle, or of the object's collider seen through Camera.main.
+	// Centre of a GUITexture's screen rectangle, or the object's position seen through Camera.main.
 	public static Vector2 ScreenPoint(GameObject go)
 	{
 		GUITexture t = Find<GUITexture>(go);
@@ -41,9 +41,7 @@ public static class Kit
 			Rect r = t.pixelInset;
 			return new Vector2(p.x * Screen.width + r.x + r.width / 2f, p.y * Screen.height + r.y + r.height / 2f);
 		}
-		Collider c = Find<Collider>(go);
-		Vector3 w = go.transform.position + (c != null ? Vector3.Scale(go.transform.lossyScale, c.center) : Vector3.zero);
-		Vector3 s = Camera.main.WorldToScreenPoint(w);
+		Vector3 s = Camera.main.WorldToScreenPoint(go.transform.position);
 		return new Vector2(s.x, s.y);
 	}
 

@@ -21,7 +21,6 @@ public class ContentDecryptor
 		}
 		catch (Exception)
 		{
-			output = string.Empty;
 		}
 	}
 }

@@ -5,10 +5,7 @@ public static class FolderChecker
 {
 	public static bool EnsureExists(string path)
 	{
-		if (!Directory.Exists(path))
-		{
-			Directory.CreateDirectory(path);
-		}
+		Directory.CreateDirectory(path);
 		return Directory.Exists(path);
 	}
 	

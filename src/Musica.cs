@@ -10,7 +10,6 @@ using System.Globalization;
 public class Musica : MonoBehaviour {
 	
 	private bool tocar;
-	private bool guitarra = true;
 	private float volume = 1f;
 	
 	/// <summary>
@@ -66,7 +65,6 @@ public class Musica : MonoBehaviour {
 	{
 		tocar = false;
 		audio.Stop();
-		audio.time = 0f;
 	}
 	
 	public void xd()
@@ -91,7 +89,6 @@ public class Musica : MonoBehaviour {
 	
 	public void xm(bool ligada)
 	{
-		guitarra = ligada;
-		audio.volume = guitarra ? volume : 0f;
+		audio.volume = ligada ? volume : 0f;
 	}
 }

@@ -48,7 +48,6 @@ namespace PathologicalGames
 				prefabOf[inst] = prefab;
 			}
 			inst.position = pos;
-			inst.rotation = rot;
 			inst.gameObject.SetActive(true);
 			return inst;
 		}

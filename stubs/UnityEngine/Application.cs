@@ -60,8 +60,8 @@ namespace UnityEngine
 		public static int width { get { return 1280; } }
 		public static int height { get { return 720; } }
 		public static int sleepTimeout { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
+		public static bool autorotateToLandscapeLeft { get; set; }
+		public static bool autorotateToLandscapeRight { get; set; }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 	}
 
@@ -104,14 +104,11 @@ namespace UnityEngine
 
 		static void Set(string key, string type, string value) { Prefs[key] = new[] { type, value }; }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { string v = Get(key, "i"); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
+		public static int GetInt(string key) { string v = Get(key, "i"); return v == null ? 0 : int.Parse(v, CultureInfo.InvariantCulture); }
 		public static void SetInt(string key, int value) { Set(key, "i", value.ToString(CultureInfo.InvariantCulture)); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { string v = Get(key, "f"); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
+		public static float GetFloat(string key) { string v = Get(key, "f"); return v == null ? 0f : float.Parse(v, CultureInfo.InvariantCulture); }
 		public static void SetFloat(string key, float value) { Set(key, "f", value.ToString("R", CultureInfo.InvariantCulture)); }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(key, "s") ?? defaultValue; }
+		public static string GetString(string key) { return Get(key, "s") ?? ""; }
 		public static void SetString(string key, string value) { Set(key, "s", value ?? ""); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); }
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }

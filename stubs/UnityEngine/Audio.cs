@@ -11,10 +11,8 @@ namespace UnityEngine
 		float[] data;
 		int ch, freq;
 
-		AudioClip(string name, float[] data, int channels, int frequency) { this.name = name; this.data = data; ch = channels; freq = frequency; }
-
 		// Interleaved samples, channels * lengthSamples of them.
-		internal static AudioClip FromData(string name, float[] data, int channels, int frequency) { return new AudioClip(name, data, channels, frequency); }
+		internal AudioClip(string name, float[] data, int channels, int frequency) { this.name = name; this.data = data; ch = channels; freq = frequency; }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{

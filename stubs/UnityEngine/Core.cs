@@ -22,16 +22,13 @@ namespace UnityEngine
 		public override bool Equals(object o) { return ReferenceEquals(this, o); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public static Object Instantiate(Object original) { return Clone(original, null, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
+		public static Object Instantiate(Object original) { return Clone(original, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position); }
 		public static void Destroy(Object obj) { if ((object)obj != null) Driver.toDestroy.Add(obj); }
 
-		public override string ToString() { return (this is Component && ((Component)this).go == null ? "" : name) + " (" + GetType().FullName + ")"; }
-
-		// Deep copy of an object with its children and components, as Unity copies serialized fields: public and
-		// [SerializeField] fields of scripts, the state of engine components; references into the copied hierarchy
-		// are pointed at the copies.
-		static Object Clone(Object original, Vector3? position, Quaternion rotation)
+		// Deep copy of an object with its children and components, as Unity copies serialized fields: public fields
+		// of scripts, the state of engine components; references into the copied hierarchy are pointed at the copies.
+		static Object Clone(Object original, Vector3? position)
 		{
 			if ((object)original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject;
@@ -43,7 +40,6 @@ namespace UnityEngine
 			foreach (var p in pairs) CopyFields(p.Key, p.Value, map);
 			root.name = src.name + "(Clone)";
 			root.transform.localPosition = position ?? src.transform.position;
-			if (position.HasValue) root.transform.rotation = rotation;
 			foreach (var p in pairs) if (p.Value is MonoBehaviour) Driver.TryAwake((MonoBehaviour)p.Value);
 			return original is Component ? map[original] : root;
 		}
@@ -74,7 +70,7 @@ namespace UnityEngine
 #pragma warning disable SYSLIB0050
 					if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
 #pragma warning restore SYSLIB0050
-					if (!engine && ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || !Serializable(f.FieldType))) continue;
+					if (!engine && (!f.IsPublic || !Serializable(f.FieldType))) continue;
 					f.SetValue(b, Remap(f.GetValue(a), map));
 				}
 			}
@@ -109,9 +105,6 @@ namespace UnityEngine
 			return v;
 		}
 	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
@@ -163,8 +156,6 @@ namespace UnityEngine
 		[NonSerialized] internal List<Component> comps = new List<Component>();
 		[NonSerialized] internal bool self = true, prefab;
 		Transform tr;
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name, params Type[] components)
 		{
@@ -278,7 +269,6 @@ namespace UnityEngine
 			get { return Norm(tparent == null ? le : tparent.eulerAngles + le); }
 			set { le = tparent == null ? value : value - tparent.eulerAngles; }
 		}
-		public Quaternion rotation { get; set; } = Quaternion.identity;
 		public Transform parent { get { return tparent; } set { SetParent(value); } }
 
 		public void Rotate(float xAngle, float yAngle, float zAngle) { le += new Vector3(xAngle, yAngle, zAngle); }

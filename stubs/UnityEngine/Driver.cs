@@ -51,7 +51,7 @@ namespace UnityEngine
 			keysDown.Clear(); keysUp.Clear(); nextDown.Clear(); nextUp.Clear(); codesDown.Clear(); nextCodes.Clear();
 			Acceleration = Vector3.zero; click = null; GuiButtons = new List<string>(); Log.Clear();
 			pendingLevel = null; Application.level = ""; Stopped = false;
-			Random.seed = 12345;
+			Random.rng = new System.Random(12345);
 			PlayerPrefs.loaded = false;
 			Camera.ResetMain();
 			UnityEngine.Advertisements.Advertisement.ReadyForTests = false;

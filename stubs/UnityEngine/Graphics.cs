@@ -112,9 +112,8 @@ namespace UnityEngine
 
 	public sealed class ParticleSystem : Component
 	{
-		public Color startColor { get; set; } = Color.white;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		public Color startColor { get; set; }
+		public void Play() { }
 	}
 
 	public sealed class Animator : Behaviour
@@ -148,13 +147,13 @@ namespace UnityEngine
 	public sealed class GUIText : Behaviour
 	{
 		public string text { get; set; } = "";
-		public Color color { get; set; } = Color.white;
+		public Color color { get; set; }
 	}
 
 	public sealed class TextMesh : Component
 	{
 		public string text { get; set; } = "";
-		public Color color { get; set; } = Color.white;
+		public Color color { get; set; }
 	}
 
 	// One fixed orthographic camera at (0, 0, -10) looking along +z, 8 world units from the middle to the top of its
@@ -212,22 +211,17 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
-	// A box (center and size in the object's space, scaled with it, rotation ignored), like Unity's BoxCollider.
+	// A box around the object's position (size in the object's space, scaled with it, rotation ignored), like Unity's BoxCollider.
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
-		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
 	}
 
 	public static class Physics
 	{
-		// The nearest enabled collider of an active scene object whose box the ray passes through.
+		// The nearest collider of an active scene object whose box the ray passes through.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
@@ -238,14 +232,13 @@ namespace UnityEngine
 				foreach (var comp in g.comps)
 				{
 					Collider c = comp as Collider;
-					if (c == null || !c.enabled) continue;
-					Vector3 s = g.transform.lossyScale;
-					Vector3 mid = g.transform.position + Vector3.Scale(s, c.center), half = Vector3.Scale(s, c.size) / 2f;
+					if (c == null) continue;
+					Vector3 mid = g.transform.position, half = Vector3.Scale(g.transform.lossyScale, c.size) / 2f;
 					float t;
 					if (Hit(ray, mid, half, out t) && t < best)
 					{
 						best = t;
-						hitInfo = new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t };
+						hitInfo = new RaycastHit { collider = c };
 					}
 				}
 			}

@@ -31,14 +31,14 @@ namespace UnityEngine.UI
 
 	public abstract class Graphic : MonoBehaviour
 	{
-		public Color color { get; set; } = Color.white;
+		public Color color { get; set; }
 		public Material material { get; set; }
 	}
 
 	public class Text : Graphic
 	{
 		public string text { get; set; } = "";
-		public int fontSize { get; set; } = 14;
+		public int fontSize { get; set; }
 	}
 
 	public class Image : Graphic
@@ -60,7 +60,7 @@ namespace UnityEngine.UI
 	public class Selectable : MonoBehaviour
 	{
 		public bool interactable { get; set; } = true;
-		public ColorBlock colors { get; set; } = new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f) };
+		public ColorBlock colors { get; set; } = new ColorBlock { normalColor = Color.white };
 	}
 
 	public class Button : Selectable
@@ -75,6 +75,6 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : MonoBehaviour
 	{
-		public bool vertical { get; set; } = true;
+		public bool vertical { get; set; }
 	}
 }

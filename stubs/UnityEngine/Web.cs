@@ -77,7 +77,7 @@ namespace UnityEngine
 			{
 				Debug.LogError("GetAudioClip: " + e.Message);
 			}
-			audioClip = AudioClip.FromData("", samples.ToArray(), channels, frequency);
+			audioClip = new AudioClip("", samples.ToArray(), channels, frequency);
 			return audioClip;
 		}
 
