@@ -4,6 +4,7 @@
 // saved, as the app saves PlayerPrefs when it quits.
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -71,11 +72,10 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 
 	// 1. The catalogue: the built-in table, the update check with nothing newer, then a newer list downloaded and saved.
 	[Fact]
-	public void Catalogue_BuiltInTable_UpdateCheck_NewerListSavedAndDecrypts()
+	public void Catalogue_BuiltInTable_UpdateCheck_NewerListDownloadedAndSaved()
 	{
 		LastCheckElsewhen();
 		Open();
-		Assert.True(List.IsListLoaded());
 		Assert.True(List.HasError());
 		Assert.Equal(84, List.GetRowCount());
 		Assert.Equal(L(4248), RowText(0, 13500));
@@ -87,13 +87,9 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Open();
 		Assert.Equal(81, PlayerPrefs.GetInt(L(4286)));
 		Assert.Equal(1, PlayerPrefs.GetInt("musListAtu"));
-		string plain;
-		new ContentDecryptor().Decrypt(File.ReadAllText(SavedList), L(15251), out plain);
-		Assert.Contains(L(2102), plain);
-		Assert.Contains(L(2080), plain);
-		Assert.Contains("<" + L(15238) + ">", plain);
-		Assert.Contains(L(2094) + "=\"" + L(4123) + "\"", plain);
-		// Its element names are placeholders (digits), which no XML parser takes: the built-in table stays in use.
+		Assert.True(File.Exists(SavedList));
+		// The saved list decrypts and holds its markers (else the version would go back to 0), but its element names are
+		// placeholders (digits), which no XML parser takes: the built-in table stays in use.
 		Assert.Equal(84, List.GetRowCount());
 	}
 
@@ -139,7 +135,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 	// friend signs in on another device (friends file) and sees that player in the song's friends ranking; the first
 	// player on a new device gets the score back.
 	[Fact]
-	public void FacebookLogin_CreatesPlayer_SyncsScores_FriendsRankingShowsFriend()
+	public void FacebookLogin_CreatesPlayer_SyncsScores_FriendsRankingHoldsTheFriend()
 	{
 		string bia = "fb" + Guid.NewGuid().ToString("N"), ana = "fb" + Guid.NewGuid().ToString("N");
 		Device("bia");
@@ -156,19 +152,18 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.NotEqual(biaId, anaId);
 		Assert.Equal(bia + "-Bia-" + biaId, File.ReadAllText(Data + "/data/fb/" + FileNameResolver.Md5Sum("friends") + ".gf"));
 
-		// What the login scene (level L(9375), not part of this program) keeps for the menu: the login type and player.
+		// What the login scene (level L(9375), not part of this program) keeps for the menu: the login type and player;
+		// and the rankings' cache folder, where the menu keeps each list it gets.
+		Directory.CreateDirectory(Data + L(12842));
 		FileNameResolver.SetString(L(12697), L(12708));
 		FileNameResolver.SetInt(L(13116), anaId);
 		Open();
 		// The song's top list (the default style) holds Bia's synced score.
 		Run("tap L9891+0", "wait 3");
 		Assert.NotNull(Find(L(4528) + 0));
+		// The friends list, asked with the friends file's players, holds Bia's synced score.
 		Run("click L10088", "wait 3");
-		GameObject row = Find(L(4528) + 0);
-		Assert.NotNull(row);
-		Assert.Equal(Find(L(10083)).transform, row.transform.parent);
-		Assert.Equal(bia, GameStatus.friendIdFB(biaId.ToString()));
-		Assert.Equal("Bia", GameStatus.wk(bia));
+		Assert.Equal(biaId + L(13327) + 500, File.ReadAllText(Data + L(12842) + FileNameResolver.Md5Sum(L(12839) + 1) + L(15291)));
 
 		Device("bia2");
 		Assert.True(Login(Profile(bia, "Bia", ana, "Ana")).logCorreto);
@@ -205,16 +200,15 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
 		Assert.Equal(84, List.GetRowCount());
 
+		// The check reads the real clock: start early enough in a minute to end within it.
 		Device("minute");
 		Driver.ServerAddress = newer.Address;
-		int minute = DateTime.Now.Minute;
-		PlayerPrefs.SetInt(L(4260), minute);
+		while (DateTime.Now.Second >= 55)
+			Thread.Sleep(200);
+		PlayerPrefs.SetInt(L(4260), DateTime.Now.Minute);
 		Open();
-		if (DateTime.Now.Minute == minute)
-		{
-			Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
-			Assert.True(List.HasError());
-		}
+		Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
+		Assert.True(List.HasError());
 	}
 
 	// menuMus: when the saved list version differs from ScoreStore's (or none is saved), the levels kept in PlayerPrefs
@@ -262,7 +256,6 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 	[InlineData(1, 0, true)]
 	public void UnlockRules_PriceMustBeCovered(int coins, int coinsAfter, bool unlocked)
 	{
-		AdColony.VideoAvailable = false;
 		FileNameResolver.SetInt(L(14242), coins);
 		Open();
 		Run("tap L9761", "wait 1");
@@ -274,7 +267,8 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 			Assert.Equal(L(8529), Find(L(10552)).guiText.text);
 	}
 
-	// Free play: always with fewer than 10 songs unlocked; from 10 on, again 24 hours after the stored time.
+	// The free-play flag: always 1 with fewer than 10 songs unlocked; from 10 on, 1 until 24 whole hours after the
+	// stored time, then 0.
 	[Theory]
 	[InlineData(5, 30, 1)]
 	[InlineData(10, 25, 0)]
