@@ -129,6 +129,10 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.Equal(L(11365), Application.loadedLevelName);
 		Assert.Equal(int.Parse(L(4123)), PlayerPrefs.GetInt(L(13500)));
 		Assert.Equal(1, PlayerPrefs.GetInt(L(13479)));
+		// The downloaded song plays: its chart is loaded and the song clock runs.
+		Assert.True(Find("GameController").GetComponent<Chart>().ma());
+		Musica music = Find("GameController").GetComponent<Musica>();
+		Assert.True(Driver.RunUntil(() => music.xf() > 2f, 10));
 	}
 
 	// 4. Facebook login and score sync: a player with a score signs in (created on the server, the score uploaded); a
