@@ -9,20 +9,6 @@ public static class GameScene
 {
 	static string L(int id) { return Kit.L(id); }
 
-	static GameObject Anim(string name, GameObject parent = null)
-	{
-		GameObject go = Kit.Obj(name, parent);
-		Kit.Add<Animator>(go);
-		return go;
-	}
-
-	static GameObject Button(string name, float vx, float vy, GameObject parent = null)
-	{
-		GameObject go = Kit.GuiButton(name, vx, vy, parent);
-		Kit.Add<Animator>(go);
-		return go;
-	}
-
 	static GameObject Part(string name, GameObject parent, Vector3 local)
 	{
 		GameObject go = Kit.Obj(name, parent);
@@ -72,7 +58,7 @@ public static class GameScene
 			Kit.Add<SpriteRenderer>(Part(L(botoes[i]), pista, new Vector3(botaoX[i], 0.031f, -12f)));
 			Kit.Add<SpriteRenderer>(Part(L(pressionados[i]), pista, new Vector3(botaoX[i], 0.032f, -12f)));
 			// The lane-end effect; GameController places its parent.
-			Anim(L(15020) + (i + 1) + L(14993), Kit.Obj("final" + (i + 1)));
+			Kit.Animated(L(15020) + (i + 1) + L(14993), Kit.Obj("final" + (i + 1)));
 		}
 		foreach (int id in new[] { 14869, 14877, 14853, 14861, 14965, 14973, 14949 })
 			Kit.Add<Renderer>(Kit.Obj(L(id), pista));
@@ -81,14 +67,14 @@ public static class GameScene
 
 		// Scenery and HUD objects GameController finds. The two stickers sit in the upper corner zones that start star
 		// power when touched.
-		Anim(L(13609));
+		Kit.Animated(L(13609));
 		GameObject fundo = Kit.Obj(L(15078));
 		Kit.Add<Renderer>(fundo).material = Mat("fundo");
 		Kit.Obj(L(15196));
-		Anim(L(15084));
-		Kit.Add<Renderer>(Anim(L(15066)));
-		Anim(L(15040)).transform.position = new Vector3(-6f, 1.3f, 0f);
-		Anim(L(15054)).transform.position = new Vector3(6f, 1.5f, 0f);
+		Kit.Animated(L(15084));
+		Kit.Add<Renderer>(Kit.Animated(L(15066)));
+		Kit.Animated(L(15040)).transform.position = new Vector3(-6f, 1.3f, 0f);
+		Kit.Animated(L(15054)).transform.position = new Vector3(6f, 1.5f, 0f);
 		foreach (int id in new[] { 13816, 13794, 13802, 13778, 14990, 13844, 13825 })
 			Kit.Obj(L(id));
 		GameObject msgCombo = Kit.Obj(L(14981));
@@ -113,29 +99,29 @@ public static class GameScene
 		AudioSource som = Kit.Add<AudioSource>(Kit.Obj("audioSrc"));
 		GameObject pausa = Kit.Obj("pauseControl");
 		Kit.Add<Animator>(Kit.GuiText(L(12787), pausa));
-		Anim(L(13655), pausa);
+		Kit.Animated(L(13655), pausa);
 		GameObject pagina = Kit.Obj(L(12678), pausa);
 		GameObject botoesPausa = Kit.Obj(L(11669), pagina);
-		Button(L(13695), 0.5f, 0.8f, botoesPausa);
-		Button(L(13597), 0.5f, 0.62f, botoesPausa);
-		Button(L(13686), 0.5f, 0.44f, botoesPausa);
-		Button(L(13672), 0.5f, 0.26f, botoesPausa);
+		Kit.AnimatedButton(L(13695), 0.5f, 0.8f, botoesPausa);
+		Kit.AnimatedButton(L(13597), 0.5f, 0.62f, botoesPausa);
+		Kit.AnimatedButton(L(13686), 0.5f, 0.44f, botoesPausa);
+		Kit.AnimatedButton(L(13672), 0.5f, 0.26f, botoesPausa);
 		foreach (int id in new[] { 14324, 14309, 14292 })
-			Anim(L(id), pagina);
-		Button(L(14237), 1.3f, 0.8f, pagina);
+			Kit.Animated(L(id), pagina);
+		Kit.AnimatedButton(L(14237), 1.3f, 0.8f, pagina);
 		Kit.GuiText(L(13761), pagina);
-		Button(L(14274), 1.7f, 0.8f, pagina);
+		Kit.AnimatedButton(L(14274), 1.7f, 0.8f, pagina);
 		Kit.GuiText(L(14889), pagina);
 		Kit.GuiText("valor sinc", pagina);
 		foreach (bool mais in new[] { false, true })
 		{
-			botaoSinc b = Kit.Add<botaoSinc>(Button(mais ? "botaoSincMais" : "botaoSincMenos", mais ? 1.7f : 1.3f, 0.5f, pagina));
+			botaoSinc b = Kit.Add<botaoSinc>(Kit.AnimatedButton(mais ? "botaoSincMais" : "botaoSincMenos", mais ? 1.7f : 1.3f, 0.5f, pagina));
 			b.mais = mais;
 			b.audioSrc = som.gameObject;
 			b.som = Kit.Clip("sinc");
 		}
-		Button(L(14217), 1.5f, 0.2f, pagina);
-		Button(L(14136), 1.2f, 0.2f, pagina);
+		Kit.AnimatedButton(L(14217), 1.5f, 0.2f, pagina);
+		Kit.AnimatedButton(L(14136), 1.2f, 0.2f, pagina);
 
 		// The results screen: its texts in the group GameController slides in, and its buttons (placed by the game).
 		GameObject fim = Kit.Obj("finalScreen");
@@ -143,10 +129,10 @@ public static class GameScene
 		foreach (int id in new[] { 14096, 14083, 14094, 13944, 13921, 13934, 13910, 13917, 13897, 12727 })
 			Kit.GuiText(L(id), resultado);
 		Kit.GuiText(L(14244), fim).transform.position = new Vector3(0.73f, 0.8f, 0.6f);
-		Button(L(13391), 1.73f, 0.58f, fim);
-		Button(L(14261), 0.73f, 0.58f, fim);
-		Button(L(13637), 1.73f, 0.65f, fim);
-		Button(L(13494), 1.73f, 0.65f, fim);
+		Kit.AnimatedButton(L(13391), 1.73f, 0.58f, fim);
+		Kit.AnimatedButton(L(14261), 0.73f, 0.58f, fim);
+		Kit.AnimatedButton(L(13637), 1.73f, 0.65f, fim);
+		Kit.AnimatedButton(L(13494), 1.73f, 0.65f, fim);
 
 		// Prefabs: the note with its head, the hold trail, the end-of-song message, the background movie.
 		Mesh[] notaMesh = { new Mesh { name = "nota" }, new Mesh { name = "notaSP" } };

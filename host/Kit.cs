@@ -1,4 +1,7 @@
-// Host helpers: build scene objects the way Unity's scene files would hold them (names, engine components, places).
+// Host helpers: build scene objects the way Unity's scene files would hold them (names, engine components, places);
+// find files of the repository.
+using System;
+using System.IO;
 using UnityEngine;
 
 public static class Kit
@@ -24,6 +27,22 @@ public static class Kit
 		return go;
 	}
 
+	// An object with an Animator (the scripts play its states).
+	public static GameObject Animated(string name, GameObject parent = null)
+	{
+		GameObject go = Obj(name, parent);
+		Add<Animator>(go);
+		return go;
+	}
+
+	// A GuiButton with an Animator.
+	public static GameObject AnimatedButton(string name, float vx, float vy, GameObject parent = null)
+	{
+		GameObject go = GuiButton(name, vx, vy, parent);
+		Add<Animator>(go);
+		return go;
+	}
+
 	public static GameObject GuiText(string name, GameObject parent = null)
 	{
 		GameObject go = Obj(name, parent);
@@ -37,12 +56,20 @@ public static class Kit
 		GUITexture t = Find<GUITexture>(go);
 		if (t != null)
 		{
-			Vector3 p = go.transform.position;
-			Rect r = t.pixelInset;
-			return new Vector2(p.x * Screen.width + r.x + r.width / 2f, p.y * Screen.height + r.y + r.height / 2f);
+			Rect r = t.GetScreenRect();
+			return new Vector2(r.x + r.width / 2f, r.y + r.height / 2f);
 		}
 		Vector3 s = Camera.main.WorldToScreenPoint(go.transform.position);
 		return new Vector2(s.x, s.y);
+	}
+
+	// The repository file or folder at `path`, found from the program's folder upwards; null if there is none.
+	public static string RepoFile(string path)
+	{
+		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			if (File.Exists(Path.Combine(d.FullName, path)) || Directory.Exists(Path.Combine(d.FullName, path)))
+				return Path.Combine(d.FullName, path);
+		return null;
 	}
 
 	// The component if the object has it; never adds one (GetComponent adds missing engine components).

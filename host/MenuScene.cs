@@ -11,12 +11,7 @@ public static class MenuScene
 {
 	static string L(int id) { return Kit.L(id); }
 
-	static GameObject Anim(int id, GameObject parent = null)
-	{
-		GameObject go = Kit.Obj(L(id), parent);
-		Kit.Add<Animator>(go);
-		return go;
-	}
+	static GameObject Anim(int id, GameObject parent = null) { return Kit.Animated(L(id), parent); }
 
 	// A GUITexture whose place is all in its pixelInset, for the ones the scripts show at position 0 and hide at x 1.
 	static GameObject Placed(int id, float vx, float vy)
@@ -54,8 +49,8 @@ public static class MenuScene
 		// that scroll with the list, texts.
 		Kit.GuiButton(L(8617), 0.92f, 0.85f);
 		Kit.GuiButton(L(8636), 0.92f, 0.7f);
-		Kit.Add<Animator>(Kit.GuiButton(L(8202), 0.92f, 0.55f));
-		Kit.Add<Animator>(Kit.GuiButton(L(8311), 0.92f, 0.4f));
+		Kit.AnimatedButton(L(8202), 0.92f, 0.55f);
+		Kit.AnimatedButton(L(8311), 0.92f, 0.4f);
 		Kit.Add<Animator>(Placed(9761, 0.92f, 0.25f));
 		Kit.GuiButton(L(8630), 0.08f, 0.9f);
 		Kit.GuiButton(L(8288), 0.5f, 0.95f);
@@ -81,10 +76,10 @@ public static class MenuScene
 		Anim(7614, msg);
 		Kit.GuiText(L(7198), msg);
 		Kit.Add<GUITexture>(Kit.Obj(L(5428), msg)).enabled = false;
-		Kit.Add<Animator>(Kit.GuiButton(L(12061), 0.5f, 0.3f, msg));
-		Kit.Add<Animator>(Kit.GuiButton(L(12040), 0.3f, 0.3f, msg));
-		Kit.Add<Animator>(Kit.GuiButton(L(5553), 0.7f, 0.3f, msg));
-		Kit.Add<Animator>(Kit.GuiButton(L(12146), 0.5f, 0.45f, msg));
+		Kit.AnimatedButton(L(12061), 0.5f, 0.3f, msg);
+		Kit.AnimatedButton(L(12040), 0.3f, 0.3f, msg);
+		Kit.AnimatedButton(L(5553), 0.7f, 0.3f, msg);
+		Kit.AnimatedButton(L(12146), 0.5f, 0.45f, msg);
 		msg.transform.position = new Vector3(1f, 0f, 0f);
 
 		GameObject opts = Kit.Obj(L(10265));
@@ -114,8 +109,7 @@ public static class MenuScene
 		Kit.Add<Collider>(backdrop).size = new Vector3(40f, 20f, 0.1f);
 
 		// The ranking panel (UI): song and overall sections with their play buttons, tabs, header, the scrolled list.
-		GameObject rank = Kit.Obj("rankPainelGO");
-		Kit.Add<Animator>(rank);
+		GameObject rank = Kit.Animated("rankPainelGO");
 		GameObject song = Anim(9995, rank);
 		UI<Text>(7663, song);
 		UI<Text>(7643, song);

@@ -177,21 +177,13 @@ public static class HostApp
 		catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
 	}
 
-	static bool Shown(GameObject go)
-	{
-		for (Transform t = go.transform; t != null; t = t.parent)
-			if (!t.gameObject.activeSelf)
-				return false;
-		return true;
-	}
-
 	// The level and every visible GUIText, Text and TextMesh with its object's name; the GUI buttons of the last OnGUI.
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder("screen, level " + Application.loadedLevelName + "\n");
-		foreach (GameObject go in Driver.Objects.ToList())
+		foreach (GameObject go in Driver.Objects)
 		{
-			if (!Shown(go))
+			if (!go.activeInHierarchy)
 				continue;
 			GUIText g = Kit.Find<GUIText>(go);
 			Text u = Kit.Find<Text>(go);
@@ -212,8 +204,7 @@ public static class HostApp
 			Console.WriteLine("usage: Host <" + "menu|game|bonus|calibration|sync|sync2|music|video|video-sphere> [input script]");
 			return 2;
 		}
-		Setup();
-		if (!Scenes.ContainsKey(args[0]) || !Open(args[0]))
+		if (!Open(args[0]))
 		{
 			Console.WriteLine("unknown scene " + args[0]);
 			return 2;

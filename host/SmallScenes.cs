@@ -1,5 +1,4 @@
 // Host scenes: the bonus alignment, latency calibration, the two sync checks, the music controls and the video samples.
-using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,20 +12,6 @@ public static class SmallScenes
 		return go;
 	}
 
-	static GameObject Button(string name, float vx, float vy)
-	{
-		GameObject go = Kit.GuiButton(name, vx, vy);
-		Kit.Add<Animator>(go);
-		return go;
-	}
-
-	static GameObject Animated(string name)
-	{
-		GameObject go = Kit.Obj(name);
-		Kit.Add<Animator>(go);
-		return go;
-	}
-
 	// AudioWaveFormVisualizer: three waveform panels, the loader's art (musSincText), prompts, buttons and the slider.
 	public static void Bonus()
 	{
@@ -37,13 +22,13 @@ public static class SmallScenes
 			Kit.GuiText(Kit.L(id));
 		Kit.Add<Animator>(Kit.GuiText(Kit.L(10552)));
 		Kit.Obj(Kit.L(8216));
-		Animated(Kit.L(8194));
+		Kit.Animated(Kit.L(8194));
 		Kit.Obj(Kit.L(11083));
 		Kit.Add<GUITexture>(Kit.Obj(Kit.L(1372)));
 		Kit.Obj(Kit.L(1995)).transform.position = new Vector3(0.5f, 0f, 0f);
-		Button(Kit.L(12061), 0.5f, 0.35f);
-		Button(Kit.L(1987), 0.85f, 0.85f);
-		Button(Kit.L(1363), 0.85f, 0.65f);
+		Kit.AnimatedButton(Kit.L(12061), 0.5f, 0.35f);
+		Kit.AnimatedButton(Kit.L(1987), 0.85f, 0.85f);
+		Kit.AnimatedButton(Kit.L(1363), 0.85f, 0.65f);
 		GameObject art = Kit.Obj(Kit.L(1381));
 		Kit.Add<GUITexture>(art);
 		Kit.Add<musSincText>(art);
@@ -64,9 +49,9 @@ public static class SmallScenes
 			Kit.GuiText(n);
 		foreach (string n in new[] { "miriS", "atj1", "atj2", "Ataj" })
 			Kit.Obj(n);
-		Button("botajust", 0.5f, 0.45f);
-		Button("sair", 0.25f, 0.15f);
-		Button("SairAjust", 0.75f, 0.15f);
+		Kit.AnimatedButton("botajust", 0.5f, 0.45f);
+		Kit.AnimatedButton("sair", 0.25f, 0.15f);
+		Kit.AnimatedButton("SairAjust", 0.75f, 0.15f);
 		GameObject go = Kit.Obj("ajustaAudio");
 		Kit.Add<AudioSource>(go).clip = Kit.Clip("beat");
 		Kit.Add<ScreenFade>(go);
@@ -77,8 +62,8 @@ public static class SmallScenes
 	public static void Sync()
 	{
 		Kit.Obj("bolinhaSyn");
-		Animated("setaPos");
-		Animated("setaNeg");
+		Kit.Animated("setaPos");
+		Kit.Animated("setaNeg");
 		Kit.GuiButton("setaPos1", 0.75f, 0.5f);
 		Kit.GuiButton("setaNeg1", 0.25f, 0.5f);
 		Text("valoratua", "0");
@@ -112,17 +97,8 @@ public static class SmallScenes
 		Kit.Add<iOSMusicGUI>(Kit.Obj("iOSMusicGUI"));
 	}
 
-	// The placeholder video shipped in host/data, found from the program's folder upwards.
-	public static string SampleVideo()
-	{
-		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-		{
-			string f = Path.Combine(d.FullName, "host", "data", "sample_video.mp4");
-			if (File.Exists(f))
-				return f;
-		}
-		return null;
-	}
+	// The placeholder video shipped in host/data.
+	public static string SampleVideo() { return Kit.RepoFile(Path.Combine("host", "data", "sample_video.mp4")); }
 
 	static MediaPlayerCtrl Player(GameObject go)
 	{

@@ -22,9 +22,8 @@ public class GameTests : SceneTest
 	// The chart and the MP3 where menuMus's download saves them, and the values the menu and the login leave for the game.
 	void Install(string chart, bool loggedIn = true)
 	{
-		string prefix = Application.persistentDataPath + L(15280);
-		File.Copy(ServerFixture.RepoFile("tests/data/game/" + chart), prefix + FileNameResolver.Md5Sum(L(14411) + Song + Style) + L(15291), true);
-		File.Copy(ServerFixture.RepoFile("tests/data/game/song.mp3"), prefix + FileNameResolver.Md5Sum(L(14411) + Song) + L(15291), true);
+		File.Copy(ServerFixture.RepoFile("tests/data/game/" + chart), SavedFile(L(14411) + Song + Style), true);
+		File.Copy(ServerFixture.RepoFile("tests/data/game/song.mp3"), SavedFile(L(14411) + Song), true);
 		FileNameResolver.SetInt(L(13500), Song);
 		FileNameResolver.SetInt(L(13479), 1);
 		FileNameResolver.SetInt(L(13623), 0);

@@ -16,13 +16,7 @@ public class ServerFixture : IDisposable
 	readonly Process server;
 
 	// The repository file at `path`, found from the test folder upwards.
-	public static string RepoFile(string path)
-	{
-		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-			if (File.Exists(Path.Combine(d.FullName, path)) || Directory.Exists(Path.Combine(d.FullName, path)))
-				return Path.Combine(d.FullName, path);
-		throw new FileNotFoundException(path);
-	}
+	public static string RepoFile(string path) { return Kit.RepoFile(path) ?? throw new FileNotFoundException(path); }
 
 	public ServerFixture() : this(RepoFile(Path.Combine("stubs", "GameServer", "songs"))) { }
 
@@ -63,20 +57,25 @@ public class ServerFixture : IDisposable
 // beside the data folder), the server's address, the host's environment; PlayerPrefs start empty.
 public abstract class SceneTest : IClassFixture<ServerFixture>, IDisposable
 {
-	protected readonly string Root, Data;
+	protected readonly string Root;
 
 	protected SceneTest(ServerFixture server)
 	{
 		Root = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
-		Data = Path.Combine(Root, "data");
-		Directory.CreateDirectory(Data);
-		Driver.DataPath = Data;
+		Driver.DataPath = Path.Combine(Root, "data");
+		Directory.CreateDirectory(Driver.DataPath);
 		Driver.ServerAddress = server.Address;
 		HostApp.Setup();
 		Driver.Reset();
 	}
 
 	protected static string L(int id) { return ResourceBootstrap.LookupString(id); }
+
+	// The data folder now (a test may switch to another device's).
+	protected static string Data { get { return Application.persistentDataPath; } }
+
+	// The file the game saves under `key`, as menuMus's download names it.
+	protected static string SavedFile(string key) { return Data + L(15280) + FileNameResolver.Md5Sum(key) + L(15291); }
 
 	protected static void Run(params string[] lines) { HostApp.RunScript(lines); }
 

@@ -23,8 +23,6 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 
 	static GameObject Menu { get { return Find(L(9925)); } }
 	static musListX List { get { return Menu.GetComponent<musListX>(); } }
-	static string Data { get { return Application.persistentDataPath; } }
-	static string SavedFile(string key) { return Data + L(15280) + FileNameResolver.Md5Sum(key) + L(15291); }
 	static string SavedList { get { return SavedFile(L(4243)); } }
 	static string RowText(int row, int part) { return Find(L(9891) + row).transform.Find(L(part)).GetComponent<TextMesh>().text; }
 

@@ -15,12 +15,6 @@ public class SmallScenesTests : SceneTest
 
 	static string Text(string name) { return Find(name).guiText.text; }
 
-	static void Touch(string name, TouchPhase phase)
-	{
-		Driver.SetTouches(new Touch(Kit.ScreenPoint(Find(name)), phase, Vector2.zero));
-		Driver.Step();
-	}
-
 	// The latency the calibration saves for taps `frames` after the beats: the mean lead minus 0.166 s, in 1/48 s.
 	static int Steps(int frames) { return (int)Math.Round((frames * Driver.FrameStep - 0.166) * 48); }
 
@@ -38,8 +32,7 @@ public class SmallScenesTests : SceneTest
 		for (int i = 0; i < offsets.Count; i++)
 		{
 			Driver.Step(offsets[i] - 1);
-			Touch("botajust", TouchPhase.Began);
-			Touch("botajust", TouchPhase.Ended);
+			Run("tap botajust");
 			if (i == offsets.Count - 1)
 				break;
 			Assert.True(Driver.RunUntil(() => !beat.isPlaying, 1));
@@ -165,7 +158,7 @@ public class SmallScenesTests : SceneTest
 	// (15 s panels, marks at 0).
 	const int Song = 1001;
 
-	string DataFile { get { return Data + L(15280) + FileNameResolver.Md5Sum(L(14411) + Song + L(14415)) + L(15291); } }
+	static string DataFile { get { return SavedFile(L(14411) + Song + L(14415)); } }
 
 	static string ArtFile(string variant) { return Application.persistentDataPath + "/" + FileNameResolver.Md5Sum("mask/" + Song + ".png" + variant) + ".png"; }
 

@@ -212,9 +212,7 @@ static class GameServer
 
 	static void Record(Player p, string song, string style, int score)
 	{
-		int old;
-		p.Best.TryGetValue(song + "\n" + style, out old);
-		if (score > old)
+		if (score > Best(p, song, style))
 		{
 			p.Best[song + "\n" + style] = score;
 			p.Rev++;

@@ -178,6 +178,8 @@ namespace UnityEngine
 		{
 			get { Transform t = tr; while (t.parent != null) t = t.parent; return !t.go.prefab && !destroyed; }
 		}
+		// A scene object (not a prefab, not destroyed) that is active: what Find, Raycast and the callbacks see.
+		internal bool live { get { return inScene && activeInHierarchy; } }
 
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
@@ -239,11 +241,10 @@ namespace UnityEngine
 			string[] parts = name.Trim('/').Split('/');
 			foreach (var g in Driver.scene)
 			{
-				if (g.destroyed || !g.inScene || !g.activeInHierarchy) continue;
 				Transform t = g.tr;
 				int i = parts.Length - 1;
 				while (i >= 0 && t != null && t.go.name == parts[i]) { t = t.parent; i--; }
-				if (i < 0 && (!rooted || t == null)) return g;
+				if (i < 0 && (!rooted || t == null) && g.live) return g;
 			}
 			return null;
 		}

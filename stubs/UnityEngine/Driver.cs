@@ -60,7 +60,8 @@ namespace UnityEngine
 		public static bool LoadLevel(string name)
 		{
 			pendingLevel = null;
-			foreach (var g in scene.ToArray()) if (g.inScene) { Kill(g); scene.Remove(g); }
+			foreach (var g in scene) if (g.inScene) Kill(g);
+			scene.RemoveAll(g => g.destroyed);
 			scripts.RemoveAll(s => s.destroyed); sources.RemoveAll(s => s.destroyed);
 			coroutines.Clear(); toDestroy.Clear();
 			Application.level = name;
@@ -120,22 +121,22 @@ namespace UnityEngine
 				touches = nextTouches ?? new Touch[0]; nextTouches = null;
 				Swap(ref keysDown, ref nextDown); Swap(ref keysUp, ref nextUp); Swap(ref codesDown, ref nextCodes);
 				foreach (var a in sources.ToArray()) if (!a.destroyed) a.Advance(FrameStep);
-				foreach (var s in scripts.ToArray()) if (Live(s) && !s.awoken) TryAwake(s);
+				foreach (var s in scripts.ToArray()) TryAwake(s);
 				foreach (var s in scripts.ToArray())
-					if (Live(s) && s.awoken && !s.started && s.enabled) { s.started = true; Call(s, START); }
+					if (!s.started && s.awoken && s.enabled && Live(s)) { s.started = true; Call(s, START); }
 				inFixed = true;
 				while (fixedTime + 0.02 <= time + 1e-9)
 				{
 					fixedTime += 0.02;
-					foreach (var s in scripts.ToArray()) if (Live(s) && s.started && s.enabled) Call(s, FIXED);
+					foreach (var s in scripts.ToArray()) if (Running(s)) Call(s, FIXED);
 				}
 				inFixed = false;
-				foreach (var s in scripts.ToArray()) if (Live(s) && s.started && s.enabled) Call(s, UPDATE);
+				foreach (var s in scripts.ToArray()) if (Running(s)) Call(s, UPDATE);
 				ResumeCoroutines();
 				guiNow = new List<string>();
 				bool drew = false;
 				foreach (var s in scripts.ToArray())
-					if (Live(s) && s.started && s.enabled && Methods(s.GetType())[ONGUI] != null) { drew = true; Call(s, ONGUI); }
+					if (Running(s) && Methods(s.GetType())[ONGUI] != null) { drew = true; Call(s, ONGUI); }
 				GuiButtons = guiNow;
 				if (drew) click = null;
 				guiNow = null;
@@ -167,7 +168,13 @@ namespace UnityEngine
 
 		static bool Live(MonoBehaviour s)
 		{
-			return !s.destroyed && !s.go.destroyed && s.go.inScene && s.go.activeInHierarchy;
+			return !s.destroyed && s.go.live;
+		}
+
+		// Started, enabled and live: gets FixedUpdate, Update and OnGUI.
+		static bool Running(MonoBehaviour s)
+		{
+			return s.started && s.enabled && Live(s);
 		}
 
 		internal static void TryAwake(MonoBehaviour s)

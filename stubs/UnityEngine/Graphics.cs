@@ -135,12 +135,16 @@ namespace UnityEngine
 		public Rect pixelInset { get; set; }
 
 		// The rectangle at transform.position (viewport 0..1 times the screen size) plus pixelInset.
-		public bool HitTest(Vector3 screenPosition)
+		public Rect GetScreenRect()
 		{
-			if (!enabled || !gameObject.activeInHierarchy) return false;
 			Vector3 p = transform.position;
 			Rect r = pixelInset;
-			return new Rect(p.x * Screen.width + r.x, p.y * Screen.height + r.y, r.width, r.height).Contains(screenPosition);
+			return new Rect(p.x * Screen.width + r.x, p.y * Screen.height + r.y, r.width, r.height);
+		}
+
+		public bool HitTest(Vector3 screenPosition)
+		{
+			return enabled && gameObject.activeInHierarchy && GetScreenRect().Contains(screenPosition);
 		}
 	}
 
@@ -228,7 +232,7 @@ namespace UnityEngine
 			float best = float.PositiveInfinity;
 			foreach (var g in Driver.scene)
 			{
-				if (g.destroyed || !g.inScene || !g.activeInHierarchy) continue;
+				if (!g.live) continue;
 				foreach (var comp in g.comps)
 				{
 					Collider c = comp as Collider;
