@@ -186,7 +186,8 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 	}
 
 	// musListX: a saved version above the built-in one needs its saved list; without it, or with a damaged one, the
-	// version goes back to 0 and the built-in table is used. A check in the same clock minute as the last is skipped.
+	// version goes back to 0, the built-in table is used and the server's version is compared with the built-in one.
+	// A check in the same clock minute as the last is skipped.
 	[Fact]
 	public void ListVersionRules_SavedListMissingOrDamaged_CheckOncePerMinute()
 	{
@@ -195,11 +196,14 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
 		Assert.Equal(84, List.GetRowCount());
 
+		// A damaged saved list (85): the built-in table, then the server's 81 is newer than that and downloads.
 		Device("damaged");
+		Driver.ServerAddress = newer.Address;
 		File.WriteAllText(SavedList, "not the list");
 		PlayerPrefs.SetInt(L(4286), 85);
+		LastCheckElsewhen();
 		Open();
-		Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
+		Assert.Equal(81, PlayerPrefs.GetInt(L(4286)));
 		Assert.Equal(84, List.GetRowCount());
 
 		// The check reads the real clock: start early enough in a minute to end within it.
