@@ -601,6 +601,8 @@ public class FacebookLoginController : MonoBehaviour
 						
 						insere += lista.GetCell(i, 5) + "-" + pontosA + "-" + pontosB + "-" + pontosC;
 					}
+					
+					musInfoBloq = false;
 				}
 				else if(pontosAs + pontosBs + pontosCs > 0)
 				{

@@ -169,9 +169,10 @@ public class menuMus : MonoBehaviour
     int androidVersion = 0;
     string getSystemOperation = SystemInfo.operatingSystem;
     int getSystemOperationPos = SystemInfo.operatingSystem.IndexOf(ResourceBootstrap.LookupString(15195));
-    // Reads the two characters four positions after the marker; the value must be two digits or
-    // int.Parse throws.
-    androidVersion = int.Parse(getSystemOperation.Substring(getSystemOperationPos + 4, 2).ToString());
+    // Reads the two characters four positions after the marker; without the marker, or without a
+    // number there, the version stays 0.
+    if (getSystemOperationPos >= 0 && getSystemOperationPos + 6 <= getSystemOperation.Length)
+      int.TryParse(getSystemOperation.Substring(getSystemOperationPos + 4, 2), out androidVersion);
 
     // Below API level 14 the sound options are greyed out, a message shows the version, and the
     // sound buttons stay inactive.
@@ -827,7 +828,8 @@ public class menuMus : MonoBehaviour
     if (adCheckDone == 0 && Time.realtimeSinceStartup - launchTime > 2f)
     {
       adCheckDone = 1;
-      PlayerPrefs.SetInt(ResourceBootstrap.LookupString(15163), 0);
+      if (!isReadyToShow())
+        PlayerPrefs.SetInt(ResourceBootstrap.LookupString(15163), 0);
     }
 
     // Every 6 hours the Facebook data is refreshed when logged in; otherwise the list is refreshed
@@ -2385,7 +2387,7 @@ public class menuMus : MonoBehaviour
             rankRowText(rowIndex, 4500).color = new Color(0f, 0f, 0f);
           }
 
-          string[] fields = lines[rowCursor].Split(new string[] { ResourceBootstrap.LookupString(13327) }, StringSplitOptions.None);
+          string[] fields = lines[rankType == 1 ? rowIndex : rowCursor].Split(new string[] { ResourceBootstrap.LookupString(13327) }, StringSplitOptions.None);
           if ((rankType == 0 || rankType == 2) && fields.Length > 1)
           {
             string rankName = fields[0];

@@ -202,16 +202,24 @@ public class musListX : MonoBehaviour
             tmpAES.Decrypt(xmlText, key, out tmpS);
             // Both marker strings must appear in the decrypted text before it goes to LoadXml.
             // Output from a wrong key or a damaged file usually lacks them and goes to the
-            // built-in fallback. Text that has the markers but is still malformed XML makes
-            // LoadXml throw, which ends this coroutine without the fallback.
+            // built-in fallback. Text that has the markers but is still malformed XML goes there
+            // too.
             if (tmpS.Contains(ResourceBootstrap.LookupString(2102)) && tmpS.Contains(ResourceBootstrap.LookupString(2080)))
             {
-                xmlDoc.LoadXml(tmpS);
+                bool parsed = true;
+                try
+                {
+                    xmlDoc.LoadXml(tmpS);
+                }
+                catch (XmlException)
+                {
+                    parsed = false;
+                }
                 XmlNode LastTagNode = xmlDoc.LastChild;
 
-                // Only a root element with the expected name is accepted. Any other last child
-                // counts as a failed load, the same as a missing file.
-                if (LastTagNode.Name != ResourceBootstrap.LookupString(15238))
+                // Only a root element with the expected name is accepted. Text that is not XML, or
+                // any other last child, counts as a failed load, the same as a missing file.
+                if (!parsed || LastTagNode.Name != ResourceBootstrap.LookupString(15238))
                 {
                     aux = 0;
                 }
@@ -222,11 +230,13 @@ public class musListX : MonoBehaviour
 
                 if (aux == 1)
                 {
+                    try
+                    {
                         // The parsed table takes its row count from the file and keeps the same
                         // nine columns as StartMSL, so GetCell indices mean the same in both
                         // sources. It replaces the built-in table at this point. A required
-                        // attribute missing on any child throws partway through the loop and
-                        // leaves msl holding only the rows filled so far.
+                        // attribute missing on any child throws partway through the loop, and the
+                        // partly filled table is replaced by the built-in one below.
                         msl = new string[LastTagNode.ChildNodes.Count, 9];
 
                         for (int i = 0; i < LastTagNode.ChildNodes.Count; i++)
@@ -277,7 +287,11 @@ public class musListX : MonoBehaviour
                             // parsed, never after loading the saved file or the built-in table.
                             atualizado = true;
                         }
-
+                    }
+                    catch (System.NullReferenceException)
+                    {
+                        aux = 0;
+                    }
 
                 }
 
@@ -288,7 +302,8 @@ public class musListX : MonoBehaviour
             }
         }
 
-        // aux stays 0 when the file is missing, its markers are absent, or its root name is wrong.
+        // aux stays 0 when the file is missing, its markers are absent, it is not XML, its root name
+        // is wrong or a row lacks a required attribute.
         // The saved version is reset to 0 so the next server test compares only against the
         // built-in version. The built-in table is then loaded and the server is checked again.
         if (aux == 0)

@@ -68,7 +68,8 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		return path;
 	}
 
-	// 1. The catalogue: the built-in table, the update check with nothing newer, then a newer list downloaded and saved.
+	// 1. The catalogue: the built-in table, the update check with nothing newer, then a newer list downloaded and saved;
+	// a login waits for that check.
 	[Fact]
 	public void Catalogue_BuiltInTable_UpdateCheck_NewerListDownloadedAndSaved()
 	{
@@ -83,12 +84,14 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Driver.ServerAddress = newer.Address;
 		LastCheckElsewhen();
 		Open();
-		Assert.Equal(81, PlayerPrefs.GetInt(L(4286)));
 		Assert.Equal(1, PlayerPrefs.GetInt("musListAtu"));
 		Assert.True(File.Exists(SavedList));
-		// The saved list decrypts and holds its markers (else the version would go back to 0), but its element names are
-		// placeholders (digits), which no XML parser takes: the built-in table stays in use.
+		// The saved list decrypts and holds its markers, but its element names are placeholders (digits), which no XML
+		// parser takes: the check ends, the built-in table stays in use and the saved version goes back to 0.
+		Assert.True(List.HasError());
 		Assert.Equal(84, List.GetRowCount());
+		Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
+		Assert.True(Login(Profile("fb" + Guid.NewGuid().ToString("N"), "Cid", "fbnone", "Dan")).logCorreto);
 	}
 
 	// 2. The menu: unlock a song with earned coins, download it from the server, its ranking, and play it.
@@ -174,6 +177,43 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.Equal(500, FileNameResolver.GetInt("mus1a"));
 	}
 
+	// Scores the server lacks go up at login; a song whose saved run does not match its score is held back, not the
+	// songs after it.
+	[Fact]
+	public void FacebookLogin_ASongHeldBack_TheNextSongStillSyncs()
+	{
+		string cid = "fb" + Guid.NewGuid().ToString("N");
+		Device("cid");
+		ScoreStore.SetInt("mus1a", 500);
+		ScoreStore.SetInt("mus" + L(4351) + "a", 300);
+		ScoreStore.Save();
+		FileNameResolver.SetString("musInfo1a", "1:a:499:0:0:0:0:0:0:0");
+		Assert.True(Login(Profile(cid, "Cid", "fbnone", "Dan")).logCorreto);
+		Device("cid2");
+		Assert.True(Login(Profile(cid, "Cid", "fbnone", "Dan")).logCorreto);
+		Assert.Equal(0, ScoreStore.GetInt("mus1a"));
+		Assert.Equal(300, ScoreStore.GetInt("mus" + L(4351) + "a"));
+	}
+
+	// The friends ranking passes over a line whose player is no known friend: the friend on the next line takes the
+	// first row.
+	[Fact]
+	public void FriendsRanking_LineWithoutAKnownFriend_IsPassedOver()
+	{
+		FileNameResolver.SetString("fbLogado", "true");
+		FileNameResolver.SetString("fbUserId", "fbana");
+		FileNameResolver.SetInt("idGF", 5);
+		FileNameResolver.SetString(L(12697), L(12708));
+		FileNameResolver.SetInt(L(13116), 5);
+		Directory.CreateDirectory(Data + "/data/fb");
+		File.WriteAllText(Data + "/data/fb/" + FileNameResolver.Md5Sum("friends") + ".gf", "fbbia-Bia-6");
+		Directory.CreateDirectory(Data + L(12842));
+		File.WriteAllText(Data + L(12842) + FileNameResolver.Md5Sum(L(12839) + 1) + L(15291), "999" + L(13327) + 700 + L(15952) + 6 + L(13327) + 500);
+		Open();
+		Run("tap L9891+0", "wait 3", "click L10088", "wait 3");
+		Assert.Equal(new Vector3(0.85f, 0.85f, 1f), Find(L(4528) + 0).transform.localScale);
+	}
+
 	[Fact]
 	public void FacebookLogin_WithoutProfile_FailsCleanly()
 	{
@@ -203,7 +243,8 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		PlayerPrefs.SetInt(L(4286), 85);
 		LastCheckElsewhen();
 		Open();
-		Assert.Equal(81, PlayerPrefs.GetInt(L(4286)));
+		Assert.Equal(1, PlayerPrefs.GetInt("musListAtu"));
+		Assert.NotEqual("not the list", File.ReadAllText(SavedList));
 		Assert.Equal(84, List.GetRowCount());
 
 		// The check reads the real clock: start early enough in a minute to end within it.
