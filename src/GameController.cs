@@ -318,11 +318,12 @@ public class GameController:MonoBehaviour {
 		timeSinceLevelLoadMoviescr = Time.timeSinceLevelLoad;
 		
 		string opSys = SystemInfo.operatingSystem;
-		// Precondition: the OS string must contain the looked-up marker followed, 4 characters
-		// later, by two digits. Otherwise int.Parse or Substring throws here.
+		// The version is the two characters 4 after the looked-up marker's start. Without the
+		// marker, or without a number there, osVer stays 0.
 		int posOpSys = SystemInfo.operatingSystem.IndexOf(ResourceBootstrap.LookupString(15195));
 		int osVer = 0;
-		osVer = int.Parse( opSys.Substring(posOpSys+4,2).ToString() );
+		if( posOpSys >= 0 && posOpSys + 6 <= opSys.Length )
+			int.TryParse( opSys.Substring(posOpSys+4,2), out osVer );
 		// forcaSai = true turns off the background movie. Every mediaPlayer call below is guarded
 		// by !forcaSai, because mediaPlayer is only created in the else branch.
 		if( osVer < 14 || forcaSai )
@@ -885,6 +886,8 @@ public class GameController:MonoBehaviour {
 					// Runs with 30 or more keyboard/star-power key events are not saved.
 					if( errouQtd < 30 )
 						salvaPontuacao(int.Parse("" + Mathf.Round(pontosTemp), numberFormatInfo), quantPorMusicaTemp, estiloJogar);
+					else
+						statusEnvio = 2;
 					StartCoroutine(telaFinal(true));
 				}
 			}
@@ -1038,7 +1041,7 @@ public class GameController:MonoBehaviour {
 						notasDir[g].localPosition = new Vector3(0f,0f,0f);
 						PathologicalGames.PoolManager.Pools[ResourceBootstrap.LookupString(13484)].Despawn(notas[g]);
 						if( tamanhoRastro > 0f )
-							Destroy(notasRastro[g].gameObject);
+							PathologicalGames.PoolManager.Pools[ResourceBootstrap.LookupString(13484)].Despawn(notasRastro[g]);
 						notas.RemoveAt(g);
 						notasDir.RemoveAt(g);
 						notasRastro.RemoveAt(g);
@@ -2004,7 +2007,7 @@ public class GameController:MonoBehaviour {
 		while( notas.Count > 0 )
 		{
 			if( notas[0].transform.Find(ResourceBootstrap.LookupString(13452)) )
-				Destroy(notas[0].transform.Find(ResourceBootstrap.LookupString(13452)).gameObject);
+				PathologicalGames.PoolManager.Pools[ResourceBootstrap.LookupString(13484)].Despawn(notas[0].transform.Find(ResourceBootstrap.LookupString(13452)));
 			if( notasDir[0].localPosition.x == 100f )
 				notasDir[0].localPosition = new Vector3(0f,0f,0f);
 			PathologicalGames.PoolManager.Pools[ResourceBootstrap.LookupString(13484)].Despawn(notas[0].transform);
@@ -2059,6 +2062,7 @@ public class GameController:MonoBehaviour {
 		spRegistro = string.Empty;
 		spUltimaNota = 0;
 		errouQtd = 0;
+		statusEnvio = 0;
 		
 		if( stickerVA == 1 )
 			reiniciaAnimacoesSP();
@@ -2287,7 +2291,7 @@ public class GameController:MonoBehaviour {
 		
 		// Only a new best for this song and style stores the score, the run summary and a fresh
 		// random token.
-		if( pontosFinal > FileNameResolver.GetInt(ResourceBootstrap.LookupString(14411) + musicaId + estilo) )
+		if( pontosValidos > FileNameResolver.GetInt(ResourceBootstrap.LookupString(14411) + musicaId + estilo) )
 		{
 			recorde = ResourceBootstrap.LookupString(12708);
 			FileNameResolver.SetInt(ResourceBootstrap.LookupString(14411) + musicaId + estilo, pontosValidos);
@@ -2363,7 +2367,8 @@ public class GameController:MonoBehaviour {
 				ScoreStore.SetInt(ResourceBootstrap.LookupString(13044) + musicaId + estilo, 1);
 				FileNameResolver.SetString(ResourceBootstrap.LookupString(12981), string.Empty);
 			}
-			FileNameResolver.SetString(ResourceBootstrap.LookupString(12981), envioRecorde.text);
+			else
+				FileNameResolver.SetString(ResourceBootstrap.LookupString(12981), envioRecorde.text);
 			
 			string posicao = GameStatus.wi();
 			if( posicao == string.Empty )

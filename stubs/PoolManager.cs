@@ -1,5 +1,6 @@
 // Stand-in for PathologicalGames' PoolManager (a small working replacement): named pools, made on first use on a new
-// scene object; Spawn reuses a despawned instance of the same prefab or instantiates one; Despawn deactivates and keeps it.
+// scene object; Spawn reuses a despawned instance of the same prefab or instantiates one; Despawn deactivates it and
+// keeps it under the pool's object.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -64,6 +65,7 @@ namespace PathologicalGames
 			if (!despawned.TryGetValue(prefab, out free))
 				despawned[prefab] = free = new List<Transform>();
 			instance.gameObject.SetActive(false);
+			instance.parent = transform;
 			if (!free.Contains(instance))
 				free.Add(instance);
 		}

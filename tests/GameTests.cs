@@ -196,6 +196,27 @@ public class GameTests : SceneTest
 		Assert.Equal(L(13424), Application.loadedLevelName);
 	}
 
+	// A device description without the platform marker (another system): the menu and the game start, as on an old
+	// platform (sound options greyed, no background movie).
+	[Fact]
+	public void DeviceWithoutThePlatformMarker_MenuAndGameStart()
+	{
+		string os = System.Environment.GetEnvironmentVariable("GAME_OS");
+		System.Environment.SetEnvironmentVariable("GAME_OS", "Linux 6.1");
+		try
+		{
+			Assert.True(HostApp.Open("menu"));
+			Run("wait 3");
+			Assert.NotNull(Find(L(9891) + 0));
+			Assert.Equal(new Color(0.5f, 0.5f, 0.5f), Find(L(9409)).guiText.color);
+			Install("play.txt");
+			Open();
+			Key(0);
+			Assert.Equal("5", Ui("pontos"));
+		}
+		finally { System.Environment.SetEnvironmentVariable("GAME_OS", os); }
+	}
+
 	// ---- the rules the game rests on ----
 
 	[Fact]
@@ -266,6 +287,9 @@ public class GameTests : SceneTest
 		Assert.Equal(L(14021), Gui(14094));
 		Assert.Equal(0, FileNameResolver.GetInt(L(14411) + Song + Style));
 		Assert.DoesNotContain(L(13327) + 340, TopList());
+		// The results buttons still answer: continue, then quit goes back to the menu.
+		Run("wait 1.2", "tap L14261", "wait 0.5", "tap L13494", "wait 1.5");
+		Assert.Equal(L(13424), Application.loadedLevelName);
 		// With a better best stored: the best stays, the score only goes to the song's top list.
 		Install("play.txt");
 		FileNameResolver.SetInt(L(14411) + Song + Style, 1000);
