@@ -415,9 +415,9 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 				else
 				{
 					tamanhoReg = 0;
-					// GetData takes an offset in frames while posIni counts interleaved samples.
-					// Halving the position assumes two channels.
-					clip.GetData(samples, posIni[ic]/2);
+					// GetData takes an offset in frames while posIni counts interleaved samples,
+					// so the position is divided by the channel count.
+					clip.GetData(samples, posIni[ic]/clip.channels);
 				}
 				if(ic < tamanhoLeitura)
 				{

@@ -227,12 +227,12 @@ public class ajustaAudio : MonoBehaviour {
 						// More than 20 of 39 beats must have a tap, or no result is saved.
 						if (qtde > 20) {
 						
-							// For each slot, counts the other slots within 50 ms of it; the slot
-							// with the most neighbours wins and adiant holds their summed
-							// differences (the slot itself is excluded).
+							// For each tapped slot, counts the other tapped slots within 50 ms of
+							// it; the slot with the most neighbours wins and adiant holds their
+							// summed differences (the slot itself is excluded).
 							for (int i =0; i<39;i++) {
 								for (int j =0; j<39; j++) {
-									if (i !=j && Mathf.Abs (dif[j] - dif[i])<0.05f) {
+									if (i !=j && bota[i]!=0 && anda[i]!=0 && bota[j]!=0 && anda[j]!=0 && Mathf.Abs (dif[j] - dif[i])<0.05f) {
 										lastresult = lastresult + " " + dif[j];
 										som = som + dif[j];
 										

@@ -78,6 +78,8 @@ public class SmallScenesTests : SceneTest
 		yield return new object[] { Enumerable.Repeat(18, 21).ToArray(), 18 };
 		// Every beat tapped but spread 4 frames (67 ms) apart over 9 leads: no group holds a third of the taps.
 		yield return new object[] { Enumerable.Range(0, 39).Select(i => 1 + 4 * (i % 9)).ToArray(), 0 };
+		// 22 taps 2 frames (33 ms) late and 17 beats missed: the missed beats do not join the group near 0.
+		yield return new object[] { Enumerable.Repeat(2, 22).ToArray(), 2 };
 	}
 
 	[Theory]
@@ -162,14 +164,14 @@ public class SmallScenesTests : SceneTest
 
 	static string ArtFile(string variant) { return Application.persistentDataPath + "/" + FileNameResolver.Md5Sum("mask/" + Song + ".png" + variant) + ".png"; }
 
-	void Bonus(int artWidth, int artHeight)
+	void Bonus(int artWidth, int artHeight, string song = "stubs/GameServer/songs/sample/audio.mp3")
 	{
 		FileNameResolver.SetInt(L(13500), Song);
 		FileNameResolver.SetString(L(11569), "bonus" + L(15952) + "song.mp3");
 		FileNameResolver.SetString(L(7570), "song.mp3");
 		FileNameResolver.SetString(L(7582), "bonus");
 		PlayerPrefs.Save();
-		File.Copy(ServerFixture.RepoFile(Path.Combine("stubs", "GameServer", "songs", "sample", "audio.mp3")), Data.Replace(L(11750), "") + L(11577) + "bonus" + L(15952) + "song.mp3");
+		File.Copy(ServerFixture.RepoFile(song), Data.Replace(L(11750), "") + L(11577) + "bonus" + L(15952) + "song.mp3");
 		if (artWidth > 0)
 			File.WriteAllBytes(ArtFile(""), new Texture2D(artWidth, artHeight).EncodeToPNG());
 		File.WriteAllBytes(ArtFile("music/"), new Texture2D(20, 10).EncodeToPNG());
@@ -214,6 +216,19 @@ public class SmallScenesTests : SceneTest
 		Assert.InRange(end, -100 * 0.0075f - 0.001f, -100 * 0.0075f + 0.001f);
 		Assert.Equal(L(1841) + start + L(1851) + end + L(1827) + "song.mp3", File.ReadAllText(Data.Replace(L(11750), "") + L(11577) + "bonus" + L(9879)));
 		Assert.True(Driver.RunUntil(() => Application.loadedLevelName == L(11365), 3));
+	}
+
+	// A mono song, 4 s of tone then 4 s of silence (MPEG-1, 32 kHz): each part of the panel is drawn from its own time,
+	// so the wave ends where the tone ends (and the decoder's delay).
+	[Fact]
+	public void BonusAlignment_MonoSong_EachPartDrawnFromItsOwnTime()
+	{
+		Bonus(24, 16, "tests/data/bonus/tone-then-silence.mp3");
+		Assert.True(HostApp.Open("bonus"));
+		GameObject screen = Find("AudioWaveFormVisualizer");
+		Assert.True(Driver.RunUntil(() => PlayerPrefs.GetInt(L(3047)) == 2, 5));
+		Assert.Equal(1, screen.audio.clip.channels);
+		Assert.InRange(WaveX((Texture2D)screen.guiTexture.texture).Max(), 400 * 4 / 15f - 2, 400 * 4.1f / 15f);
 	}
 
 	// 10. The art loader: a present image is shown; a missing one (an error) or Unity's 8 x 8 error image ends the screen.
