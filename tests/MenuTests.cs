@@ -24,6 +24,9 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 	static GameObject Menu { get { return Find(L(9925)); } }
 	static musListX List { get { return Menu.GetComponent<musListX>(); } }
 	static string SavedList { get { return SavedFile(L(4243)); } }
+	// The friends file FacebookLoginController writes, and the menu's cached friends ranking of song 1.
+	static string FriendsFile { get { return Data + "/data/fb/" + FileNameResolver.Md5Sum("friends") + ".gf"; } }
+	static string FriendsRankingOfSong1 { get { return Data + L(12842) + FileNameResolver.Md5Sum(L(12839) + 1) + L(15291); } }
 	static string RowText(int row, int part) { return Find(L(9891) + row).transform.Find(L(part)).GetComponent<TextMesh>().text; }
 
 	// Another data folder (a device), with PlayerPrefs read afresh from it.
@@ -155,7 +158,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.True(Login(Profile(ana, "Ana", bia, "Bia")).logCorreto);
 		int anaId = FileNameResolver.GetInt("idGF");
 		Assert.NotEqual(biaId, anaId);
-		Assert.Equal(bia + "-Bia-" + biaId, File.ReadAllText(Data + "/data/fb/" + FileNameResolver.Md5Sum("friends") + ".gf"));
+		Assert.Equal(bia + "-Bia-" + biaId, File.ReadAllText(FriendsFile));
 
 		// What the login scene (level L(9375), not part of this program) keeps for the menu: the login type and player;
 		// and the rankings' cache folder, where the menu keeps each list it gets.
@@ -168,7 +171,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.NotNull(Find(L(4528) + 0));
 		// The friends list, asked with the friends file's players, holds Bia's synced score.
 		Run("click L10088", "wait 3");
-		Assert.Equal(biaId + L(13327) + 500, File.ReadAllText(Data + L(12842) + FileNameResolver.Md5Sum(L(12839) + 1) + L(15291)));
+		Assert.Equal(biaId + L(13327) + 500, File.ReadAllText(FriendsRankingOfSong1));
 
 		Device("bia2");
 		Assert.True(Login(Profile(bia, "Bia", ana, "Ana")).logCorreto);
@@ -206,9 +209,9 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		FileNameResolver.SetString(L(12697), L(12708));
 		FileNameResolver.SetInt(L(13116), 5);
 		Directory.CreateDirectory(Data + "/data/fb");
-		File.WriteAllText(Data + "/data/fb/" + FileNameResolver.Md5Sum("friends") + ".gf", "fbbia-Bia-6");
+		File.WriteAllText(FriendsFile, "fbbia-Bia-6");
 		Directory.CreateDirectory(Data + L(12842));
-		File.WriteAllText(Data + L(12842) + FileNameResolver.Md5Sum(L(12839) + 1) + L(15291), "999" + L(13327) + 700 + L(15952) + 6 + L(13327) + 500);
+		File.WriteAllText(FriendsRankingOfSong1, "999" + L(13327) + 700 + L(15952) + 6 + L(13327) + 500);
 		Open();
 		Run("tap L9891+0", "wait 3", "click L10088", "wait 3");
 		Assert.Equal(new Vector3(0.85f, 0.85f, 1f), Find(L(4528) + 0).transform.localScale);
@@ -222,7 +225,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.False(fb.logCorreto);
 		Assert.Equal(0, FileNameResolver.GetInt("idGF"));
 		Assert.Equal("", Find("configId").guiText.text);
-		Assert.False(File.Exists(Data + "/data/fb/" + FileNameResolver.Md5Sum("friends") + ".gf"));
+		Assert.False(File.Exists(FriendsFile));
 	}
 
 	// musListX: a saved version above the built-in one needs its saved list; without it, or with a damaged one, the
