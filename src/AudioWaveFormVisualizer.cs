@@ -545,7 +545,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 							Debug.Log(ResourceBootstrap.LookupString(2021) + linkFase);
 							if(FileHelper.Exists(linkFase))
 							{
-								FileHelper.adk(linkFase);
+								FileHelper.Delete(linkFase);
 							}
 							GameObject.Find(ResourceBootstrap.LookupString(12061)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(14229));
 							fadeSc.FadeToLevel(ResourceBootstrap.LookupString(13424));
@@ -640,8 +640,8 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 									{
 										verifyBtn = true;
 										GameObject.Find(ResourceBootstrap.LookupString(1363)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(14229));
-										FileNameResolver.ayv(ResourceBootstrap.LookupString(13629),ajusteInicio);
-										FileNameResolver.ayv(ResourceBootstrap.LookupString(11538),ajusteFinal);
+										FileNameResolver.SetFloat(ResourceBootstrap.LookupString(13629),ajusteInicio);
+										FileNameResolver.SetFloat(ResourceBootstrap.LookupString(11538),ajusteFinal);
 										string arquivoQualquer2 = ResourceBootstrap.LookupString(1841) + ajusteInicio +
 										ResourceBootstrap.LookupString(1851) + ajusteFinal + 
 										ResourceBootstrap.LookupString(1827) + FileNameResolver.GetString(ResourceBootstrap.LookupString(7570));
@@ -766,7 +766,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 		string deletar2 = Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + arquivoQualquer + ResourceBootstrap.LookupString(15291);
 		if(FileHelper.Exists(deletar2))
 		{
-			FileHelper.adk(deletar2);
+			FileHelper.Delete(deletar2);
 		}
 		// Setting this flag to 2 means the next Start takes the prompt path instead of starting
 		// preparation again.

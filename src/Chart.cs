@@ -22,7 +22,7 @@ public class Chart : MonoBehaviour {
 	/// file is named like the one menuMus saves for each style: song number followed by the style
 	/// string. kind is not needed here: downloaded, built-in and bonus songs are read the same way.
 	/// </summary>
-	public void lu(int musica, string estilo, int tipo)
+	public void Load(int musica, string estilo, int tipo)
 	{
 		linhas.Clear();
 		titulo = string.Empty;
@@ -66,7 +66,7 @@ public class Chart : MonoBehaviour {
 		carregado = true;
 	}
 	
-	public int lx()
+	public int GetRowCount()
 	{
 		return linhas.Count;
 	}
@@ -74,7 +74,7 @@ public class Chart : MonoBehaviour {
 	/// <summary>
 	/// Column 0 hit time (s), 1 hold length (s), 2 lane, 3 star-power flag.
 	/// </summary>
-	public float lw(int linha, int coluna)
+	public float GetCell(int linha, int coluna)
 	{
 		return linhas[linha][coluna];
 	}
@@ -82,22 +82,22 @@ public class Chart : MonoBehaviour {
 	/// <summary>
 	/// The time the chart ends: the latest hit time plus its hold.
 	/// </summary>
-	public float ly()
+	public float GetEndTime()
 	{
 		return fim;
 	}
 	
-	public string lz()
+	public string GetTitle()
 	{
 		return titulo;
 	}
 	
-	public bool ma()
+	public bool IsLoaded()
 	{
 		return carregado;
 	}
 	
-	public bool mb()
+	public bool HasFailed()
 	{
 		return falhou;
 	}

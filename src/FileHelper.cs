@@ -22,7 +22,7 @@ public static class FileHelper
 		File.WriteAllBytes(path, bytes);
 	}
 	
-	public static void adk(string path)
+	public static void Delete(string path)
 	{
 		File.Delete(path);
 	}

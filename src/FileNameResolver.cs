@@ -25,17 +25,17 @@ public static class FileNameResolver
 		PlayerPrefs.SetString(key, value);
 	}
 	
-	public static float ayw(string key)
+	public static float GetFloat(string key)
 	{
 		return PlayerPrefs.GetFloat(key);
 	}
 	
-	public static void ayv(string key, float value)
+	public static void SetFloat(string key, float value)
 	{
 		PlayerPrefs.SetFloat(key, value);
 	}
 	
-	public static void ayx(string key)
+	public static void DeleteKey(string key)
 	{
 		PlayerPrefs.DeleteKey(key);
 	}

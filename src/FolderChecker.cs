@@ -9,17 +9,17 @@ public static class FolderChecker
 		return Directory.Exists(path);
 	}
 	
-	public static bool adb(string path)
+	public static bool Exists(string path)
 	{
 		return Directory.Exists(path);
 	}
 	
-	public static void adc(string path)
+	public static void Create(string path)
 	{
 		Directory.CreateDirectory(path);
 	}
 	
-	public static string[] ade(string path, string searchPattern)
+	public static string[] GetFiles(string path, string searchPattern)
 	{
 		if (!Directory.Exists(path))
 		{

@@ -355,7 +355,7 @@ public class GameController:MonoBehaviour {
 		}
 		
 	    if( Application.platform != RuntimePlatform.WindowsEditor )
-	    	ar.yr(false);
+	    	BannerAd.Show(false);
 	
 		mytown = PlayerPrefs.GetString(ResourceBootstrap.LookupString(15180));
  		tradutor(mytown);
@@ -505,7 +505,7 @@ public class GameController:MonoBehaviour {
 		tempoAcertoAux = tempoAcertoAux - 0.2f;
 		tempoAcertoAux = tempoAcertoAux - (FileNameResolver.GetInt(ResourceBootstrap.LookupString(13623)) * 0.02083f);
 		tempoAcertoOriginal = tempoAcertoAux;
-		tempoAcertoAux = tempoAcertoAux + FileNameResolver.ayw(ResourceBootstrap.LookupString(13629));
+		tempoAcertoAux = tempoAcertoAux + FileNameResolver.GetFloat(ResourceBootstrap.LookupString(13629));
 		// Example for the 5-lane style with a stored offset of 2 steps, an adjustment of 0 and
 		// savedPoints 1: 1.875 - 0.2 - 0.04166 + 0 - 0.02083 = 1.6125 s.
 		tempoAcerto = tempoAcertoAux - (savedPoints * 0.02083f);
@@ -538,8 +538,8 @@ public class GameController:MonoBehaviour {
 		quantPorMusicaTemp = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500));
 		complInstrumentacionistaTemp = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13479));
 		
-		musica.wz(quantPorMusicaTemp,complInstrumentacionistaTemp,limitador);
-        chart.lu(quantPorMusicaTemp,estiloJogar,complInstrumentacionistaTemp);
+		musica.Load(quantPorMusicaTemp,complInstrumentacionistaTemp,limitador);
+        chart.Load(quantPorMusicaTemp,estiloJogar,complInstrumentacionistaTemp);
 		
 		StartCoroutine(contagemRegressiva(true));
 	}//Inicia tudo ao abrir o jogo
@@ -659,8 +659,8 @@ public class GameController:MonoBehaviour {
 			// notaSPab codes: 1 opens a multi-note sequence, 2 is a middle note, 3 closes an open
 			// sequence, 4 is a single-note sequence. A special note in the last chart row gets no
 			// code. notaAtualControle counts the sequences that have started.
-			if (linha + 1 < chart.lx()) {
-				if ((int)chart.lw(linha + 1, 3) == 0 ) {
+			if (linha + 1 < chart.GetRowCount()) {
+				if ((int)chart.GetCell(linha + 1, 3) == 0 ) {
 					if (!sequenciaSPAberta) {
 						EscNota.notaSPab = 4;
 						notaAtualControle++;
@@ -774,7 +774,7 @@ public class GameController:MonoBehaviour {
 		}
 		regressiva.text = "";
 		reiniciando = false;
-		musica.xb();
+		musica.Play();
 		
 		if( !forcaSai )
 			mediaPlayer.Play();
@@ -830,9 +830,9 @@ public class GameController:MonoBehaviour {
 			}
 		}
 		
-		if( jogando && !reiniciando && chart.ma() )
+		if( jogando && !reiniciando && chart.IsLoaded() )
 		{
-			tempoNota = musica.xf();
+			tempoNota = musica.GetTime();
 			// Smooths the song clock. If the reading has not moved at 0.01 s precision, the clock
 			// advances by one step. If it jumped by more than 0.03 s, one step is taken back, so
 			// notes move in even increments.
@@ -852,19 +852,19 @@ public class GameController:MonoBehaviour {
 				setPauseButtonAlfa(1);
 			}
 			
-			if( linhaProx < chart.lx() )
+			if( linhaProx < chart.GetRowCount() )
 			{
 				// Spawns up to 4 rows per step that are within tempoAcerto + 0.1 s of their hit
 				// time, so dense chords appear in the same step.
-				if( notas.Count < chart.lx() )
+				if( notas.Count < chart.GetRowCount() )
 				{
 					for( int a = 0; a < 4; a++ )
 					{
-						if( tempoNota + 0.1f + tempoAcerto > chart.lw(linhaProx,0) )
+						if( tempoNota + 0.1f + tempoAcerto > chart.GetCell(linhaProx,0) )
 						{
-							musicaNota(linhaProx,(int)chart.lw(linhaProx,2),chart.lw(linhaProx,1),(int)chart.lw(linhaProx,3));
+							musicaNota(linhaProx,(int)chart.GetCell(linhaProx,2),chart.GetCell(linhaProx,1),(int)chart.GetCell(linhaProx,3));
 							linhaProx++;
-							if( linhaProx >= chart.lx() )
+							if( linhaProx >= chart.GetRowCount() )
 								break;
 						}
 						else
@@ -874,15 +874,15 @@ public class GameController:MonoBehaviour {
 			}
 			else if( notas.Count == 0 )
 			{
-				if( tempoNota + 1f > chart.ly() && !fimAvisado )
+				if( tempoNota + 1f > chart.GetEndTime() && !fimAvisado )
 					setPauseButtonAlfa(0);
 				// The song ends once every note is gone and the clock is past the chart's end
 				// minus the lead time. gameEnded stops this block from running twice.
-				if( tempoNota + tempoAcerto > chart.ly() && !gameEnded )
+				if( tempoNota + tempoAcerto > chart.GetEndTime() && !gameEnded )
 				{
 					gameEnded = true;
 					setPauseButtonAlfa(0);
-					musica.xd();
+					musica.Stop();
 					// Runs with 30 or more keyboard/star-power key events are not saved.
 					if( errouQtd < 30 )
 						salvaPontuacao(int.Parse("" + Mathf.Round(pontosTemp), numberFormatInfo), quantPorMusicaTemp, estiloJogar);
@@ -939,7 +939,7 @@ public class GameController:MonoBehaviour {
 				int fret = EscNota.qNota;
 				// Recovers the chart row from the name set in musicaNota.
 				int linha = int.Parse(notas[g].name.Replace(ResourceBootstrap.LookupString(13449), ""));
-				float tempoPos = tempoNota + tempoAcerto - chart.lw(linha,0);
+				float tempoPos = tempoNota + tempoAcerto - chart.GetCell(linha,0);
 				tempoPos = arredonda(tempoPos);
 				// Target z for the current time. Example at speed 20 with tempoPos 0.5 s: 0.5 /
 				// 0.020833 = 24 steps, × 0.4 = 9.6, so z = 24 - 9.6 = 14.4.
@@ -958,7 +958,7 @@ public class GameController:MonoBehaviour {
 						notas[g].Find(ResourceBootstrap.LookupString(13466)).localEulerAngles = new Vector3(0f,(float)rotacaoSP,0f);
 					// Past z = -12 a hold note's head is pinned. The trail is shifted and
 					// lengthened by the same distance so its far end keeps scrolling in sync.
-					if( notas[g].position.z < -12f && chart.lw(linha,1) > 0f )
+					if( notas[g].position.z < -12f && chart.GetCell(linha,1) > 0f )
 					{
 						Vector3 posRastro = notasRastro[g].localPosition;
 						notasRastro[g].localPosition = new Vector3(posRastro.x, posRastro.y, posRastro.z - deslocamento / 2f);
@@ -975,7 +975,7 @@ public class GameController:MonoBehaviour {
 				}
 				else
 				{
-					float tamanhoRastro = chart.lw(linha,1) * notaTransformSize;
+					float tamanhoRastro = chart.GetCell(linha,1) * notaTransformSize;
 					if( EscNota.acertada == 0 )
 					{
 						// Passing the despawn plane unhit is a miss. It resets the combo, costs
@@ -983,7 +983,7 @@ public class GameController:MonoBehaviour {
 						// belonged to.
 						if( notas[g].position.z < notaZDespawn )
 						{
-							if( chart.lw(linha,1) > 0f )
+							if( chart.GetCell(linha,1) > 0f )
 								notasRastro[g].renderer.material = cinza;
 							EscNota.acertada = 2;
 							comboNum = 0;
@@ -994,7 +994,7 @@ public class GameController:MonoBehaviour {
 							if( guitarraAtiva )
 							{
 								guitarraAtiva = false;
-								musica.xm(guitarraAtiva);
+								musica.SetGuitar(guitarraAtiva);
 							}
 							if( stickerVA == 1 && EscNota.notaSP > 0 )
 							{
@@ -1005,7 +1005,7 @@ public class GameController:MonoBehaviour {
 							}
 						}
 					}
-					else if( EscNota.acertada == 1 && EscNota.acertRastro != 2 && chart.lw(linha,1) > 0f )
+					else if( EscNota.acertada == 1 && EscNota.acertRastro != 2 && chart.GetCell(linha,1) > 0f )
 					{
 						if( isFretHeld(EscNota.qNota) )
 						{
@@ -1070,14 +1070,14 @@ public class GameController:MonoBehaviour {
 						if( guitarraAtiva )
 						{
 							guitarraAtiva = false;
-							musica.xm(guitarraAtiva);
+							musica.SetGuitar(guitarraAtiva);
 						}
 					}
 					fretDisparo[contFrets] = false;
 				}
 			}
 		}
-		else if( chart.mb() && !fadeIniciado )
+		else if( chart.HasFailed() && !fadeIniciado )
 		{
 			fadeIniciado = true;
 			Fade.FadeToLevel(ResourceBootstrap.LookupString(13424));
@@ -1137,7 +1137,7 @@ public class GameController:MonoBehaviour {
 					if( EscNota.notaSP > 0 )
 						notasDir[g].GetComponent<MeshFilter>().mesh = notaMesh[0];
 					notasDir[g].renderer.material = notaCor[10];
-					if( chart.lw(linha,1) > 0f && EscNota.acertRastro != 2 )
+					if( chart.GetCell(linha,1) > 0f && EscNota.acertRastro != 2 )
 						notasRastro[g].renderer.material = starPowerMaterial;
 				}
 			}
@@ -1173,7 +1173,7 @@ public class GameController:MonoBehaviour {
 			}
 			else
 				notasDir[g].renderer.material = notaCor[fret];
-			if( chart.lw(linha,1) > 0f )
+			if( chart.GetCell(linha,1) > 0f )
 			{
 				if( EscNota.acertRastro == 2 )
 					notasRastro[g].renderer.material = cinza;
@@ -1270,7 +1270,7 @@ public class GameController:MonoBehaviour {
 		{
 			if( spUltimaNota == 0 )
 			{
-				if( chart.lw(linha,0) == chart.lw(linha - 1,0) )
+				if( chart.GetCell(linha,0) == chart.GetCell(linha - 1,0) )
 					spRegistro = spRegistro + ResourceBootstrap.LookupString(15952) + (linha - 1);
 				else
 					spRegistro = spRegistro + ResourceBootstrap.LookupString(15952) + linha;
@@ -1304,7 +1304,7 @@ public class GameController:MonoBehaviour {
 		if( !guitarraAtiva )
 		{
 			guitarraAtiva = true;
-			musica.xm(guitarraAtiva);
+			musica.SetGuitar(guitarraAtiva);
 		}
 	}
 	
@@ -1533,17 +1533,17 @@ public class GameController:MonoBehaviour {
 		
 		// linha+1 is read without a bound check, so this needs a chart row after linha whenever
 		// linha > 1.
-		if( linha > 1 && linha < chart.lx() )
+		if( linha > 1 && linha < chart.GetRowCount() )
 		{
-			float tempoLinha = chart.lw(linha,0);
-			if( chart.lw(linha - 1,0) == tempoLinha )
+			float tempoLinha = chart.GetCell(linha,0);
+			if( chart.GetCell(linha - 1,0) == tempoLinha )
 			{
-				int fretAnterior = (int)chart.lw(linha - 1,2);
+				int fretAnterior = (int)chart.GetCell(linha - 1,2);
 				final[fretAnterior].GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13415));
 			}
-			if( chart.lw(linha + 1,0) == tempoLinha )
+			if( chart.GetCell(linha + 1,0) == tempoLinha )
 			{
-				int fretSeguinte = (int)chart.lw(linha + 1,2);
+				int fretSeguinte = (int)chart.GetCell(linha + 1,2);
 				final[fretSeguinte].GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13415));
 			}
 		}
@@ -1612,11 +1612,11 @@ public class GameController:MonoBehaviour {
 				
 				// Once the movie starts, it seeks so the movie lines up with the first note. The
 				// offset includes the time that has passed since Start.
-				if( !(chart.lw(0,0)+4.425f > 12f) )
+				if( !(chart.GetCell(0,0)+4.425f > 12f) )
 				{
 					float tempMediaMovie = 1.7f;
 					tempMediaMovie = tempMediaMovie+(Time.timeSinceLevelLoad - timeSinceLevelLoadMoviescr);
-					float temptimemovie = (12f - ( chart.lw(0,0)+4.425f-tempMediaMovie ) ) * 1000f;
+					float temptimemovie = (12f - ( chart.GetCell(0,0)+4.425f-tempMediaMovie ) ) * 1000f;
 					
 					mediaPlayer.SeekTo((int)temptimemovie);
 				}
@@ -2002,7 +2002,7 @@ public class GameController:MonoBehaviour {
 			semVida = false;
 		}
 		
-		musica.xc();
+		musica.Rewind();
 		// Head notes hidden at x = 100 are moved back before returning to the pool.
 		while( notas.Count > 0 )
 		{
@@ -2027,7 +2027,7 @@ public class GameController:MonoBehaviour {
 		checaPontosB = 0f;
 		checaPontosC = 0f;
 		guitarraAtiva = true;
-		musica.xm(guitarraAtiva);
+		musica.SetGuitar(guitarraAtiva);
 		maiorCombo = 0;
 		porcentagem = 0;
 		notasAcertadas = 0;
@@ -2077,10 +2077,10 @@ public class GameController:MonoBehaviour {
 		gameEnded = false;
 		setPauseButtonAlfa(0);
 		
-		if( !forcaSai && !(chart.lw(0,0) > 12f) )
+		if( !forcaSai && !(chart.GetCell(0,0) > 12f) )
 		{
 			float ajusteMovie = 0.75f;
-			float tempoMovie = (12f - (chart.lw(0,0) - ajusteMovie)) * 1000f;
+			float tempoMovie = (12f - (chart.GetCell(0,0) - ajusteMovie)) * 1000f;
 			mediaPlayer.SeekTo((int)tempoMovie);
 		}
 		
@@ -2109,7 +2109,7 @@ public class GameController:MonoBehaviour {
 		
 		jogando = false;
 		// Integer percentage. It requires a non-empty chart.
-		porcentagem = notasAcertadas * 100 / chart.lx();
+		porcentagem = notasAcertadas * 100 / chart.GetRowCount();
 		if( stickerVA == 1 )
 			GameObject.Find(ResourceBootstrap.LookupString(14096)).guiText.text = sequenciasCompletas + ResourceBootstrap.LookupString(14111) + notaAtualControle;
 		else
@@ -2146,7 +2146,7 @@ public class GameController:MonoBehaviour {
 		GameObject.Find(ResourceBootstrap.LookupString(13844)).transform.localPosition = new Vector3(100f,0f,0f);
 		GameObject.Find(ResourceBootstrap.LookupString(13825)).transform.localPosition = new Vector3(100f,0f,0f);
 		GameObject.Find(ResourceBootstrap.LookupString(13836)).transform.localPosition = new Vector3(0f,0f,0f);
-		GameObject.Find(ResourceBootstrap.LookupString(13944)).guiText.text = chart.lz();
+		GameObject.Find(ResourceBootstrap.LookupString(13944)).guiText.text = chart.GetTitle();
 		if( pontosTemp <= Mathf.Round(checaPontosA + checaPontosB + checaPontosC) )
 			GameObject.Find(ResourceBootstrap.LookupString(13921)).guiText.text = "" + Mathf.Round(pontosTemp);
 		else
@@ -2302,7 +2302,7 @@ public class GameController:MonoBehaviour {
 			registro = registro + estilo + separador;
 			registro = registro + pontosValidos + separador;
 			registro = registro + maiorCombo + separador;
-			registro = registro + (notasAcertadas * 100 / chart.lx()) + separador;
+			registro = registro + (notasAcertadas * 100 / chart.GetRowCount()) + separador;
 			registro = registro + notasAcertadas + separador;
 			registro = registro + notasAcertadasSP + separador;
 			registro = registro + errosDisparo + separador;
@@ -2312,7 +2312,7 @@ public class GameController:MonoBehaviour {
 			
 			string aleatorio = "" + UnityEngine.Random.value;
 			FileNameResolver.SetString(ResourceBootstrap.LookupString(12689) + estilo, aleatorio);
-			ScoreStore.axq(ResourceBootstrap.LookupString(12689) + estilo, aleatorio);
+			ScoreStore.SetString(ResourceBootstrap.LookupString(12689) + estilo, aleatorio);
 			ScoreStore.Save();
 		}
 		
@@ -2350,7 +2350,7 @@ public class GameController:MonoBehaviour {
 			formRecorde.AddField(ResourceBootstrap.LookupString(13062), estilo);
 			formRecorde.AddField(ResourceBootstrap.LookupString(13066), codigoJogador);
 			formRecorde.AddField(ResourceBootstrap.LookupString(13069), maiorCombo);
-			formRecorde.AddField(ResourceBootstrap.LookupString(13175), notasAcertadas * 100 / chart.lx());
+			formRecorde.AddField(ResourceBootstrap.LookupString(13175), notasAcertadas * 100 / chart.GetRowCount());
 			formRecorde.AddField(ResourceBootstrap.LookupString(13155), notasAcertadas);
 			formRecorde.AddField(ResourceBootstrap.LookupString(13161), notasAcertadasSP);
 			formRecorde.AddField(ResourceBootstrap.LookupString(13141), errosDisparo);
@@ -2370,7 +2370,7 @@ public class GameController:MonoBehaviour {
 			else
 				FileNameResolver.SetString(ResourceBootstrap.LookupString(12981), envioRecorde.text);
 			
-			string posicao = GameStatus.wi();
+			string posicao = GameStatus.FriendIds();
 			if( posicao == string.Empty )
 				posicao = "" + idJogador;
 			WWWForm formRanking = new WWWForm();
@@ -2384,7 +2384,7 @@ public class GameController:MonoBehaviour {
 			else
 			{
 				string arquivoRanking = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(12839) + musicaId);
-				if( FolderChecker.adb(pastaDados) )
+				if( FolderChecker.Exists(pastaDados) )
 					FileHelper.WriteAllText(pastaDados + arquivoRanking + ResourceBootstrap.LookupString(15291), ranking.text);
 			}
 		}
@@ -2424,7 +2424,7 @@ public class GameController:MonoBehaviour {
 		}
 		
 		string arquivoTop = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(12883) + musicaId + estilo);
-		if( FolderChecker.adb(pastaDados) )
+		if( FolderChecker.Exists(pastaDados) )
 			FileHelper.WriteAllText(pastaDados + arquivoTop + ResourceBootstrap.LookupString(15291), top.text);
 		if( recorde != ResourceBootstrap.LookupString(12708) )
 			statusEnvio = 1;
@@ -2454,7 +2454,7 @@ public class GameController:MonoBehaviour {
 		}
 		
 		string arquivoPessoal = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(11665) + estilo);
-		if( FolderChecker.adb(pastaDados) )
+		if( FolderChecker.Exists(pastaDados) )
 			FileHelper.WriteAllText(pastaDados + arquivoPessoal + ResourceBootstrap.LookupString(15291), pessoal.text);
 		statusEnvio = 1;
 		if( finalScreenGO.activeSelf )
@@ -2501,7 +2501,7 @@ public class GameController:MonoBehaviour {
 		GameObject.Find(ResourceBootstrap.LookupString(12787)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(12787));
 		GameObject.Find(ResourceBootstrap.LookupString(13609)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(15699));
 		GameObject.Find(ResourceBootstrap.LookupString(12678)).transform.localPosition = new Vector3(0f,0f,0f);
-		musica.xe();
+		musica.Pause();
 		yield return new WaitForSeconds(3f);
 		
 		GameObject.Find(ResourceBootstrap.LookupString(11669)).transform.localPosition = new Vector3(0f,0f,0f);
@@ -2542,7 +2542,7 @@ public class GameController:MonoBehaviour {
 			stickerLAnim.enabled = false;
 			stickerRAnim.enabled = false;
 		}
-		musica.xe();
+		musica.Pause();
 		StartCoroutine(liberaToqueFora());
 	}
 	
@@ -2576,7 +2576,7 @@ public class GameController:MonoBehaviour {
 		if( Application.platform != RuntimePlatform.WindowsEditor )
 		{
 			yield return new WaitForSeconds(0.3f);
-			ar.yr(mostrar);
+			BannerAd.Show(mostrar);
 		}
 	}
 	

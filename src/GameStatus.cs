@@ -61,33 +61,33 @@ public static class GameStatus
 		return userKey != null && fbIdByGameId.TryGetValue(userKey, out fbId) ? fbId : string.Empty;
 	}
 	
-	public static string wk(string friendId)
+	public static string FriendName(string friendId)
 	{
 		Load();
 		string name;
 		return friendId != null && nameByFbId.TryGetValue(friendId, out name) ? name : string.Empty;
 	}
 	
-	public static string wi()
+	public static string FriendIds()
 	{
 		Load();
 		return string.Join(",", gameIds);
 	}
 	
-	public static void wl(string facebookId, Texture2D texture)
+	public static void SetAvatar(string facebookId, Texture2D texture)
 	{
 		Load();
 		avatars[facebookId] = texture;
 	}
 	
-	public static Texture2D wm(string facebookId)
+	public static Texture2D GetAvatar(string facebookId)
 	{
 		Load();
 		Texture2D texture;
 		return avatars.TryGetValue(facebookId, out texture) ? texture : null;
 	}
 	
-	public static int wn(string songKey, int rankType, string modeKey)
+	public static int RankingCacheAge(string songKey, int rankType, string modeKey)
 	{
 		string cacheName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(12839) + songKey);
 		if (rankType == 0)

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Globalization;
 
 /// <summary>
-/// The song's audio, played by the AudioSource on this object. GameController follows xf() as the
+/// The song's audio, played by the AudioSource on this object. GameController follows GetTime() as the
 /// song clock. The file is one mixed MP3, so turning the guitar part off silences the song until
 /// the next hit turns it on again.
 /// </summary>
@@ -18,7 +18,7 @@ public class Musica : MonoBehaviour {
 	/// one). The sync offset is not applied here: GameController already took it out of
 	/// tempoAcerto, which moves every note by it.
 	/// </summary>
-	public void wz(int musica, int tipo, float ajuste)
+	public void Load(int musica, int tipo, float ajuste)
 	{
 		string url;
 		if( tipo == int.Parse(ResourceBootstrap.LookupString(9917), CultureInfo.InvariantCulture) )
@@ -51,7 +51,7 @@ public class Musica : MonoBehaviour {
 	/// <summary>
 	/// Starts or resumes playback after the countdown.
 	/// </summary>
-	public void xb()
+	public void Play()
 	{
 		tocar = true;
 		if( audio.clip != null )
@@ -59,21 +59,21 @@ public class Musica : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Rewinds to the start for a restart; the countdown then calls xb.
+	/// Rewinds to the start for a restart; the countdown then calls Play.
 	/// </summary>
-	public void xc()
+	public void Rewind()
 	{
 		tocar = false;
 		audio.Stop();
 	}
 	
-	public void xd()
+	public void Stop()
 	{
 		tocar = false;
 		audio.Stop();
 	}
 	
-	public void xe()
+	public void Pause()
 	{
 		tocar = false;
 		audio.Pause();
@@ -82,12 +82,12 @@ public class Musica : MonoBehaviour {
 	/// <summary>
 	/// The playback position in seconds.
 	/// </summary>
-	public float xf()
+	public float GetTime()
 	{
 		return audio.time;
 	}
 	
-	public void xm(bool ligada)
+	public void SetGuitar(bool ligada)
 	{
 		audio.volume = ligada ? volume : 0f;
 	}

@@ -41,18 +41,18 @@ public static class ScoreStore
 		Values[key] = value.ToString(CultureInfo.InvariantCulture);
 	}
 	
-	public static string axv(string key)
+	public static string GetString(string key)
 	{
 		string v;
 		return Values.TryGetValue(key, out v) ? v : string.Empty;
 	}
 	
-	public static void axq(string key, string value)
+	public static void SetString(string key, string value)
 	{
 		Values[key] = value ?? string.Empty;
 	}
 	
-	public static void ayf(string key)
+	public static void DeleteKey(string key)
 	{
 		Values.Remove(key);
 	}

@@ -205,13 +205,13 @@ public class menuMus : MonoBehaviour
 
     if (Application.platform != RuntimePlatform.WindowsEditor)
     {
-      ar.yr(true);
+      BannerAd.Show(true);
     }
 
     if (FileNameResolver.GetString(ResourceBootstrap.LookupString(14900)) != string.Empty)
       modeKey = FileNameResolver.GetString(ResourceBootstrap.LookupString(14900));
     savedListVersion = FileNameResolver.GetString(ResourceBootstrap.LookupString(12689) + modeKey);
-    storedListVersion = ScoreStore.axv(ResourceBootstrap.LookupString(12689) + modeKey);
+    storedListVersion = ScoreStore.GetString(ResourceBootstrap.LookupString(12689) + modeKey);
     loginType = FileNameResolver.GetString(ResourceBootstrap.LookupString(12697));
     playerId = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13116));
     playerName = FileNameResolver.GetString(ResourceBootstrap.LookupString(13089));
@@ -220,15 +220,15 @@ public class menuMus : MonoBehaviour
     songList = GetComponent<musListX>();
     clCtrlFB = GetComponent<FacebookLoginController>();
 
-    dataRoot = av.yz();
+    dataRoot = Application.persistentDataPath;
     dataRoot = dataRoot.Replace(ResourceBootstrap.LookupString(11750), string.Empty);
 
-    if (!FolderChecker.adb(dataRoot + ResourceBootstrap.LookupString(10422)))
+    if (!FolderChecker.Exists(dataRoot + ResourceBootstrap.LookupString(10422)))
     {
-      FolderChecker.adc(dataRoot + ResourceBootstrap.LookupString(10422));
-      if (!FolderChecker.adb(dataRoot + ResourceBootstrap.LookupString(10400)))
+      FolderChecker.Create(dataRoot + ResourceBootstrap.LookupString(10422));
+      if (!FolderChecker.Exists(dataRoot + ResourceBootstrap.LookupString(10400)))
       {
-        FolderChecker.adc(dataRoot + ResourceBootstrap.LookupString(10400));
+        FolderChecker.Create(dataRoot + ResourceBootstrap.LookupString(10400));
       }
     }
 
@@ -540,12 +540,12 @@ public class menuMus : MonoBehaviour
                 {
                   if (savedListVersion != string.Empty)
                   {
-                    ScoreStore.axq(ResourceBootstrap.LookupString(12689) + modeKey, savedListVersion);
+                    ScoreStore.SetString(ResourceBootstrap.LookupString(12689) + modeKey, savedListVersion);
                   }
                   else
                   {
                     FileNameResolver.SetString(ResourceBootstrap.LookupString(12689) + modeKey, "1");
-                    ScoreStore.axq(ResourceBootstrap.LookupString(12689) + modeKey, "1");
+                    ScoreStore.SetString(ResourceBootstrap.LookupString(12689) + modeKey, "1");
                   }
                   ScoreStore.Save();
                 }
@@ -565,9 +565,9 @@ public class menuMus : MonoBehaviour
                 bonusFolder = bonusFolder.Replace(ResourceBootstrap.LookupString(15952), ResourceBootstrap.LookupString(13327));
                 // A missing bonus folder or marker file means the row needs downloading; the
                 // folder is created here so later file listing has somewhere to look.
-                if (!FolderChecker.adb(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder))
+                if (!FolderChecker.Exists(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder))
                 {
-                  FolderChecker.adc(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder);
+                  FolderChecker.Create(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder);
                   needsDownload = true;
                 }
                 else if (!FileHelper.Exists(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(9879)))
@@ -595,7 +595,7 @@ public class menuMus : MonoBehaviour
               }
               else if (songList.GetCell(i, 7) == ResourceBootstrap.LookupString(9917))
               {
-                string[] files1 = FolderChecker.ade(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(15952), ResourceBootstrap.LookupString(9864));
+                string[] files1 = FolderChecker.GetFiles(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(15952), ResourceBootstrap.LookupString(9864));
                 if (files1.Length == 0)
                 {
                   string msTxt;
@@ -621,12 +621,12 @@ public class menuMus : MonoBehaviour
               {
                 if (savedListVersion != string.Empty)
                 {
-                  ScoreStore.axq(ResourceBootstrap.LookupString(12689) + modeKey, savedListVersion);
+                  ScoreStore.SetString(ResourceBootstrap.LookupString(12689) + modeKey, savedListVersion);
                 }
                 else
                 {
                   FileNameResolver.SetString(ResourceBootstrap.LookupString(12689) + modeKey, "1");
-                  ScoreStore.axq(ResourceBootstrap.LookupString(12689) + modeKey, "1");
+                  ScoreStore.SetString(ResourceBootstrap.LookupString(12689) + modeKey, "1");
                 }
                 ScoreStore.Save();
               }
@@ -1376,8 +1376,8 @@ public class menuMus : MonoBehaviour
       {
         audioSrc.audio.Play();
         selectedSong = tappedSong;
-        FileNameResolver.ayv(ResourceBootstrap.LookupString(13629), 0f);
-        FileNameResolver.ayv(ResourceBootstrap.LookupString(11538), 0f);
+        FileNameResolver.SetFloat(ResourceBootstrap.LookupString(13629), 0f);
+        FileNameResolver.SetFloat(ResourceBootstrap.LookupString(11538), 0f);
 
         // A level value that differs from ScoreStore's copy is pushed into ScoreStore before the
         // song is opened, so both hold the same value.
@@ -1818,8 +1818,8 @@ public class menuMus : MonoBehaviour
     FileNameResolver.SetInt(ResourceBootstrap.LookupString(13500), int.Parse(songList.GetCell(selectedSong, 5), numberFormat));
     FileNameResolver.SetInt(ResourceBootstrap.LookupString(13479), int.Parse(songList.GetCell(selectedSong, 7), numberFormat));
     FileNameResolver.SetInt(ResourceBootstrap.LookupString(13623), int.Parse(songList.GetCell(selectedSong, 6), numberFormat));
-    FileNameResolver.ayv(ResourceBootstrap.LookupString(13629), 0f);
-    FileNameResolver.ayv(ResourceBootstrap.LookupString(11538), 0f);
+    FileNameResolver.SetFloat(ResourceBootstrap.LookupString(13629), 0f);
+    FileNameResolver.SetFloat(ResourceBootstrap.LookupString(11538), 0f);
     PlayerPrefs.SetString(ResourceBootstrap.LookupString(9903), songList.GetCell(selectedSong, 4));
 
     if (songList.GetCell(selectedSong, 7) != ResourceBootstrap.LookupString(9917))
@@ -1828,11 +1828,11 @@ public class menuMus : MonoBehaviour
     bonusFolder = songList.GetCell(selectedSong, 0) + ResourceBootstrap.LookupString(14407) + songList.GetCell(selectedSong, 1);
     bonusFolder = bonusFolder.Replace(ResourceBootstrap.LookupString(9873), string.Empty);
     bonusFolder = bonusFolder.Replace(ResourceBootstrap.LookupString(15952), ResourceBootstrap.LookupString(13327));
-    if (!FolderChecker.adb(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder))
+    if (!FolderChecker.Exists(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder))
     {
-      FolderChecker.adc(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder);
+      FolderChecker.Create(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder);
     }
-    string[] files1 = FolderChecker.ade(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(15952), ResourceBootstrap.LookupString(9864));
+    string[] files1 = FolderChecker.GetFiles(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(15952), ResourceBootstrap.LookupString(9864));
     if (files1.Length == 0)
     {
       string msTxt = ResourceBootstrap.LookupString(10727);
@@ -1906,8 +1906,8 @@ public class menuMus : MonoBehaviour
       xx = fileName;
     }
     FileNameResolver.SetString(ResourceBootstrap.LookupString(11569), bonusFolder + ResourceBootstrap.LookupString(15952) + xx);
-    FileNameResolver.ayv(ResourceBootstrap.LookupString(13629), bbV0);
-    FileNameResolver.ayv(ResourceBootstrap.LookupString(11538), bbV1);
+    FileNameResolver.SetFloat(ResourceBootstrap.LookupString(13629), bbV0);
+    FileNameResolver.SetFloat(ResourceBootstrap.LookupString(11538), bbV1);
 
     rankShowF();
   }
@@ -1929,7 +1929,7 @@ public class menuMus : MonoBehaviour
       if (!string.IsNullOrEmpty(avatarWww.error))
         yield break;
 
-      if (FolderChecker.adb(Application.persistentDataPath + ResourceBootstrap.LookupString(10398)))
+      if (FolderChecker.Exists(Application.persistentDataPath + ResourceBootstrap.LookupString(10398)))
       {
         FileHelper.WriteAllBytes(avatarPath, avatarWww.bytes);
       }
@@ -2184,9 +2184,9 @@ public class menuMus : MonoBehaviour
       int scoreFallback = 0;
       if (rankType != 2)
         scoreFallback = ScoreStore.GetInt(ResourceBootstrap.LookupString(14411) + playerKey + modeKey);
-      localRank = GameStatus.wn(playerKey, rankType, modeKey);
+      localRank = GameStatus.RankingCacheAge(playerKey, rankType, modeKey);
 
-      // Cached responses are used only when GameStatus.wn reports a value under 1440 and no reload
+      // Cached responses are used only when GameStatus.RankingCacheAge reports a value under 1440 and no reload
       // is forced; over 10 also enables the reload button so the player can refresh a cached list.
       if (localRank < 1440 && !forceReload && FileHelper.Exists(cacheFile))
       {
@@ -2227,7 +2227,7 @@ public class menuMus : MonoBehaviour
         else if (rankType == 1)
         {
           requestUrl = webSite + ResourceBootstrap.LookupString(13014);
-          string fbUserName = GameStatus.wi();
+          string fbUserName = GameStatus.FriendIds();
           if (fbUserName == string.Empty)
           {
             fbUserName = string.Empty + playerId;
@@ -2265,10 +2265,10 @@ public class menuMus : MonoBehaviour
         {
           if (rankType == 0 && friendsCache != string.Empty)
           {
-            FileNameResolver.ayx(ResourceBootstrap.LookupString(12905) + playerKey + modeKey + "id" + playerId);
+            FileNameResolver.DeleteKey(ResourceBootstrap.LookupString(12905) + playerKey + modeKey + "id" + playerId);
           }
           responseText = rankWww.text;
-          if (FolderChecker.adb(cacheDir))
+          if (FolderChecker.Exists(cacheDir))
           {
             FileHelper.WriteAllText(cacheFile, responseText);
           }
@@ -2558,7 +2558,7 @@ public class menuMus : MonoBehaviour
                 }
 
                 StartCoroutine(loadRankAvatar(friendId, cacheDir, rowCursor, playerKey, false));
-                rankRowText(rowCursor, 4526).text = GameStatus.wk(friendId);
+                rankRowText(rowCursor, 4526).text = GameStatus.FriendName(friendId);
                 rankRowText(rowCursor, 4500).text = scoreText;
                 rankRowText(rowCursor, 4513).text = string.Empty + (rowCursor + 1);
                 if (rowCursor > 8)
@@ -2746,13 +2746,13 @@ public class menuMus : MonoBehaviour
     // next load.
     if (ScoreStore.GetInt(ResourceBootstrap.LookupString(13044) + playerKey + modeKey) == 1)
     {
-      ScoreStore.ayf(ResourceBootstrap.LookupString(13044) + playerKey + modeKey);
+      ScoreStore.DeleteKey(ResourceBootstrap.LookupString(13044) + playerKey + modeKey);
     }
   }
 
   IEnumerator loadRankAvatar(string facebookId, string cacheDir, int rowIndex, string rowKey, bool isGlobal)
   {
-    if (GameStatus.wm(facebookId) == null)
+    if (GameStatus.GetAvatar(facebookId) == null)
     {
       string endpoint = ResourceBootstrap.LookupString(4604);
       if (isGlobal)
@@ -2777,12 +2777,12 @@ public class menuMus : MonoBehaviour
           WWW fallbackWww = new WWW(ResourceBootstrap.LookupString(15274) + cacheDir + facebookId + ResourceBootstrap.LookupString(4403));
           while (!fallbackWww.isDone)
             yield return null;
-          GameStatus.wl(facebookId, fallbackWww.texture);
+          GameStatus.SetAvatar(facebookId, fallbackWww.texture);
         }
       }
       else
       {
-        GameStatus.wl(facebookId, avatarWww.texture);
+        GameStatus.SetAvatar(facebookId, avatarWww.texture);
         if (cacheable)
           FileHelper.WriteAllBytes(cacheDir + facebookId + ResourceBootstrap.LookupString(4403), avatarWww.bytes);
       }
@@ -2793,7 +2793,7 @@ public class menuMus : MonoBehaviour
     if (GameObject.Find(ResourceBootstrap.LookupString(4528) + rowIndex + ResourceBootstrap.LookupString(4536)) == null || rowKey != rankAvatarSong && !isGlobal)
       yield break;
 
-    Texture avatarTexture = GameStatus.wm(facebookId);
+    Texture avatarTexture = GameStatus.GetAvatar(facebookId);
     if (avatarTexture == null)
       avatarTexture = rankFoto;
     GameObject.Find(ResourceBootstrap.LookupString(4528) + rowIndex + ResourceBootstrap.LookupString(4536)).GetComponent<RawImage>().texture = avatarTexture;
@@ -3014,7 +3014,7 @@ public class menuMus : MonoBehaviour
 
     if (FileHelper.Exists(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291)))
     {
-      FileHelper.adk(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291));
+      FileHelper.Delete(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291));
     }
   }
 

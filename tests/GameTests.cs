@@ -27,7 +27,7 @@ public class GameTests : SceneTest
 		FileNameResolver.SetInt(L(13500), Song);
 		FileNameResolver.SetInt(L(13479), 1);
 		FileNameResolver.SetInt(L(13623), 0);
-		FileNameResolver.ayv(L(13629), 0f);
+		FileNameResolver.SetFloat(L(13629), 0f);
 		FileNameResolver.SetString(L(14900), Style);
 		FileNameResolver.SetInt(L(13809), 1);
 		if (loggedIn)
@@ -49,7 +49,7 @@ public class GameTests : SceneTest
 
 	static Musica Music { get { return Find("GameController").GetComponent<Musica>(); } }
 
-	static float Clock { get { return Music.xf(); } }
+	static float Clock { get { return Music.GetTime(); } }
 
 	static void At(float songTime) { Assert.True(Driver.RunUntil(() => Clock >= songTime, 30f), "song time " + songTime + " not reached: clock " + Clock + ", paused " + GameController.paused); }
 

@@ -134,9 +134,9 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.Equal(int.Parse(L(4123)), PlayerPrefs.GetInt(L(13500)));
 		Assert.Equal(1, PlayerPrefs.GetInt(L(13479)));
 		// The downloaded song plays: its chart is loaded and the song clock runs.
-		Assert.True(Find("GameController").GetComponent<Chart>().ma());
+		Assert.True(Find("GameController").GetComponent<Chart>().IsLoaded());
 		Musica music = Find("GameController").GetComponent<Musica>();
-		Assert.True(Driver.RunUntil(() => music.xf() > 2f, 10));
+		Assert.True(Driver.RunUntil(() => music.GetTime() > 2f, 10));
 	}
 
 	// 4. Facebook login and score sync: a player with a score signs in (created on the server, the score uploaded); a
@@ -275,12 +275,12 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 			FileNameResolver.SetString(key, saved);
 		ScoreStore.SetInt(level, 400);
 		if (stored != "")
-			ScoreStore.axq(key, stored);
+			ScoreStore.SetString(key, stored);
 		ScoreStore.Save();
 		Open();
 		Assert.Equal(shown.ToString(), RowText(0, 12816));
 		Assert.Equal(kept, ScoreStore.GetInt(level));
-		Assert.Equal(version, ScoreStore.axv(key));
+		Assert.Equal(version, ScoreStore.GetString(key));
 		Assert.Equal(version, FileNameResolver.GetString(key));
 	}
 
@@ -292,7 +292,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		FileNameResolver.SetInt(song, 900);
 		FileNameResolver.SetString(key, "2");
 		ScoreStore.SetInt(song, 400);
-		ScoreStore.axq(key, "2");
+		ScoreStore.SetString(key, "2");
 		ScoreStore.Save();
 		Open();
 		Run("tap L9891+1", "wait 1");

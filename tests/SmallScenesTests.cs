@@ -211,7 +211,7 @@ public class SmallScenesTests : SceneTest
 		Assert.Equal(L(427), Text(L(1370)));
 		Assert.Equal(20, Find(L(1381)).guiTexture.texture.width);
 		Run("drag 640 200 540 200 0.25", "wait 3.5", "tap L1363");
-		float start = FileNameResolver.ayw(L(13629)), end = FileNameResolver.ayw(L(11538));
+		float start = FileNameResolver.GetFloat(L(13629)), end = FileNameResolver.GetFloat(L(11538));
 		Assert.InRange(start, 200 * 0.0075f - 0.001f, 200 * 0.0075f + 0.001f);
 		Assert.InRange(end, -100 * 0.0075f - 0.001f, -100 * 0.0075f + 0.001f);
 		Assert.Equal(L(1841) + start + L(1851) + end + L(1827) + "song.mp3", File.ReadAllText(Data.Replace(L(11750), "") + L(11577) + "bonus" + L(9879)));
