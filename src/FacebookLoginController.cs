@@ -417,7 +417,7 @@ public class FacebookLoginController : MonoBehaviour
 		yield return null;
 		
 		
-		while(!lista.IsListLoaded() || !lista.HasError())
+		while(!lista.IsListLoaded() || !lista.IsCheckDone())
 		{
 			yield return null;	
 		}

@@ -6,55 +6,55 @@ using System.Xml;
 /// <summary>
 /// Holds the song table used by the rest of the app. It starts with the built-in rows or a list
 /// saved earlier, then may replace them with a newer list from the server. Each row has nine string
-/// columns filled in the same order by StartMSL and by the XML parser.
+/// columns filled in the same order by LoadBuiltInList and by the XML parser.
 /// </summary>
 public class musListX : MonoBehaviour
 {
     /// <summary>
-    /// The song table, rows by nine columns. It is null until StartMSL or MSL fills it.
+    /// The song table, rows by nine columns. It is null until LoadBuiltInList or LoadSavedList fills it.
     /// </summary>
     private string[,] msl;
     /// <summary>
     /// Version number of the built-in table. The saved and server versions are compared against it.
     /// </summary>
-    private int msln = 80;
+    private int builtInVersion = 80;
     /// <summary>
     /// Version of the list last saved to the device, read from PlayerPrefs. 0 means no saved list
     /// is in use.
     /// </summary>
-    private int msln2;
+    private int savedVersion;
     /// <summary>
     /// Clock minute of the last server check, used to throttle requests.
     /// </summary>
-    private int msluv;
+    private int lastCheckMinute;
     /// <summary>
     /// True once any table, built-in or parsed, is in msl.
     /// </summary>
-    private bool mslb;
+    private bool listLoaded;
     /// <summary>
     /// Set on every path where the server check ends: failure, nothing newer, skipped, or a parsed
-    /// download. It marks that the check has finished, not only that it failed.
+    /// download.
     /// </summary>
-    private bool mslb1;
+    private bool checkDone;
     private string mssite = ResourceBootstrap.LookupString(15305);
 
     public bool atualizado;
 
     private void Start()
     {
-        msln2 = PlayerPrefs.GetInt(ResourceBootstrap.LookupString(4286));
-        msluv = PlayerPrefs.GetInt(ResourceBootstrap.LookupString(4260));
+        savedVersion = PlayerPrefs.GetInt(ResourceBootstrap.LookupString(4286));
+        lastCheckMinute = PlayerPrefs.GetInt(ResourceBootstrap.LookupString(4260));
 
         // A saved version above the built-in one means a downloaded list should be on disk.
         // Otherwise the built-in table is current.
-        if (msln < msln2)
+        if (builtInVersion < savedVersion)
         {
             string fileName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(4243));
             if (FileHelper.Exists(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291)))
             {
-                // Loading the saved file comes first. MSL(true) starts the server check itself
+                // Loading the saved file comes first. LoadSavedList(true) starts the server check itself
                 // once parsing succeeds, or falls back if it does not.
-                StartCoroutine(MSL(true));
+                StartCoroutine(LoadSavedList(true));
             }
             else
             {
@@ -62,15 +62,15 @@ public class musListX : MonoBehaviour
                 // match. Otherwise every later start would look for the file again and a server
                 // list of equal version would never be fetched.
                 PlayerPrefs.SetInt(ResourceBootstrap.LookupString(4286), 0);
-                msln2 = 0;
-                StartMSL();
-                StartCoroutine(MSL2());
+                savedVersion = 0;
+                LoadBuiltInList();
+                StartCoroutine(CheckServer());
             }
         }
         else
         {
-            StartMSL();
-            StartCoroutine(MSL2());
+            LoadBuiltInList();
+            StartCoroutine(CheckServer());
         }
     }
 
@@ -79,10 +79,10 @@ public class musListX : MonoBehaviour
     /// </summary>
     public void RefreshList()
     {
-        StartCoroutine(MSL2());
+        StartCoroutine(CheckServer());
     }
 
-    IEnumerator MSL2()
+    IEnumerator CheckServer()
     {
         int minute = System.DateTime.Now.Minute;
 
@@ -91,16 +91,16 @@ public class musListX : MonoBehaviour
         // within the same clock minute therefore make only one request. Minutes repeat every hour,
         // so a check stored at minute 14 is skipped again at minute 14 of the next hour if nothing
         // else changed.
-        if (msluv != minute || Application.internetReachability.ToString() == ResourceBootstrap.LookupString(10447))
+        if (lastCheckMinute != minute || Application.internetReachability.ToString() == ResourceBootstrap.LookupString(10447))
         {
 
             WWW wwwVersion;
             // The minute is stored before the request starts, so a retry in the same minute is
             // throttled even if this request fails. This also limits the loop where a failed parse
-            // in MSL(false) falls back and starts MSL2 again: the second pass sees the same
-            // minute, skips the request and sets mslb1.
+            // in LoadSavedList(false) falls back and starts CheckServer again: the second pass sees the same
+            // minute, skips the request and sets checkDone.
             PlayerPrefs.SetInt(ResourceBootstrap.LookupString(4260), minute);
-            msluv = minute;
+            lastCheckMinute = minute;
             wwwVersion = new WWW(mssite + ResourceBootstrap.LookupString(2194));
             while (!wwwVersion.isDone)
                 yield return null;
@@ -108,27 +108,18 @@ public class musListX : MonoBehaviour
             // A network error ends the check with the current table kept.
             if (!string.IsNullOrEmpty(wwwVersion.error))
             {
-                mslb1 = true;
+                checkDone = true;
                 yield break;
             }
 
-            int n;
             int num;
-            if (int.TryParse(wwwVersion.text, out n))
-            {
-                // TryParse has already succeeded, so this parse gives the same value.
-                num = int.Parse(wwwVersion.text);
-            }
-            else
-            {
-                num = 0;
-            }
+            int.TryParse(wwwVersion.text, out num);
 
             // A download needs a server version above both the built-in version and the saved one.
             // For example, with a built-in version of 80 and a saved version of 85, a server
             // version of 86 downloads and 85 does not. A text that fails to parse becomes 0, which
             // never passes this test.
-            if (num > msln && num > msln2)
+            if (num > builtInVersion && num > savedVersion)
             {
                 WWW downloadMusList;
                 downloadMusList = new WWW(mssite + ResourceBootstrap.LookupString(2275));
@@ -138,7 +129,7 @@ public class musListX : MonoBehaviour
                 // A failed download leaves both the saved file and the saved version unchanged.
                 if (!string.IsNullOrEmpty(downloadMusList.error))
                 {
-                    mslb1 = true;
+                    checkDone = true;
                     yield break;
                 }
 
@@ -146,7 +137,7 @@ public class musListX : MonoBehaviour
                 string oFile = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(4243));
                 string oFileSalvoByte = Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + oFile + ResourceBootstrap.LookupString(15291);
 
-                // The downloaded bytes are stored exactly as received, still encrypted. MSL
+                // The downloaded bytes are stored exactly as received, still encrypted. LoadSavedList
                 // decrypts them on every load, so this file and the built-in table are the only
                 // two sources of the list.
                 FileHelper.WriteAllBytes(oFileSalvoByte, downloadMusList.bytes);
@@ -159,25 +150,25 @@ public class musListX : MonoBehaviour
                 // downloads again.
                 PlayerPrefs.SetInt(ResourceBootstrap.LookupString(4286), num);
 
-                msln2 = num;
+                savedVersion = num;
                 // The file is parsed after it is saved and the version is recorded. If parsing
-                // fails, MSL resets the saved version to 0 and restores the built-in table, so a
+                // fails, LoadSavedList resets the saved version to 0 and restores the built-in table, so a
                 // bad download is not kept as current.
-                StartCoroutine(MSL(false));
+                StartCoroutine(LoadSavedList(false));
             }
             else
             {
                 // The server has nothing newer, so the current table stays.
-                mslb1 = true;
+                checkDone = true;
             }
         }
         else
         {
-            mslb1 = true;
+            checkDone = true;
         }
     }
 
-    IEnumerator MSL(bool isMSL)
+    IEnumerator LoadSavedList(bool atStartup)
     {
         int aux = 0;
         string xmlText = string.Empty;
@@ -193,23 +184,23 @@ public class musListX : MonoBehaviour
             while (!wwwLocal.isDone)
                 yield return null;
             xmlText = wwwLocal.text;
-            string tmpS = string.Empty;
+            string decrypted = string.Empty;
             // The same looked-up key must be used for every saved file. The file is stored exactly
             // as the server sent it.
             string key = ResourceBootstrap.LookupString(15251);
 
-            ContentDecryptor tmpAES = new ContentDecryptor();
-            tmpAES.Decrypt(xmlText, key, out tmpS);
+            ContentDecryptor decryptor = new ContentDecryptor();
+            decryptor.Decrypt(xmlText, key, out decrypted);
             // Both marker strings must appear in the decrypted text before it goes to LoadXml.
             // Output from a wrong key or a damaged file usually lacks them and goes to the
             // built-in fallback. Text that has the markers but is still malformed XML goes there
             // too.
-            if (tmpS.Contains(ResourceBootstrap.LookupString(2102)) && tmpS.Contains(ResourceBootstrap.LookupString(2080)))
+            if (decrypted.Contains(ResourceBootstrap.LookupString(2102)) && decrypted.Contains(ResourceBootstrap.LookupString(2080)))
             {
                 bool parsed = true;
                 try
                 {
-                    xmlDoc.LoadXml(tmpS);
+                    xmlDoc.LoadXml(decrypted);
                 }
                 catch (XmlException)
                 {
@@ -233,7 +224,7 @@ public class musListX : MonoBehaviour
                     try
                     {
                         // The parsed table takes its row count from the file and keeps the same
-                        // nine columns as StartMSL, so GetCell indices mean the same in both
+                        // nine columns as LoadBuiltInList, so GetCell indices mean the same in both
                         // sources. It replaces the built-in table at this point. A required
                         // attribute missing on any child throws partway through the loop, and the
                         // partly filled table is replaced by the built-in one below.
@@ -269,20 +260,20 @@ public class musListX : MonoBehaviour
                                 msl[i, 8] = LastTagNode.ChildNodes.Item(i).Attributes[ResourceBootstrap.LookupString(2067)].Value;
                         }
 
-                        mslb = true;
+                        listLoaded = true;
 
-                        // isMSL is true only for the startup load of the saved file, which still
-                        // has to ask the server for something newer. When isMSL is false the load
+                        // atStartup is true only for the startup load of the saved file, which still
+                        // has to ask the server for something newer. When atStartup is false the load
                         // came from a fresh download, so the check is complete.
-                        if (isMSL)
+                        if (atStartup)
                         {
                             // The server check runs only after the saved list is in place. A newer
                             // download then overwrites the file and the table.
-                            StartCoroutine(MSL2());
+                            StartCoroutine(CheckServer());
                         }
                         else
                         {
-                            mslb1 = true;
+                            checkDone = true;
                             // atualizado becomes true only after a downloaded list has been
                             // parsed, never after loading the saved file or the built-in table.
                             atualizado = true;
@@ -309,9 +300,9 @@ public class musListX : MonoBehaviour
         if (aux == 0)
         {
             PlayerPrefs.SetInt(ResourceBootstrap.LookupString(4286), 0);
-            msln2 = 0;
-            StartMSL();
-            StartCoroutine(MSL2());
+            savedVersion = 0;
+            LoadBuiltInList();
+            StartCoroutine(CheckServer());
         }
     }
 
@@ -334,20 +325,20 @@ public class musListX : MonoBehaviour
     }
 
     /// <summary>
-    /// True only after StartMSL or a successful parse has filled msl.
+    /// True only after LoadBuiltInList or a successful parse has filled msl.
     /// </summary>
     public bool IsListLoaded()
     {
-        return mslb;
+        return listLoaded;
     }
 
     /// <summary>
-    /// Also true when the check ended without an error but found no update, so it should be read as
-    /// "check finished".
+    /// True once the server check has ended, whether it failed, found nothing newer, was skipped or
+    /// loaded a download.
     /// </summary>
-    public bool HasError()
+    public bool IsCheckDone()
     {
-        return mslb1;
+        return checkDone;
     }
 
     /// <summary>
@@ -355,7 +346,7 @@ public class musListX : MonoBehaviour
     /// or downloaded list cannot be used. Column 2 is always "0" and column 4 is empty unless a row
     /// sets it, so these defaults differ from the nulls the parser leaves for absent attributes.
     /// </summary>
-    private void StartMSL()
+    private void LoadBuiltInList()
     {
         msl = new string[84, 9];
 
@@ -1201,6 +1192,6 @@ public class musListX : MonoBehaviour
         msl[83, 8] = "0";
 
         // Marks the table as loaded even while a server check may still replace it later.
-        mslb = true;
+        listLoaded = true;
     }
 }

@@ -78,7 +78,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 	{
 		LastCheckElsewhen();
 		Open();
-		Assert.True(List.HasError());
+		Assert.True(List.IsCheckDone());
 		Assert.Equal(84, List.GetRowCount());
 		Assert.Equal(L(4248), RowText(0, 13500));
 		Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
@@ -91,7 +91,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.True(File.Exists(SavedList));
 		// The saved list decrypts and holds its markers, but its element names are placeholders (digits), which no XML
 		// parser takes: the check ends, the built-in table stays in use and the saved version goes back to 0.
-		Assert.True(List.HasError());
+		Assert.True(List.IsCheckDone());
 		Assert.Equal(84, List.GetRowCount());
 		Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
 		Assert.True(Login(Profile("fb" + Guid.NewGuid().ToString("N"), "Cid", "fbnone", "Dan")).logCorreto);
@@ -258,7 +258,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		PlayerPrefs.SetInt(L(4260), DateTime.Now.Minute);
 		Open();
 		Assert.Equal(0, PlayerPrefs.GetInt(L(4286)));
-		Assert.True(List.HasError());
+		Assert.True(List.IsCheckDone());
 	}
 
 	// menuMus: when the saved list version differs from ScoreStore's (or none is saved), the levels kept in PlayerPrefs
