@@ -18,12 +18,12 @@ public class menuMus : MonoBehaviour
   bool[] mPrint;
   bool touchHeld, tapReleased;
   int selectedSong;
-  Vector3 posFrame, hit0;
+  Vector3 posFrame, touchStartPos;
   bool touchStarted, touchEnded;
   bool yesPressed, deletePressed, noPressed, keepRowHidden;
   GameObject hiddenRowButton;
   float inputBlockedUntil, velocity, dy;
-  Vector3 hit2;
+  Vector3 worldTouch;
   float targetY, remainingDistance;
   Vector3 lastWorldTouch;
   float lerpTime;
@@ -297,7 +297,7 @@ public class menuMus : MonoBehaviour
       loginBtn.onClick.AddListener(loginPress);
     }
 
-    StartCoroutine(all());
+    StartCoroutine(initList());
   }
 
   float scrollLimit()
@@ -310,7 +310,7 @@ public class menuMus : MonoBehaviour
     return Mathf.Clamp(transform.position.y, 0f, scrollLimit());
   }
 
-  IEnumerator all()
+  IEnumerator initList()
   {
     while (!listLoaded)
     {
@@ -595,8 +595,8 @@ public class menuMus : MonoBehaviour
               }
               else if (songList.GetCell(i, 7) == ResourceBootstrap.LookupString(9917))
               {
-                string[] files1 = FolderChecker.GetFiles(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(15952), ResourceBootstrap.LookupString(9864));
-                if (files1.Length == 0)
+                string[] bonusFiles = FolderChecker.GetFiles(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(15952), ResourceBootstrap.LookupString(9864));
+                if (bonusFiles.Length == 0)
                 {
                   string msTxt;
                   if (deviceLang == ResourceBootstrap.LookupString(14184))
@@ -663,9 +663,7 @@ public class menuMus : MonoBehaviour
       }
     }
 
-    Vector3 listEnd = new Vector3(0f, 0f, 0f);
-    listEnd = new Vector3(0f, (lSize - rowOffset) * -2.5f - 1.5f, 0f);
-    GameObject.Find(ResourceBootstrap.LookupString(9925)).transform.Find(ResourceBootstrap.LookupString(13709)).localPosition = listEnd;
+    GameObject.Find(ResourceBootstrap.LookupString(9925)).transform.Find(ResourceBootstrap.LookupString(13709)).localPosition = new Vector3(0f, (lSize - rowOffset) * -2.5f - 1.5f, 0f);
     GameObject.Find(ResourceBootstrap.LookupString(9935)).transform.localPosition = new Vector3(0.5f, clampedY() * 0.1f + (-(lSize - rowOffset) * 0.25f + 0.62f), 0f);
 
     // scrollLength is the content height minus the visible height camYP. For example, 8 rows with
@@ -717,9 +715,7 @@ public class menuMus : MonoBehaviour
     }
     rowOffset = offset;
 
-    Vector3 listEnd = new Vector3(0f, 0f, 0f);
-    listEnd = new Vector3(0f, (lSize - rowOffset) * -2.5f - 1.5f, 0f);
-    GameObject.Find(ResourceBootstrap.LookupString(9925)).transform.Find(ResourceBootstrap.LookupString(13709)).localPosition = listEnd;
+    GameObject.Find(ResourceBootstrap.LookupString(9925)).transform.Find(ResourceBootstrap.LookupString(13709)).localPosition = new Vector3(0f, (lSize - rowOffset) * -2.5f - 1.5f, 0f);
     // The list is re-clamped because a shorter layout can leave the current position past the new
     // end.
     transform.position = new Vector3(0f, clampedY(), 0f);
@@ -797,12 +793,12 @@ public class menuMus : MonoBehaviour
   bool listButtonReleased(string buttonName)
   {
     GUITexture button = GameObject.Find(buttonName).guiTexture;
-    if (!button.HitTest(hit0))
+    if (!button.HitTest(touchStartPos))
       return false;
     if (!button.HitTest(posFrame))
     {
-      // Parking hit0 far off-screen makes every later HitTest for this touch fail.
-      hit0 = new Vector3(1000f, 1000f, 0f);
+      // Parking touchStartPos far off-screen makes every later HitTest for this touch fail.
+      touchStartPos = new Vector3(1000f, 1000f, 0f);
       touchEnded = true;
     }
     return touchEnded && button.HitTest(posFrame);
@@ -814,10 +810,10 @@ public class menuMus : MonoBehaviour
   /// </summary>
   bool panelButtonReleased(GUITexture button)
   {
-    if (!button.HitTest(hit0))
+    if (!button.HitTest(touchStartPos))
       return false;
     if (!button.HitTest(posFrame))
-      hit0 = new Vector3(3000f, 3000f, 0f);
+      touchStartPos = new Vector3(3000f, 3000f, 0f);
     return tapReleased;
   }
 
@@ -880,30 +876,30 @@ public class menuMus : MonoBehaviour
     {
       if (!mPrint[j] && transform.Find(ResourceBootstrap.LookupString(9891) + j).Find(ResourceBootstrap.LookupString(9903)) != null)
       {
-        Color cc1 = transform.Find(ResourceBootstrap.LookupString(9891) + j).Find(ResourceBootstrap.LookupString(9850)).renderer.material.color;
-        cc1.a = 0.66f;
-        transform.Find(ResourceBootstrap.LookupString(9891) + j).Find(ResourceBootstrap.LookupString(9850)).renderer.material.color = cc1;
+        Color color = transform.Find(ResourceBootstrap.LookupString(9891) + j).Find(ResourceBootstrap.LookupString(9850)).renderer.material.color;
+        color.a = 0.66f;
+        transform.Find(ResourceBootstrap.LookupString(9891) + j).Find(ResourceBootstrap.LookupString(9850)).renderer.material.color = color;
       }
 
       if (GameObject.Find(ResourceBootstrap.LookupString(9852)) != null)
       {
-        Color cc1 = GameObject.Find(ResourceBootstrap.LookupString(9852)).renderer.material.color;
-        cc1.a = 0f;
-        GameObject.Find(ResourceBootstrap.LookupString(9852)).renderer.material.color = cc1;
+        Color color = GameObject.Find(ResourceBootstrap.LookupString(9852)).renderer.material.color;
+        color.a = 0f;
+        GameObject.Find(ResourceBootstrap.LookupString(9852)).renderer.material.color = color;
       }
 
       if (GameObject.Find(ResourceBootstrap.LookupString(9832)) != null)
       {
-        Color cc1 = GameObject.Find(ResourceBootstrap.LookupString(9832)).renderer.material.color;
-        cc1.a = 0f;
-        GameObject.Find(ResourceBootstrap.LookupString(9832)).renderer.material.color = cc1;
+        Color color = GameObject.Find(ResourceBootstrap.LookupString(9832)).renderer.material.color;
+        color.a = 0f;
+        GameObject.Find(ResourceBootstrap.LookupString(9832)).renderer.material.color = color;
       }
 
       if (GameObject.Find(ResourceBootstrap.LookupString(9817)) != null)
       {
-        Color cc1 = GameObject.Find(ResourceBootstrap.LookupString(9817)).renderer.material.color;
-        cc1.a = 0f;
-        GameObject.Find(ResourceBootstrap.LookupString(9817)).renderer.material.color = cc1;
+        Color color = GameObject.Find(ResourceBootstrap.LookupString(9817)).renderer.material.color;
+        color.a = 0f;
+        GameObject.Find(ResourceBootstrap.LookupString(9817)).renderer.material.color = color;
       }
     }
 
@@ -925,25 +921,25 @@ public class menuMus : MonoBehaviour
           touchStartY = transform.position.y;
           if (!inertia)
           {
-            hit0 = posFrame;
+            touchStartPos = posFrame;
             touchStarted = true;
           }
           else
           {
-            hit0 = new Vector3(1000f, 1000f, 0f);
+            touchStartPos = new Vector3(1000f, 1000f, 0f);
           }
           inertia = false;
         }
         else
         {
-          hit0 = posFrame;
+          touchStartPos = posFrame;
           touchStarted = true;
           inertia = false;
         }
         holdDelete = false;
       }
 
-      float ft = Vector3.Distance(posFrame, hit0);
+      float moveDistance = Vector3.Distance(posFrame, touchStartPos);
 
       if (f.phase == TouchPhase.Stationary)
       {
@@ -954,16 +950,16 @@ public class menuMus : MonoBehaviour
       {
         // touchStartY is 999 when no list touch is active; a move of over 5 pixels turns the touch
         // into a drag, except while a row panel is open.
-        if (touchStartY != 999f && ft > 5f && openRow == -1)
+        if (touchStartY != 999f && moveDistance > 5f && openRow == -1)
         {
           tapOnly = false;
         }
 
         if (!tapOnly)
         {
-          hit2 = Camera.main.ScreenToWorldPoint(f.position);
-          dy = hit2.y - lastWorldTouch.y;
-          lastWorldTouch = hit2;
+          worldTouch = Camera.main.ScreenToWorldPoint(f.position);
+          dy = worldTouch.y - lastWorldTouch.y;
+          lastWorldTouch = worldTouch;
 
           if (dy != 0f)
           {
@@ -1121,10 +1117,10 @@ public class menuMus : MonoBehaviour
         if (listButtonReleased(ResourceBootstrap.LookupString(8617)))
         {
           tapReleased = false;
-          hit0 = new Vector3(1000f, 1000f, 0f);
+          touchStartPos = new Vector3(1000f, 1000f, 0f);
           selectedSong = -1;
           audioSrc.audio.Play();
-          rankShowF();
+          showRank();
         }
 
         if (listButtonReleased(ResourceBootstrap.LookupString(9761)))
@@ -1150,7 +1146,7 @@ public class menuMus : MonoBehaviour
               FileNameResolver.SetInt(ResourceBootstrap.LookupString(13102), unlockedCount);
               FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242), coins - price);
               GameObject.Find(ResourceBootstrap.LookupString(8596)).guiText.text = string.Empty + FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
-              StartCoroutine(menumMsPressLoad());
+              StartCoroutine(unlockRoutine());
             }
             else
             {
@@ -1165,7 +1161,7 @@ public class menuMus : MonoBehaviour
           if (listButtonReleased(ResourceBootstrap.LookupString(8202)))
           {
             tapReleased = false;
-            hit0 = new Vector3(1000f, 1000f, 0f);
+            touchStartPos = new Vector3(1000f, 1000f, 0f);
             touchEnded = true;
             viewMode = 1;
             StartCoroutine(switchMode(viewMode));
@@ -1174,7 +1170,7 @@ public class menuMus : MonoBehaviour
           if (listButtonReleased(ResourceBootstrap.LookupString(8311)))
           {
             tapReleased = false;
-            hit0 = new Vector3(1000f, 1000f, 0f);
+            touchStartPos = new Vector3(1000f, 1000f, 0f);
             touchEnded = true;
             viewMode = 2;
             StartCoroutine(switchMode(viewMode));
@@ -1183,17 +1179,16 @@ public class menuMus : MonoBehaviour
       }
 
       tappedSong = -1;
-      float tapDistance = Vector3.Distance(posFrame, hit0);
+      float tapDistance = Vector3.Distance(posFrame, touchStartPos);
 
       // Touches that start on this covering element never select rows, so taps on it do not pass
       // through to the list.
-      if (!GameObject.Find(ResourceBootstrap.LookupString(8288)).guiTexture.HitTest(hit0))
+      if (!GameObject.Find(ResourceBootstrap.LookupString(8288)).guiTexture.HitTest(touchStartPos))
       {
         if (touchHeld && tapDistance < 5f)
         {
           Ray ray = Camera.main.ScreenPointToRay(posFrame);
           RaycastHit hit;
-          hit = new RaycastHit();
           if (Physics.Raycast(ray, out hit) && hit.collider.transform.name != ResourceBootstrap.LookupString(8296))
           {
             string mChoice = hit.collider.transform.parent.name;
@@ -1205,9 +1200,9 @@ public class menuMus : MonoBehaviour
             {
               if (transform.Find(mChoice).Find(ResourceBootstrap.LookupString(9903)) != null)
               {
-                Color cc1 = transform.Find(mChoice).Find(ResourceBootstrap.LookupString(9850)).renderer.material.color;
-                cc1.a = 1f;
-                transform.Find(mChoice).Find(ResourceBootstrap.LookupString(9850)).renderer.material.color = cc1;
+                Color color = transform.Find(mChoice).Find(ResourceBootstrap.LookupString(9850)).renderer.material.color;
+                color.a = 1f;
+                transform.Find(mChoice).Find(ResourceBootstrap.LookupString(9850)).renderer.material.color = color;
               }
               tappedSong = int.Parse(mChoice.Replace(ResourceBootstrap.LookupString(9891), string.Empty), numberFormat);
               holdingRow = true;
@@ -1222,15 +1217,15 @@ public class menuMus : MonoBehaviour
                 if (holdTime > 5f || holdDelete)
                 {
                   int songNumber = int.Parse(songList.GetCell(tappedSong, 5), numberFormat);
-                  string au;
+                  string fileName;
                   // Song numbers from 1000 up use a different file name suffix, the same rule
                   // deleteSongFile and openSong use.
                   if (songNumber < 1000)
-                    au = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber);
+                    fileName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber);
                   else
-                    au = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(14415));
+                    fileName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber + ResourceBootstrap.LookupString(14415));
 
-                  if (FileHelper.Exists(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + au + ResourceBootstrap.LookupString(15291)))
+                  if (FileHelper.Exists(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291)))
                   {
                     holdDelete = true;
                     holdTriggered = true;
@@ -1247,23 +1242,23 @@ public class menuMus : MonoBehaviour
             }
             if (mChoice == ResourceBootstrap.LookupString(10136))
             {
-              Color cc1 = GameObject.Find(ResourceBootstrap.LookupString(9852)).renderer.material.color;
-              cc1.a = 0.1f;
-              GameObject.Find(ResourceBootstrap.LookupString(9852)).renderer.material.color = cc1;
+              Color color = GameObject.Find(ResourceBootstrap.LookupString(9852)).renderer.material.color;
+              color.a = 0.1f;
+              GameObject.Find(ResourceBootstrap.LookupString(9852)).renderer.material.color = color;
               noPressed = true;
             }
             if (mChoice == ResourceBootstrap.LookupString(10118))
             {
-              Color cc1 = GameObject.Find(ResourceBootstrap.LookupString(9832)).renderer.material.color;
-              cc1.a = 0.1f;
-              GameObject.Find(ResourceBootstrap.LookupString(9832)).renderer.material.color = cc1;
+              Color color = GameObject.Find(ResourceBootstrap.LookupString(9832)).renderer.material.color;
+              color.a = 0.1f;
+              GameObject.Find(ResourceBootstrap.LookupString(9832)).renderer.material.color = color;
               yesPressed = true;
             }
             if (mChoice == ResourceBootstrap.LookupString(10159))
             {
-              Color cc1 = GameObject.Find(ResourceBootstrap.LookupString(9817)).renderer.material.color;
-              cc1.a = 0.1f;
-              GameObject.Find(ResourceBootstrap.LookupString(9817)).renderer.material.color = cc1;
+              Color color = GameObject.Find(ResourceBootstrap.LookupString(9817)).renderer.material.color;
+              color.a = 0.1f;
+              GameObject.Find(ResourceBootstrap.LookupString(9817)).renderer.material.color = color;
               deletePressed = true;
             }
             if (mChoice.Contains(ResourceBootstrap.LookupString(8283)))
@@ -1390,7 +1385,7 @@ public class menuMus : MonoBehaviour
         // Column 7 selects the flow: 0 opens the ranking, 1 opens a normal song and downloads it
         // if missing, the third value opens the bonus flow.
         if (songList.GetCell(selectedSong, 7) == "0")
-          rankShowF();
+          showRank();
         else if (songList.GetCell(selectedSong, 7) == "1")
           openSong(int.Parse(songList.GetCell(selectedSong, 5), numberFormat), 1);
         else if (songList.GetCell(selectedSong, 7) == ResourceBootstrap.LookupString(9917))
@@ -1419,8 +1414,8 @@ public class menuMus : MonoBehaviour
         {
           if (isReadyToShow())
           {
-            int sMC = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
-            FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242), sMC + 5);
+            int coins = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
+            FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242), coins + 5);
             GameObject.Find(ResourceBootstrap.LookupString(8596)).guiText.text = string.Empty + FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
             ShowAd(adNetwork);
           }
@@ -1518,7 +1513,7 @@ public class menuMus : MonoBehaviour
     {
       fileName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + songNumber);
       if (FileHelper.Exists(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + fileName + ResourceBootstrap.LookupString(15291)))
-        rankShowF();
+        showRank();
       else
         StartCoroutine(downloadSong(songNumber, mode));
     }
@@ -1532,7 +1527,7 @@ public class menuMus : MonoBehaviour
     }
   }
 
-  IEnumerator menumMsPressLoad()
+  IEnumerator unlockRoutine()
   {
     GameObject.Find(ResourceBootstrap.LookupString(9761)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
     inputBlockedUntil = Time.realtimeSinceStartup + 2f;
@@ -1728,7 +1723,7 @@ public class menuMus : MonoBehaviour
       FileHelper.WriteAllBytes(levelPath, levelWww.bytes);
       // panelBusy keeps the panel buttons inactive while the ranking opens.
       panelBusy = true;
-      rankShowF();
+      showRank();
     }
     else if (downloadMode == 2)
     {
@@ -1832,8 +1827,8 @@ public class menuMus : MonoBehaviour
     {
       FolderChecker.Create(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder);
     }
-    string[] files1 = FolderChecker.GetFiles(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(15952), ResourceBootstrap.LookupString(9864));
-    if (files1.Length == 0)
+    string[] bonusFiles = FolderChecker.GetFiles(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(15952), ResourceBootstrap.LookupString(9864));
+    if (bonusFiles.Length == 0)
     {
       string msTxt = ResourceBootstrap.LookupString(10727);
       if (deviceLang == ResourceBootstrap.LookupString(14184))
@@ -1854,22 +1849,22 @@ public class menuMus : MonoBehaviour
       return;
     }
 
-    string xx = Path.GetFileName(files1[0]);
+    string songFileName = Path.GetFileName(bonusFiles[0]);
     // Without the marker file, or when a redownload was asked for, the first file's name is
     // adjusted and the scene change is started instead of the ranking.
     if (!FileHelper.Exists(dataRoot + ResourceBootstrap.LookupString(11577) + bonusFolder + ResourceBootstrap.LookupString(9879)) || redownload)
     {
-      if (xx.Contains(ResourceBootstrap.LookupString(7590)))
+      if (songFileName.Contains(ResourceBootstrap.LookupString(7590)))
       {
-        xx = xx.Replace(ResourceBootstrap.LookupString(7590), ResourceBootstrap.LookupString(7588));
+        songFileName = songFileName.Replace(ResourceBootstrap.LookupString(7590), ResourceBootstrap.LookupString(7588));
       }
-      if (xx.Contains(ResourceBootstrap.LookupString(7592)))
+      if (songFileName.Contains(ResourceBootstrap.LookupString(7592)))
       {
-        xx = xx.Replace(ResourceBootstrap.LookupString(7592), ResourceBootstrap.LookupString(7598));
+        songFileName = songFileName.Replace(ResourceBootstrap.LookupString(7592), ResourceBootstrap.LookupString(7598));
       }
 
-      FileNameResolver.SetString(ResourceBootstrap.LookupString(11569), bonusFolder + ResourceBootstrap.LookupString(15952) + xx);
-      FileNameResolver.SetString(ResourceBootstrap.LookupString(7570), xx);
+      FileNameResolver.SetString(ResourceBootstrap.LookupString(11569), bonusFolder + ResourceBootstrap.LookupString(15952) + songFileName);
+      FileNameResolver.SetString(ResourceBootstrap.LookupString(7570), songFileName);
       FileNameResolver.SetString(ResourceBootstrap.LookupString(7582), bonusFolder);
       clFade.FadeToLevel(ResourceBootstrap.LookupString(12215));
       return;
@@ -1880,8 +1875,8 @@ public class menuMus : MonoBehaviour
     // with invariant parsing.
     string[] lines = info.Split(new char[] { ResourceBootstrap.LookupString(7590)[0] });
     string[] valS;
-    float bbV0 = 0f;
-    float bbV1 = 0f;
+    float startAdjust = 0f;
+    float endAdjust = 0f;
     string fileName = string.Empty;
 
     for (int i = 0; i < lines.Length; i++)
@@ -1889,11 +1884,11 @@ public class menuMus : MonoBehaviour
       valS = lines[i].Split(new char[] { ResourceBootstrap.LookupString(7560)[0] });
       if (valS[0] == ResourceBootstrap.LookupString(7566))
       {
-        bbV0 = float.Parse(valS[1], numberFormat);
+        startAdjust = float.Parse(valS[1], numberFormat);
       }
       if (valS[0] == ResourceBootstrap.LookupString(7667))
       {
-        bbV1 = float.Parse(valS[1], numberFormat);
+        endAdjust = float.Parse(valS[1], numberFormat);
       }
       if (valS[0] == "name")
       {
@@ -1901,15 +1896,15 @@ public class menuMus : MonoBehaviour
       }
     }
     // A stored name overrides the file found on disk.
-    if (fileName != xx && fileName != string.Empty)
+    if (fileName != songFileName && fileName != string.Empty)
     {
-      xx = fileName;
+      songFileName = fileName;
     }
-    FileNameResolver.SetString(ResourceBootstrap.LookupString(11569), bonusFolder + ResourceBootstrap.LookupString(15952) + xx);
-    FileNameResolver.SetFloat(ResourceBootstrap.LookupString(13629), bbV0);
-    FileNameResolver.SetFloat(ResourceBootstrap.LookupString(11538), bbV1);
+    FileNameResolver.SetString(ResourceBootstrap.LookupString(11569), bonusFolder + ResourceBootstrap.LookupString(15952) + songFileName);
+    FileNameResolver.SetFloat(ResourceBootstrap.LookupString(13629), startAdjust);
+    FileNameResolver.SetFloat(ResourceBootstrap.LookupString(11538), endAdjust);
 
-    rankShowF();
+    showRank();
   }
 
   /// <summary>
@@ -1953,7 +1948,7 @@ public class menuMus : MonoBehaviour
   /// <summary>
   /// selectedSong -1 opens the overall table; any other value opens the table for that song.
   /// </summary>
-  void rankShowF()
+  void showRank()
   {
     if (selectedSong == -1)
     {
@@ -2056,7 +2051,7 @@ public class menuMus : MonoBehaviour
     return GameObject.Find(ResourceBootstrap.LookupString(4528) + row + ResourceBootstrap.LookupString(part)).GetComponent<Text>();
   }
 
-  IEnumerator loadRank(string playerKey, bool forceReload, bool fromMenu)
+  IEnumerator loadRank(string songKey, bool forceReload, bool fromMenu)
   {
     float startTime = Time.realtimeSinceStartup;
     bool rankComplete = false;
@@ -2138,18 +2133,18 @@ public class menuMus : MonoBehaviour
     }
     GameObject.Find(ResourceBootstrap.LookupString(7762)).GetComponent<Text>().enabled = true;
 
-    string friendsCache = string.Empty;
+    string pendingEntry = string.Empty;
     if (rankType == 0)
     {
-      friendsCache = FileNameResolver.GetString(ResourceBootstrap.LookupString(12905) + playerKey + modeKey + "id" + playerId);
-      // Any pending friends entry forces a network reload so the stored value is sent to the
+      pendingEntry = FileNameResolver.GetString(ResourceBootstrap.LookupString(12905) + songKey + modeKey + "id" + playerId);
+      // Any pending entry forces a network reload so the stored value is sent to the
       // server and then cleared on success.
-      if (FileNameResolver.GetString(ResourceBootstrap.LookupString(12905) + playerKey + modeKey + "id" + playerId) != string.Empty)
+      if (FileNameResolver.GetString(ResourceBootstrap.LookupString(12905) + songKey + modeKey + "id" + playerId) != string.Empty)
         forceReload = true;
     }
 
     bool rowRankedByMe = false;
-    if (rankSong == playerKey && !forceReload && rankLoadedType == rankType)
+    if (rankSong == songKey && !forceReload && rankLoadedType == rankType)
     {
       if (!rankOpen)
       {
@@ -2165,33 +2160,33 @@ public class menuMus : MonoBehaviour
     }
     else
     {
-      rankSong = playerKey;
+      rankSong = songKey;
       rankLoadedType = rankType;
       reloadRankBtn.GetComponentInParent<Image>().enabled = false;
-      rankAvatarSong = playerKey;
+      rankAvatarSong = songKey;
 
       int rowIndex = 0;
       string responseText = string.Empty;
-      string cacheName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(12839) + playerKey);
+      string cacheName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(12839) + songKey);
       string cacheDir = Application.persistentDataPath + ResourceBootstrap.LookupString(12842);
       if (rankType == 0)
-        cacheName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(12883) + playerKey + modeKey);
+        cacheName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(12883) + songKey + modeKey);
       else if (rankType == 2)
         cacheName = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(11665) + modeKey);
       string cacheFile = cacheDir + cacheName + ResourceBootstrap.LookupString(15291);
 
-      int localRank = 0;
+      int cacheAge = 0;
       int scoreFallback = 0;
       if (rankType != 2)
-        scoreFallback = ScoreStore.GetInt(ResourceBootstrap.LookupString(14411) + playerKey + modeKey);
-      localRank = GameStatus.RankingCacheAge(playerKey, rankType, modeKey);
+        scoreFallback = ScoreStore.GetInt(ResourceBootstrap.LookupString(14411) + songKey + modeKey);
+      cacheAge = GameStatus.RankingCacheAge(songKey, rankType, modeKey);
 
       // Cached responses are used only when GameStatus.RankingCacheAge reports a value under 1440 and no reload
       // is forced; over 10 also enables the reload button so the player can refresh a cached list.
-      if (localRank < 1440 && !forceReload && FileHelper.Exists(cacheFile))
+      if (cacheAge < 1440 && !forceReload && FileHelper.Exists(cacheFile))
       {
         responseText = FileHelper.ReadAllText(cacheFile);
-        if (localRank > 10)
+        if (cacheAge > 10)
           hasLocalCache = true;
       }
 
@@ -2201,23 +2196,23 @@ public class menuMus : MonoBehaviour
         string requestUrl = string.Empty;
         if (rankType != 2)
         {
-          requestForm.AddField(ResourceBootstrap.LookupString(13027), playerKey);
+          requestForm.AddField(ResourceBootstrap.LookupString(13027), songKey);
         }
 
         if (rankType == 0)
         {
           requestForm.AddField("id", playerId);
-          if (friendsCache != string.Empty)
+          if (pendingEntry != string.Empty)
           {
-            string[] friendsParts = friendsCache.Split(new string[] { ResourceBootstrap.LookupString(13327) }, StringSplitOptions.None);
+            string[] pendingParts = pendingEntry.Split(new string[] { ResourceBootstrap.LookupString(13327) }, StringSplitOptions.None);
             // The pending entry is only used when it belongs to the current player id and its
             // third field matches the current month; otherwise it is ignored.
-            if (friendsParts.Length > 2 && playerId == int.Parse(friendsParts[0], numberFormat))
+            if (pendingParts.Length > 2 && playerId == int.Parse(pendingParts[0], numberFormat))
             {
-              if (DateTime.Now.Month.ToString() == friendsParts[2])
+              if (DateTime.Now.Month.ToString() == pendingParts[2])
               {
-                requestForm.AddField(ResourceBootstrap.LookupString(12816), friendsParts[1]);
-                requestForm.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.Md5Sum(playerId + ResourceBootstrap.LookupString(13327) + friendsParts[1] + ResourceBootstrap.LookupString(13327) + playerKey + ResourceBootstrap.LookupString(13327) + modeKey));
+                requestForm.AddField(ResourceBootstrap.LookupString(12816), pendingParts[1]);
+                requestForm.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.Md5Sum(playerId + ResourceBootstrap.LookupString(13327) + pendingParts[1] + ResourceBootstrap.LookupString(13327) + songKey + ResourceBootstrap.LookupString(13327) + modeKey));
               }
             }
           }
@@ -2227,12 +2222,12 @@ public class menuMus : MonoBehaviour
         else if (rankType == 1)
         {
           requestUrl = webSite + ResourceBootstrap.LookupString(13014);
-          string fbUserName = GameStatus.FriendIds();
-          if (fbUserName == string.Empty)
+          string friendIds = GameStatus.FriendIds();
+          if (friendIds == string.Empty)
           {
-            fbUserName = string.Empty + playerId;
+            friendIds = string.Empty + playerId;
           }
-          requestForm.AddField(ResourceBootstrap.LookupString(13032), fbUserName);
+          requestForm.AddField(ResourceBootstrap.LookupString(13032), friendIds);
           requestForm.AddField(ResourceBootstrap.LookupString(13116), playerId);
           requestForm.AddField(ResourceBootstrap.LookupString(13062), modeKey);
           requestForm.AddField(ResourceBootstrap.LookupString(13058), scoreFallback);
@@ -2263,9 +2258,9 @@ public class menuMus : MonoBehaviour
         }
         else
         {
-          if (rankType == 0 && friendsCache != string.Empty)
+          if (rankType == 0 && pendingEntry != string.Empty)
           {
-            FileNameResolver.DeleteKey(ResourceBootstrap.LookupString(12905) + playerKey + modeKey + "id" + playerId);
+            FileNameResolver.DeleteKey(ResourceBootstrap.LookupString(12905) + songKey + modeKey + "id" + playerId);
           }
           responseText = rankWww.text;
           if (FolderChecker.Exists(cacheDir))
@@ -2423,7 +2418,7 @@ public class menuMus : MonoBehaviour
               // the header image.
               if (rowCursor != myRowIndex || rankType != 2)
               {
-                StartCoroutine(loadRankAvatar(userKey, cacheDir, rowCursor, playerKey, false));
+                StartCoroutine(loadRankAvatar(userKey, cacheDir, rowCursor, songKey, false));
               }
               else if (rankType == 2)
               {
@@ -2445,7 +2440,7 @@ public class menuMus : MonoBehaviour
                   myRankText.fontSize = 25;
                 GameObject.Find(ResourceBootstrap.LookupString(5732)).GetComponent<Text>().text = titleDetail + int.Parse(scoreText).ToString(ResourceBootstrap.LookupString(5741));
                 GameObject.Find(ResourceBootstrap.LookupString(5712)).GetComponent<Text>().text = rankName;
-                StartCoroutine(loadRankAvatar(userKey, cacheDir, rowCursor, playerKey, true));
+                StartCoroutine(loadRankAvatar(userKey, cacheDir, rowCursor, songKey, true));
               }
 
               rankRowText(rowCursor, 4526).text = rankName;
@@ -2557,7 +2552,7 @@ public class menuMus : MonoBehaviour
                   rankRow(rowCursor).transform.localScale = new Vector3(0.85f, 0.85f, 1f);
                 }
 
-                StartCoroutine(loadRankAvatar(friendId, cacheDir, rowCursor, playerKey, false));
+                StartCoroutine(loadRankAvatar(friendId, cacheDir, rowCursor, songKey, false));
                 rankRowText(rowCursor, 4526).text = GameStatus.FriendName(friendId);
                 rankRowText(rowCursor, 4500).text = scoreText;
                 rankRowText(rowCursor, 4513).text = string.Empty + (rowCursor + 1);
@@ -2644,7 +2639,7 @@ public class menuMus : MonoBehaviour
           }
         }
 
-        // Recording the filled count lets rankShowF detect a partially loaded list and reset the
+        // Recording the filled count lets showRank detect a partially loaded list and reset the
         // row count on the next open.
         rankRows = rowsAdded;
         rankRowsLoaded = rankRows;
@@ -2668,7 +2663,7 @@ public class menuMus : MonoBehaviour
         GameObject.Find(ResourceBootstrap.LookupString(4592)).SetActive(false);
       }
 
-      rankSong = playerKey;
+      rankSong = songKey;
       rankLoadedType = rankType;
       if (hasLocalCache)
       {
@@ -2699,22 +2694,22 @@ public class menuMus : MonoBehaviour
 
     // A stored flag of 1 marks a score that still has to be posted, so the post runs even when the
     // list itself showed nothing new.
-    if (ScoreStore.GetInt(ResourceBootstrap.LookupString(13044) + playerKey + modeKey) == 1)
+    if (ScoreStore.GetInt(ResourceBootstrap.LookupString(13044) + songKey + modeKey) == 1)
     {
       rowRankedByMe = true;
     }
     if (!rowRankedByMe)
       yield break;
 
-    int apiScore = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14411) + playerKey + modeKey);
+    int apiScore = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14411) + songKey + modeKey);
     WWWForm postForm = new WWWForm();
     postForm.AddField(ResourceBootstrap.LookupString(13116), playerId);
     postForm.AddField(ResourceBootstrap.LookupString(13083), playerName);
     postForm.AddField(ResourceBootstrap.LookupString(13058), apiScore);
-    postForm.AddField(ResourceBootstrap.LookupString(14411), playerKey);
+    postForm.AddField(ResourceBootstrap.LookupString(14411), songKey);
     postForm.AddField(ResourceBootstrap.LookupString(13062), modeKey);
     postForm.AddField(ResourceBootstrap.LookupString(13066), unlockedCount);
-    string extraData = FileNameResolver.GetString(ResourceBootstrap.LookupString(12713) + playerKey + modeKey);
+    string extraData = FileNameResolver.GetString(ResourceBootstrap.LookupString(12713) + songKey + modeKey);
     if (extraData != string.Empty)
     {
       string[] extraParts = extraData.Split(new string[] { ResourceBootstrap.LookupString(14650) }, StringSplitOptions.None);
@@ -2734,7 +2729,7 @@ public class menuMus : MonoBehaviour
     }
     // The signature field is built from the same values in the same order as the fields above;
     // changing any posted value without changing this string makes them disagree.
-    postForm.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.Md5Sum(playerId + ResourceBootstrap.LookupString(13327) + playerName + ResourceBootstrap.LookupString(13327) + apiScore + ResourceBootstrap.LookupString(13327) + playerKey + ResourceBootstrap.LookupString(13327) + modeKey + ResourceBootstrap.LookupString(13327) + unlockedCount));
+    postForm.AddField(ResourceBootstrap.LookupString(12962), FileNameResolver.Md5Sum(playerId + ResourceBootstrap.LookupString(13327) + playerName + ResourceBootstrap.LookupString(13327) + apiScore + ResourceBootstrap.LookupString(13327) + songKey + ResourceBootstrap.LookupString(13327) + modeKey + ResourceBootstrap.LookupString(13327) + unlockedCount));
     WWW postWww = new WWW(webSite + ResourceBootstrap.LookupString(12966), postForm);
     yield return postWww;
     if (!string.IsNullOrEmpty(postWww.error))
@@ -2744,13 +2739,13 @@ public class menuMus : MonoBehaviour
     }
     // The pending flag is cleared only after a successful post, so a failed post is retried on the
     // next load.
-    if (ScoreStore.GetInt(ResourceBootstrap.LookupString(13044) + playerKey + modeKey) == 1)
+    if (ScoreStore.GetInt(ResourceBootstrap.LookupString(13044) + songKey + modeKey) == 1)
     {
-      ScoreStore.DeleteKey(ResourceBootstrap.LookupString(13044) + playerKey + modeKey);
+      ScoreStore.DeleteKey(ResourceBootstrap.LookupString(13044) + songKey + modeKey);
     }
   }
 
-  IEnumerator loadRankAvatar(string facebookId, string cacheDir, int rowIndex, string rowKey, bool isGlobal)
+  IEnumerator loadRankAvatar(string facebookId, string cacheDir, int rowIndex, string songKey, bool isGlobal)
   {
     if (GameStatus.GetAvatar(facebookId) == null)
     {
@@ -2790,7 +2785,7 @@ public class menuMus : MonoBehaviour
 
     // The avatar is applied only if its row still exists and the list still belongs to the same
     // song; global avatars ignore the song check because the overall table has no song.
-    if (GameObject.Find(ResourceBootstrap.LookupString(4528) + rowIndex + ResourceBootstrap.LookupString(4536)) == null || rowKey != rankAvatarSong && !isGlobal)
+    if (GameObject.Find(ResourceBootstrap.LookupString(4528) + rowIndex + ResourceBootstrap.LookupString(4536)) == null || songKey != rankAvatarSong && !isGlobal)
       yield break;
 
     Texture avatarTexture = GameStatus.GetAvatar(facebookId);
@@ -2959,11 +2954,10 @@ public class menuMus : MonoBehaviour
       wasLandscapeLeft = false;
     Screen.orientation = ScreenOrientation.Portrait;
 
-    string msgShare = FBconvida;
     List<object> options = new List<object>();
     options.Add("app_non_users");
 
-    FB.AppRequest(msgShare, null, options, null, null, null, FBconvidaTit, convFriendsCB);
+    FB.AppRequest(FBconvida, null, options, null, null, null, FBconvidaTit, convFriendsCB);
   }
 
   void loginPress()
