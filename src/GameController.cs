@@ -84,7 +84,7 @@ public class GameController:MonoBehaviour {
 	private int comboVerifB;
 	private int comboAnterior;
 	private int multiplicadorAux;
-	private int multiplicadorTemp;
+	private int multiplicadorAnterior;
 	private float pontosTemp;
 	private int pontosDispTemp;
 	/// <summary>
@@ -110,11 +110,11 @@ public class GameController:MonoBehaviour {
 	private bool jogando;
 	private bool liberarPauseButtons;
 	private bool semVida;
-	private bool movendoResto;
+	private bool toqueSolto;
 	private bool fimAvisado;
 	private string estiloJogar = ResourceBootstrap.LookupString(15300);
-	private int quantPorMusicaTemp;
-	private int complInstrumentacionistaTemp;
+	private int idMusica;
+	private int tipoMusica;
 	private NumberFormatInfo numberFormatInfo = CultureInfo.InvariantCulture.NumberFormat;
 	private int backgroundAux;
 	/// <summary>
@@ -149,12 +149,12 @@ public class GameController:MonoBehaviour {
 	/********** / Controle dos frets **************/
 	
 	private Animator leftAnim;
-	private Color corTemp1;
-	private Color corTemp2;
+	private Color corParticulaSP;
+	private Color corParticulaNormal;
 	private bool guitarraAtiva = true;
 	private Image multiplicadorImg;
 	private Transform msgCombo;
-	private Transform tempoBarra;
+	private Transform barraVida;
 	private Transform rodas;
 	private RectTransform rodasr;
 	private Animator lifeAnim;
@@ -162,23 +162,23 @@ public class GameController:MonoBehaviour {
 	private Animator stickerRAnim;
 	private Animator rodasAnim;
 	private Image performanceMarca;
-	private Button disparoButton;
+	private Button botaoPausa;
 	private Material backMat;
-	private float limitador;
+	private float ajusteSinc;
 	private float tempoCancelarDisparo;
-	private bool fretAterior;
-	private int adColonyVideoStatus;
+	private bool usandoTeclado;
+	private int adNetwork;
 	private int controlePlayAd = 1;
 	private int diaHoje;
 	private int rotacaoSP;
-	private string mytown = ResourceBootstrap.LookupString(15306);
+	private string idioma = ResourceBootstrap.LookupString(15306);
 	private string urlServidor = ResourceBootstrap.LookupString(15305);
 	
 	/********** Star power **************/
 	private bool sequenciaIniciada;
 	private bool sequenciaSPAberta;
-	private int notaAtualControle;
-	private int multPerfeccionista;
+	private int totalSequenciasSP;
+	private int tamanhoSequenciaSP;
 	private int notaSPAlvo;
 	private int notaSPAcertos;
 	private int sequenciaPerdida;
@@ -196,20 +196,20 @@ public class GameController:MonoBehaviour {
 	private int spUltimaNota;
 	/********** / Star power **************/
 	
-	private int tempoAcertoApagaoTemp2;
+	private int contaFramesInclinacao;
 	/// <summary>
 	/// 10 is an "unset" marker for the last sampled accelerometer y. No real reading reaches 10, so
 	/// the tilt check stays off until the first sample is taken.
 	/// </summary>
-	private float tempoAcertoApagao = 10f;
-	private bool tempoAcertoApagaoTemp;
+	private float inclinacaoY = 10f;
+	private bool inclinacaoDesviou;
 	private float escalaCamera = 1f;
-	private int tempStickerVA;
-	private int errouQtd;
+	private int inclinacaoSP;
+	private int contaTeclas;
 	private int statusEnvio;
 	private MediaPlayerCtrl mediaPlayer;
 	private bool forcaSai = true;
-	private bool controleMovie;
+	private bool movieSincronizado;
 	private float timeSinceLevelLoadMoviescr;
 	private bool fadeIniciado;
 	
@@ -237,11 +237,11 @@ public class GameController:MonoBehaviour {
     /// </summary>
     void Awake() {
 		 try { 
-				adColonyVideoStatus = PlayerPrefs.GetInt(ResourceBootstrap.LookupString(15154));
+				adNetwork = PlayerPrefs.GetInt(ResourceBootstrap.LookupString(15154));
 				diaHoje = System.DateTime.Now.Day;
 				// If the stored provider is 0 and Unity Ads is already ready, AdColony is never
 				// configured in this session.
-				if( adColonyVideoStatus == 0 && Advertisement.IsReady(null) )
+				if( adNetwork == 0 && Advertisement.IsReady(null) )
 					return;
 				if( Application.internetReachability != NetworkReachability.NotReachable && diaHoje != PlayerPrefs.GetInt(ResourceBootstrap.LookupString(15163)))
 			 	{
@@ -263,29 +263,29 @@ public class GameController:MonoBehaviour {
 	/// <summary>
 	/// Returns whether any rewarded video can be shown. It prefers the stored provider (0 = Unity
 	/// Ads, 1 = AdColony). If that one is not ready but the other is, it switches
-	/// adColonyVideoStatus to the one that is.
+	/// adNetwork to the one that is.
 	/// </summary>
 	private bool AdColonyVideoStatus()
 	{
 	    bool result = false;
 	    
-		if( adColonyVideoStatus == 0 && Advertisement.IsReady(null) )
+		if( adNetwork == 0 && Advertisement.IsReady(null) )
 		{
 		    result = true;
 		}
-		else if( adColonyVideoStatus == 1 && AdColony.IsV4VCAvailable(ResourceBootstrap.LookupString(15223)) )
+		else if( adNetwork == 1 && AdColony.IsV4VCAvailable(ResourceBootstrap.LookupString(15223)) )
 		{
 		    result = true;
 		}
 		else if(Advertisement.IsReady(null))
 		{
 		    result = true;
-		    adColonyVideoStatus = 0;
+		    adNetwork = 0;
 		}
 		else if(AdColony.IsV4VCAvailable(ResourceBootstrap.LookupString(15223)))
 		{
 		    result = true;
-		    adColonyVideoStatus = 1;
+		    adNetwork = 1;
 		}
 		return result;
 	}
@@ -332,8 +332,8 @@ public class GameController:MonoBehaviour {
 		}
 		else
 		{
-			GameObject mov = Instantiate(scrMediaGO) as GameObject;
-			mediaPlayer = mov.GetComponent<MediaPlayerCtrl>();
+			GameObject movieGO = Instantiate(scrMediaGO) as GameObject;
+			mediaPlayer = movieGO.GetComponent<MediaPlayerCtrl>();
 			GameObject.Find(ResourceBootstrap.LookupString(15196)).SetActive(false);
 		}
 		
@@ -357,8 +357,8 @@ public class GameController:MonoBehaviour {
 	    if( Application.platform != RuntimePlatform.WindowsEditor )
 	    	BannerAd.Show(false);
 	
-		mytown = PlayerPrefs.GetString(ResourceBootstrap.LookupString(15180));
- 		tradutor(mytown);
+		idioma = PlayerPrefs.GetString(ResourceBootstrap.LookupString(15180));
+ 		tradutor(idioma);
 				
 		Screen.autorotateToLandscapeLeft = false;
 		Screen.autorotateToLandscapeRight = false;
@@ -401,21 +401,21 @@ public class GameController:MonoBehaviour {
 		
 		multiplicadorImg = GameObject.Find(ResourceBootstrap.LookupString(15003)).GetComponent<Image>();
 		msgCombo = GameObject.Find(ResourceBootstrap.LookupString(14981)).transform;
-		tempoBarra = GameObject.Find(ResourceBootstrap.LookupString(14990)).transform;
+		barraVida = GameObject.Find(ResourceBootstrap.LookupString(14990)).transform;
 
 		rodas = GameObject.Find(ResourceBootstrap.LookupString(15088)).transform;
 		rodasr = rodas.GetComponent<RectTransform>();
 		rodasAnim = rodas.GetComponent<Animator>();
 		
 		performanceMarca = GameObject.Find(ResourceBootstrap.LookupString(15097)).GetComponent<Image>();
-		disparoButton = GameObject.Find(ResourceBootstrap.LookupString(15699)).GetComponent<Button>();
+		botaoPausa = GameObject.Find(ResourceBootstrap.LookupString(15699)).GetComponent<Button>();
 		backMat = GameObject.Find(ResourceBootstrap.LookupString(15078)).renderer.material;
 		leftAnim = GameObject.Find(ResourceBootstrap.LookupString(15084)).GetComponent<Animator>();
 		lifeAnim = GameObject.Find(ResourceBootstrap.LookupString(15066)).GetComponent<Animator>();
 		stickerLAnim = GameObject.Find(ResourceBootstrap.LookupString(15040)).GetComponent<Animator>();
 		stickerRAnim = GameObject.Find(ResourceBootstrap.LookupString(15054)).GetComponent<Animator>();
 		
-		disparoButton.onClick.AddListener(TaskOnClick);
+		botaoPausa.onClick.AddListener(TaskOnClick);
 		
 		if( FileNameResolver.GetString(ResourceBootstrap.LookupString(14900)) != string.Empty )
 			estiloJogar = FileNameResolver.GetString(ResourceBootstrap.LookupString(14900));
@@ -461,12 +461,12 @@ public class GameController:MonoBehaviour {
 			GameObject.Find(ResourceBootstrap.LookupString(13727)).SetActive(false);
 			GameObject.Find(ResourceBootstrap.LookupString(13700)).SetActive(false);			
 		}
-		tempStickerVA = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13787));
+		inclinacaoSP = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13787));
 		// 0 means no stored preference, which is treated as 1 (tilt star power on). 2 means off.
-		if (tempStickerVA == 0) 
-			tempStickerVA = 1;
+		if (inclinacaoSP == 0) 
+			inclinacaoSP = 1;
 		
-		if( tempStickerVA == 1 )
+		if( inclinacaoSP == 1 )
 			GameObject.Find(ResourceBootstrap.LookupString(13761)).guiText.text = ResourceBootstrap.LookupString(13619);
 		else
 			GameObject.Find(ResourceBootstrap.LookupString(13761)).guiText.text = "";
@@ -528,18 +528,18 @@ public class GameController:MonoBehaviour {
 
 		// The user offset as a positive number of seconds, for example 0.0625 when tempoAcerto is
 		// three steps below the original. The music component uses it to shift playback.
-		limitador = (tempoAcerto - tempoAcertoOriginal) * -1.0f;
-		corTemp1 = new Color(0.5f,1.0f,0.98f,1.0f);
-		corTemp2 = new Color(1.0f,0.5f,0.5f,1.0f);
+		ajusteSinc = (tempoAcerto - tempoAcertoOriginal) * -1.0f;
+		corParticulaSP = new Color(0.5f,1.0f,0.98f,1.0f);
+		corParticulaNormal = new Color(1.0f,0.5f,0.5f,1.0f);
 		
 		jogando = true;
 		setPauseButtonAlfa(0);
 		
-		quantPorMusicaTemp = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500));
-		complInstrumentacionistaTemp = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13479));
+		idMusica = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500));
+		tipoMusica = FileNameResolver.GetInt(ResourceBootstrap.LookupString(13479));
 		
-		musica.Load(quantPorMusicaTemp,complInstrumentacionistaTemp,limitador);
-        chart.Load(quantPorMusicaTemp,estiloJogar,complInstrumentacionistaTemp);
+		musica.Load(idMusica,tipoMusica,ajusteSinc);
+        chart.Load(idMusica,estiloJogar,tipoMusica);
 		
 		StartCoroutine(contagemRegressiva(true));
 	}//Inicia tudo ao abrir o jogo
@@ -550,7 +550,7 @@ public class GameController:MonoBehaviour {
 	/// </summary>
 	private void montaPista(float[] fretX, float[] linhaX, float lateral, float largura, float[] botaoX, string estilo, float enfeite)
 	{
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < fretNumTotal; i++)
 			fretTransform[i].localPosition = new Vector3(fretX[i], 0f, 1.5f);
 		
 		int[] linhas = { 14869, 14877, 14853, 14861 };
@@ -583,56 +583,55 @@ public class GameController:MonoBehaviour {
 	/// </summary>
 	private void musicaNota(int linha, int fret, float tamanho, int especial)
 	{
-		bool notaTempPara = false;
-		float notaTransformXTEMP = 0f;
+		bool notaEspecial = false;
+		float notaX = 0f;
 		// These x values must match botaoX in montaPista for the same style.
 		if( fret == 0 )
 		{
 			if (estiloJogar == ResourceBootstrap.LookupString(15300)) {
-				notaTransformXTEMP = -3f;
+				notaX = -3f;
 			} else if (estiloJogar == ResourceBootstrap.LookupString(13709)) {
-				notaTransformXTEMP = -4.1f;
+				notaX = -4.1f;
 			} else {
-				notaTransformXTEMP = -5f;
+				notaX = -5f;
 			}
 		}
 		else if( fret == 1 )
 		{
 			if (estiloJogar == ResourceBootstrap.LookupString(15300)) {
-				notaTransformXTEMP = 0f;
+				notaX = 0f;
 			} else if (estiloJogar == ResourceBootstrap.LookupString(13709)) {
-				notaTransformXTEMP = -1.375f;
+				notaX = -1.375f;
 			} else {
-				notaTransformXTEMP = -2.5f;
+				notaX = -2.5f;
 			}
 		}else if( fret == 2 )
 		{
 			if (estiloJogar == ResourceBootstrap.LookupString(15300)) {
-				notaTransformXTEMP = 3f;
+				notaX = 3f;
 			} else if (estiloJogar == ResourceBootstrap.LookupString(13709)) {
-				notaTransformXTEMP = 1.375f;
+				notaX = 1.375f;
 			} else {
-				notaTransformXTEMP = 0f;
+				notaX = 0f;
 			}
 		}else if( fret == 3 )
 		{
 			if (estiloJogar == ResourceBootstrap.LookupString(13709)) {
-				notaTransformXTEMP = 4.1f;
+				notaX = 4.1f;
 			} else {
-				notaTransformXTEMP = 2.5f;
+				notaX = 2.5f;
 			}
 		} else if ( fret == 4 ) {
-			notaTransformXTEMP = 5f;
+			notaX = 5f;
 		}
 		
-		Vector3 notaTransformPosition = new Vector3(notaTransformXTEMP, 0.1f, notaZInicial);
-		Quaternion notaTransformRotation = Quaternion.identity;
+		Vector3 notaTransformPosition = new Vector3(notaX, 0.1f, notaZInicial);
 
 		Transform notaTransform = PathologicalGames.PoolManager.Pools[ResourceBootstrap.LookupString(13484)].Spawn(nota.transform,
 		                                           notaTransformPosition,
-		                                           notaTransformRotation);
+		                                           Quaternion.identity);
 		
-		rastroScale3D(notaTransform, tamanho, fret);
+		criaRastro(notaTransform, tamanho, fret);
 			
 		Nota EscNota = notaTransform.GetComponent<Nota>();
 		EscNota.qNota = fret;
@@ -647,23 +646,23 @@ public class GameController:MonoBehaviour {
 			
 		if (especial == 1 && stickerVA == 1) {
 			// A note in a sequence that was already lost keeps the normal look.
-			if (!sequenciaSPAberta || (sequenciaSPAberta && sequenciaPerdida != notaAtualControle)) {
+			if (!sequenciaSPAberta || (sequenciaSPAberta && sequenciaPerdida != totalSequenciasSP)) {
 				notasDir[notasDir.Count - 1].GetComponent<MeshFilter>().mesh = notaMesh[1];
 				notasDir[notasDir.Count - 1].renderer.material = notaCor[fret + 5];
 			}
-			multPerfeccionista++;
-			EscNota.notaSP = multPerfeccionista;
+			tamanhoSequenciaSP++;
+			EscNota.notaSP = tamanhoSequenciaSP;
 
-			notaTempPara = true;
+			notaEspecial = true;
 			
 			// notaSPab codes: 1 opens a multi-note sequence, 2 is a middle note, 3 closes an open
 			// sequence, 4 is a single-note sequence. A special note in the last chart row gets no
-			// code. notaAtualControle counts the sequences that have started.
+			// code. totalSequenciasSP counts the sequences that have started.
 			if (linha + 1 < chart.GetRowCount()) {
 				if ((int)chart.GetCell(linha + 1, 3) == 0 ) {
 					if (!sequenciaSPAberta) {
 						EscNota.notaSPab = 4;
-						notaAtualControle++;
+						totalSequenciasSP++;
 					} else {
 						EscNota.notaSPab = 3;
 					}
@@ -671,23 +670,23 @@ public class GameController:MonoBehaviour {
 					if (!sequenciaSPAberta) {
 						EscNota.notaSPab = 1;
 						sequenciaSPAberta = true;
-						notaAtualControle++;
+						totalSequenciasSP++;
 					} else {
 						EscNota.notaSPab = 2;
 					}
 				}
 			}
-			EscNota.notaSPseq = notaAtualControle;
+			EscNota.notaSPseq = totalSequenciasSP;
 		}
 		// Any normal note closes an open star-power sequence and resets its length counter.
-		if (notaTempPara == false) {
+		if (notaEspecial == false) {
 			if( notasDir[notasDir.Count-1].GetComponent<MeshFilter>().mesh.name != ResourceBootstrap.LookupString(13471) )
           		notasDir[notasDir.Count-1].GetComponent<MeshFilter>().mesh = notaMesh[0];
 			notasDir[notasDir.Count-1].renderer.material = notaCor[fret];	
 			EscNota.notaSP = 0;
 			EscNota.notaSPab = 0;
 			sequenciaSPAberta = false;
-			multPerfeccionista = 0;
+			tamanhoSequenciaSP = 0;
 		}
 		
 		notasDir[notasDir.Count-1].transform.eulerAngles = new Vector3(0f,0f,0f);
@@ -701,7 +700,7 @@ public class GameController:MonoBehaviour {
 	/// Spawns a hold trail as a child of the note and records it in notasRastro. For taps (tamanho
 	/// 0) it appends null, so that index stays aligned with notas.
 	/// </summary>
-	private void rastroScale3D(Transform notaTransform, float tamanho, int fret)
+	private void criaRastro(Transform notaTransform, float tamanho, int fret)
 	{
 		if( tamanho == 0f)
 		{
@@ -709,11 +708,9 @@ public class GameController:MonoBehaviour {
 			return;
 		}
 		
-		Vector3 rastroTransformPosition = Vector3.zero;
-		Quaternion rastroTransformRotation = Quaternion.identity;
 		Transform rastroTransform = PathologicalGames.PoolManager.Pools[ResourceBootstrap.LookupString(13484)].Spawn(rastroGC.transform,
-		                                                       rastroTransformPosition,
-		                                                       rastroTransformRotation);
+		                                                       Vector3.zero,
+		                                                       Quaternion.identity);
 		
 		float tempRastroY = notaTransformSize * tamanho;
 		// The number of scoring pieces in the hold, with the first 8 steps left out. Example: 0.5
@@ -802,10 +799,10 @@ public class GameController:MonoBehaviour {
 	  		
     	}
     	
-    	ColorBlock cb = disparoButton.colors;
+    	ColorBlock cb = botaoPausa.colors;
     	cb.normalColor = new Color(cb.normalColor.r, cb.normalColor.g, cb.normalColor.b, alfa);
     	cb.highlightedColor = new Color(cb.normalColor.r, cb.normalColor.g, cb.normalColor.b, alfa);
-    	disparoButton.colors = cb;
+    	botaoPausa.colors = cb;
 	}
 	
 	/// <summary>
@@ -884,8 +881,8 @@ public class GameController:MonoBehaviour {
 					setPauseButtonAlfa(0);
 					musica.Stop();
 					// Runs with 30 or more keyboard/star-power key events are not saved.
-					if( errouQtd < 30 )
-						salvaPontuacao(int.Parse("" + Mathf.Round(pontosTemp), numberFormatInfo), quantPorMusicaTemp, estiloJogar);
+					if( contaTeclas < 30 )
+						salvaPontuacao(int.Parse("" + Mathf.Round(pontosTemp), numberFormatInfo), idMusica, estiloJogar);
 					else
 						statusEnvio = 2;
 					StartCoroutine(telaFinal(true));
@@ -897,7 +894,7 @@ public class GameController:MonoBehaviour {
 			// already been spent.
 			if( spAtivo && spFim == 0f )
 			{
-				if( spCarga <= notaAtualControle && spCarga + spConsumido <= notaAtualControle )
+				if( spCarga <= totalSequenciasSP && spCarga + spConsumido <= totalSequenciasSP )
 				{
 					if( spCarga == 2 ) {
 						spRestante = 7.5f;
@@ -917,7 +914,7 @@ public class GameController:MonoBehaviour {
 						for( int b = 0; b < fretNumTotal; b++ )
 						{
 							ps[b].renderer.material = notaCor[12];
-							ps[b].startColor = corTemp1;
+							ps[b].startColor = corParticulaSP;
 							fretTransform[b].transform.Find(ResourceBootstrap.LookupString(15011)).particleSystem.startColor = new Color(0.47f,0.78f,1f,1f);
 						}
 					}
@@ -1146,7 +1143,7 @@ public class GameController:MonoBehaviour {
 				for( int b = 0; b < fretNumTotal; b++ )
 				{
 					ps[b].renderer.material = notaCor[11];
-					ps[b].startColor = corTemp2;
+					ps[b].startColor = corParticulaNormal;
 					fretTransform[b].transform.Find(ResourceBootstrap.LookupString(15011)).particleSystem.startColor = new Color(1f,1f,1f);
 				}
 				avisoSPFim = false;
@@ -1248,7 +1245,7 @@ public class GameController:MonoBehaviour {
 		// Combo messages show at 50 and at every multiple of 100.
 		if( comboNum == 50 )
 		{
-			if( mytown == ResourceBootstrap.LookupString(13514) )
+			if( idioma == ResourceBootstrap.LookupString(13514) )
 				msgCombo.GetComponent<TextMesh>().text = ResourceBootstrap.LookupString(13513);
 			else
 				msgCombo.GetComponent<TextMesh>().text = ResourceBootstrap.LookupString(13369);
@@ -1256,7 +1253,7 @@ public class GameController:MonoBehaviour {
 		}
 		if( comboNum % 100 == 0 )
 		{
-			if( mytown == ResourceBootstrap.LookupString(13514) )
+			if( idioma == ResourceBootstrap.LookupString(13514) )
 				msgCombo.GetComponent<TextMesh>().text = comboNum + ResourceBootstrap.LookupString(13356);
 			else
 				msgCombo.GetComponent<TextMesh>().text = comboNum + ResourceBootstrap.LookupString(13342);
@@ -1442,7 +1439,7 @@ public class GameController:MonoBehaviour {
 			multiplicadorAux = 4;
 		}
 		
-		if( multiplicadorTemp != multiplicadorAux )
+		if( multiplicadorAnterior != multiplicadorAux )
 		{
 			if( multiplicadorAux != 1 )
 			{
@@ -1456,7 +1453,7 @@ public class GameController:MonoBehaviour {
 			else
 				multiplicador.text = ResourceBootstrap.LookupString(13325);
 		}
-		multiplicadorTemp = multiplicadorAux;
+		multiplicadorAnterior = multiplicadorAux;
 		
 		// The shown score is the smaller of pontosTemp and the checaPontos sum.
 		if( pontosDispTemp != Mathf.Round(pontosTemp) )
@@ -1496,7 +1493,7 @@ public class GameController:MonoBehaviour {
 		
 		// Life bar height. Example: the starting life of 31 gives y = -61 + 108.5 = 47.5, and full
 		// life (60) gives 149.
-		tempoBarra.localPosition = new Vector3(tempoBarra.localPosition.x, -61f + vida * 3.5f, 0f);
+		barraVida.localPosition = new Vector3(barraVida.localPosition.x, -61f + vida * 3.5f, 0f);
 		if( performanceEstadoAnterior != performanceEstado )
 			performanceMarca.sprite = marcaTxtr[performanceEstado];
 		performanceEstadoAnterior = performanceEstado;
@@ -1587,7 +1584,7 @@ public class GameController:MonoBehaviour {
 			return false;
 		if( botao.guiTexture.HitTest(posicaoPrimeiroToque)==false )
 			posicionTouchFirst = new Vector3(3000,3000,0);
-		return movendoResto;
+		return toqueSolto;
 	}
 	
     void Update()
@@ -1606,24 +1603,23 @@ public class GameController:MonoBehaviour {
 			{
 				mediaPlayer.SeekTo(12000);
 			}
-			if( mediaPlayer.GetSeekPosition() > 1 && controleMovie == false )
+			if( mediaPlayer.GetSeekPosition() > 1 && movieSincronizado == false )
 			{
-				controleMovie = true;
+				movieSincronizado = true;
 				
 				// Once the movie starts, it seeks so the movie lines up with the first note. The
 				// offset includes the time that has passed since Start.
 				if( !(chart.GetCell(0,0)+4.425f > 12f) )
 				{
-					float tempMediaMovie = 1.7f;
-					tempMediaMovie = tempMediaMovie+(Time.timeSinceLevelLoad - timeSinceLevelLoadMoviescr);
-					float temptimemovie = (12f - ( chart.GetCell(0,0)+4.425f-tempMediaMovie ) ) * 1000f;
+					float ajusteMovie = 1.7f+(Time.timeSinceLevelLoad - timeSinceLevelLoadMoviescr);
+					float tempoMovie = (12f - ( chart.GetCell(0,0)+4.425f-ajusteMovie ) ) * 1000f;
 					
-					mediaPlayer.SeekTo((int)temptimemovie);
+					mediaPlayer.SeekTo((int)tempoMovie);
 				}
 			}
 		}
 		
-		// Keyboard lanes. Key releases and the star-power key increase errouQtd, capped at 100.
+		// Keyboard lanes. Key releases and the star-power key increase contaTeclas, capped at 100.
 		// More than 29 blocks saving and changes the results message.
 		if( !paused && regressivaVal == 4 && !gameEnded )
 		{
@@ -1632,51 +1628,51 @@ public class GameController:MonoBehaviour {
 			{
 				if( Input.GetKeyDown(teclas[i]) )
 				{
-					fretAterior = true;
+					usandoTeclado = true;
 					fretAperta[i] = true;
 				}
 				else if( Input.GetKeyUp(teclas[i]) )
 				{
-					errouQtd++;
+					contaTeclas++;
 					fretAperta[i] = false;
 				}
 			}
 			
     		if( Input.GetKeyDown(ResourceBootstrap.LookupString(13381)) )	
     		{
-    			errouQtd++;
+    			contaTeclas++;
 				ativaStarPower();
     		}
-    		if( errouQtd > 100 )
-    			errouQtd = 100;
+    		if( contaTeclas > 100 )
+    			contaTeclas = 100;
     	}
-    	if( tempStickerVA == 1 )
+    	if( inclinacaoSP == 1 )
     	{
 			// Tilt activation. The accelerometer y is sampled every 11 frames. Star power fires
 			// when two checks in that period differ from the sample by more than 0.5.
-			if( tempoAcertoApagao != 10f )
+			if( inclinacaoY != 10f )
 			{
-	    		if( Mathf.Abs( Input.acceleration.y - tempoAcertoApagao ) > 0.5f )
+	    		if( Mathf.Abs( Input.acceleration.y - inclinacaoY ) > 0.5f )
 	    		{
-	    			if( tempoAcertoApagaoTemp == false )
-	    				tempoAcertoApagaoTemp = true;
+	    			if( inclinacaoDesviou == false )
+	    				inclinacaoDesviou = true;
 	    			else
 	    				ativaStarPower();
 	    		}
 			}
 			
-			if( tempoAcertoApagaoTemp2 < 10 )
-				tempoAcertoApagaoTemp2++;
+			if( contaFramesInclinacao < 10 )
+				contaFramesInclinacao++;
 			else
 			{
-				tempoAcertoApagaoTemp = false;
-				tempoAcertoApagaoTemp2 = 0;
-				tempoAcertoApagao = Input.acceleration.y;
+				inclinacaoDesviou = false;
+				contaFramesInclinacao = 0;
+				inclinacaoY = Input.acceleration.y;
 			}
     	}
-    	// If a key was pressed, fretAterior keeps touch handling from clearing the lanes this
+    	// If a key was pressed, usandoTeclado keeps touch handling from clearing the lanes this
     	// frame. Any touch resets it.
-    	if( fretAterior == false )
+    	if( usandoTeclado == false )
     	{
     		for (int contFrets = 0; contFrets < fretNumTotal; contFrets++) {
 				fretAperta[contFrets] = false;
@@ -1687,7 +1683,7 @@ public class GameController:MonoBehaviour {
     	posicaoPrimeiroToque = new Vector3(3000,3000,0);
     	for( int a = 0;a < Input.touchCount; a++)
     	{
-			fretAterior = false;
+			usandoTeclado = false;
 			Touch touch = Input.GetTouch(a);
 			posicaoPrimeiroToque = (Vector3) touch.position;
 				
@@ -1758,10 +1754,10 @@ public class GameController:MonoBehaviour {
 				{
 					posicionTouchFirst = posicaoPrimeiroToque;
 				}
-			   movendoResto = false;
+			   toqueSolto = false;
 			   if( touch.phase == TouchPhase.Ended)
 			   { 
-			   	  movendoResto = true;
+			   	  toqueSolto = true;
 			   }
 			}
 		}
@@ -1805,16 +1801,16 @@ public class GameController:MonoBehaviour {
 			posicionTouchFirst = new Vector3(3000,3000,0);
 		    GameObject.Find(ResourceBootstrap.LookupString(13391)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
 		    GameObject.Find(ResourceBootstrap.LookupString(14261)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
-			int interaceFinalTatics = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
+			int moedas = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
 			
 			if( AdColonyVideoStatus() )
 			{ 
-			  FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242),interaceFinalTatics+5);
-			  AdColonyVideoShow(adColonyVideoStatus);
+			  FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242),moedas+5);
+			  AdColonyVideoShow(adNetwork);
 			  playerTouchESC = true;
 			}
 			else
-			  	FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242),interaceFinalTatics+1);
+			  	FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242),moedas+1);
 			  
 			GameObject.Find(ResourceBootstrap.LookupString(13637)).transform.position = new Vector3(0.73f,0.65f,0.6f);		
 			GameObject.Find(ResourceBootstrap.LookupString(13494)).transform.position = new Vector3(0.73f,0.35f,0.6f);
@@ -1828,8 +1824,8 @@ public class GameController:MonoBehaviour {
 			posicionTouchFirst = new Vector3(3000,3000,0);
 	        GameObject.Find(ResourceBootstrap.LookupString(13391)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
 		    GameObject.Find(ResourceBootstrap.LookupString(14261)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(13577));
-			int interaceFinalTatics = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
-			FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242),interaceFinalTatics+1);
+			int moedas = FileNameResolver.GetInt(ResourceBootstrap.LookupString(14242));
+			FileNameResolver.SetInt(ResourceBootstrap.LookupString(14242),moedas+1);
 			  
 			GameObject.Find(ResourceBootstrap.LookupString(13637)).transform.position = new Vector3(0.73f,0.65f,0.6f);		
 			GameObject.Find(ResourceBootstrap.LookupString(13494)).transform.position = new Vector3(0.73f,0.35f,0.6f);
@@ -1903,15 +1899,15 @@ public class GameController:MonoBehaviour {
 			tempoCancelarDisparo = Time.realtimeSinceStartup + 0.3f;
 			tocaSFX(6);
 			posicionTouchFirst = new Vector3(3000,3000,0);
-			if( tempStickerVA == 1 )
+			if( inclinacaoSP == 1 )
 			{
 				GameObject.Find(ResourceBootstrap.LookupString(13761)).guiText.text = "";
-				tempStickerVA = 2;
+				inclinacaoSP = 2;
 			}
 			else
 			{
 				GameObject.Find(ResourceBootstrap.LookupString(13761)).guiText.text = ResourceBootstrap.LookupString(13619);
-				tempStickerVA = 1;
+				inclinacaoSP = 1;
 			}
 		}
 		if( botaoSolto(ResourceBootstrap.LookupString(14217)) && tempoCancelarDisparo < Time.realtimeSinceStartup )
@@ -1927,7 +1923,7 @@ public class GameController:MonoBehaviour {
 			// Saves the offset and the tilt setting, and recomputes tempoAcerto from the new
 			// offset before resuming.
 			FileNameResolver.SetInt(ResourceBootstrap.LookupString(14880),savedPoints);
-			FileNameResolver.SetInt(ResourceBootstrap.LookupString(13787),tempStickerVA);
+			FileNameResolver.SetInt(ResourceBootstrap.LookupString(13787),inclinacaoSP);
 			tempoAcerto = tempoAcertoAux - (savedPoints*0.02083f);
 			StartCoroutine(mostraBanner(false));
 	    	posicionTouchFirst = new Vector3(3000,3000,0);
@@ -2043,8 +2039,8 @@ public class GameController:MonoBehaviour {
 		
 		sequenciaIniciada = false;
 		sequenciaSPAberta = false;
-		notaAtualControle = 0;
-		multPerfeccionista = 0;
+		totalSequenciasSP = 0;
+		tamanhoSequenciaSP = 0;
 		notaSPAlvo = 0;
 		notaSPAcertos = 0;
 		sequenciaPerdida = 0;
@@ -2054,14 +2050,14 @@ public class GameController:MonoBehaviour {
 		spFim = 0f;
 		brilhoSP = 0f;
 		brilhoDescendo = false;
-		tempoAcertoApagaoTemp2 = 0;
-		tempoAcertoApagao = 10f;
-		tempoAcertoApagaoTemp = false;
+		contaFramesInclinacao = 0;
+		inclinacaoY = 10f;
+		inclinacaoDesviou = false;
 		avisoSPFim = false;
 		sequenciasCompletas = 0;
 		spRegistro = string.Empty;
 		spUltimaNota = 0;
-		errouQtd = 0;
+		contaTeclas = 0;
 		statusEnvio = 0;
 		
 		if( stickerVA == 1 )
@@ -2070,7 +2066,7 @@ public class GameController:MonoBehaviour {
 		for( int b = 0; b < fretNumTotal; b++ )
 		{
 			ps[b].renderer.material = notaCor[11];
-			ps[b].startColor = corTemp2;
+			ps[b].startColor = corParticulaNormal;
 			fretTransform[b].transform.Find(ResourceBootstrap.LookupString(15011)).particleSystem.startColor = new Color(1f,1f,1f);
 		}
 		
@@ -2111,7 +2107,7 @@ public class GameController:MonoBehaviour {
 		// Integer percentage. It requires a non-empty chart.
 		porcentagem = notasAcertadas * 100 / chart.GetRowCount();
 		if( stickerVA == 1 )
-			GameObject.Find(ResourceBootstrap.LookupString(14096)).guiText.text = sequenciasCompletas + ResourceBootstrap.LookupString(14111) + notaAtualControle;
+			GameObject.Find(ResourceBootstrap.LookupString(14096)).guiText.text = sequenciasCompletas + ResourceBootstrap.LookupString(14111) + totalSequenciasSP;
 		else
 		{
 			GameObject.Find(ResourceBootstrap.LookupString(14083)).guiText.text = "";
@@ -2123,9 +2119,9 @@ public class GameController:MonoBehaviour {
 		if( statusEnvio == 0 )
 		{
 			GameObject.Find(ResourceBootstrap.LookupString(14094)).guiText.color = Color.white;
-			if( mytown == ResourceBootstrap.LookupString(13514) )
+			if( idioma == ResourceBootstrap.LookupString(13514) )
 				GameObject.Find(ResourceBootstrap.LookupString(14094)).guiText.text = ResourceBootstrap.LookupString(14198);
-			else if( mytown == ResourceBootstrap.LookupString(14184) )
+			else if( idioma == ResourceBootstrap.LookupString(14184) )
 				GameObject.Find(ResourceBootstrap.LookupString(14094)).guiText.text = ResourceBootstrap.LookupString(14191);
 			else
 				GameObject.Find(ResourceBootstrap.LookupString(14094)).guiText.text = ResourceBootstrap.LookupString(14156);
@@ -2133,11 +2129,11 @@ public class GameController:MonoBehaviour {
 		else
 			GameObject.Find(ResourceBootstrap.LookupString(14094)).guiText.text = ResourceBootstrap.LookupString(13997) + statusEnvio;
 		
-		if( errouQtd > 29 )
+		if( contaTeclas > 29 )
 		{
-			if( mytown == ResourceBootstrap.LookupString(13514) )
+			if( idioma == ResourceBootstrap.LookupString(13514) )
 				GameObject.Find(ResourceBootstrap.LookupString(14094)).guiText.text = ResourceBootstrap.LookupString(13971);
-			else if( mytown == ResourceBootstrap.LookupString(14184) )
+			else if( idioma == ResourceBootstrap.LookupString(14184) )
 				GameObject.Find(ResourceBootstrap.LookupString(14094)).guiText.text = ResourceBootstrap.LookupString(14076);
 			else
 				GameObject.Find(ResourceBootstrap.LookupString(14094)).guiText.text = ResourceBootstrap.LookupString(14021);
@@ -2199,7 +2195,7 @@ public class GameController:MonoBehaviour {
 		{
 			sequenciaIniciada = false;
 			sequenciaSPAberta = false;
-			multPerfeccionista = 0;
+			tamanhoSequenciaSP = 0;
 			notaSPAlvo = 0;
 			notaSPAcertos = 0;
 			sequenciaPerdida = 0;
@@ -2209,9 +2205,9 @@ public class GameController:MonoBehaviour {
 			spFim = 0f;
 			brilhoSP = 0f;
 			brilhoDescendo = false;
-			tempoAcertoApagaoTemp2 = 0;
-			tempoAcertoApagao = 10f;
-			tempoAcertoApagaoTemp = false;
+			contaFramesInclinacao = 0;
+			inclinacaoY = 10f;
+			inclinacaoDesviou = false;
 			avisoSPFim = false;
 			if( stickerVA == 1 )
 				reiniciaAnimacoesSP();
@@ -2220,7 +2216,7 @@ public class GameController:MonoBehaviour {
 			tocaSFX(0);
 			
 			GameObject msg = Instantiate(msgFinal, new Vector3(0f,0f,0f), Quaternion.identity) as GameObject;
-			if( mytown != ResourceBootstrap.LookupString(15306) )
+			if( idioma != ResourceBootstrap.LookupString(15306) )
 				GameObject.Find(ResourceBootstrap.LookupString(13259)).guiText.text = ResourceBootstrap.LookupString(13104);
 			yield return new WaitForSeconds(2f);
 			
@@ -2487,7 +2483,7 @@ public class GameController:MonoBehaviour {
 			stickerLAnim.enabled = false;
 			stickerRAnim.enabled = false;
 		}
-		movendoResto = false;
+		toqueSolto = false;
 		if( !pauseControlGO.activeSelf )
 			pauseControlGO.SetActive(true);
 		paused = true;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// State of one pooled note, written by GameController when the note is spawned (musicaNota,
-/// rastroScale3D) and read and updated by its loop while the note scrolls.
+/// criaRastro) and read and updated by its loop while the note scrolls.
 /// </summary>
 public class Nota : MonoBehaviour {
 	
