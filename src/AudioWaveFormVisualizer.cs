@@ -78,7 +78,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 	
 	private int restRead;
 	
-	private float tm;
+	private float ajusteInicioAmostras;
 	
 	int showBar;
 	
@@ -215,13 +215,13 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 		}
 		else
 		{
-			// Waits for the loader to reach state 1. State 3 aborts through gerarComGeraFXML,
+			// Waits for the loader to reach state 1. State 3 aborts through abortaPreparo,
 			// which removes the data file and leaves the screen.
 			while(GameObject.Find(ResourceBootstrap.LookupString(1381)).GetComponent<musSincText>().GetLoadState() != 1)
 			{
 				if(GameObject.Find(ResourceBootstrap.LookupString(1381)).GetComponent<musSincText>().GetLoadState() == 3)
 				{
-					gerarComGeraFXML(FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500)));
+					abortaPreparo(FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500)));
 					yield break;
 				}
 				yield return null;
@@ -237,44 +237,44 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 		audioWaveFormTexDir.SetPixels(blankColorArray,0);
 		if(!geraImg)
 		{
-			string arquivoQualquer3 = FileNameResolver.Md5Sum(string.Concat(ResourceBootstrap.LookupString(14411), FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500)), ResourceBootstrap.LookupString(14415)));
-			string componente2 = FileHelper.ReadAllText(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + arquivoQualquer3 + ResourceBootstrap.LookupString(15291));
+			string nomeArquivo = FileNameResolver.Md5Sum(string.Concat(ResourceBootstrap.LookupString(14411), FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500)), ResourceBootstrap.LookupString(14415)));
+			string conteudo = FileHelper.ReadAllText(Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + nomeArquivo + ResourceBootstrap.LookupString(15291));
 			// The data file holds key/value pairs. The first character of each separator string
 			// splits records and then keys from values. Values are parsed with the invariant
 			// culture.
-			string[] componente3 = componente2.Split(ResourceBootstrap.LookupString(7590)[0]);
-			string[] componente4;
-			for(int h2 = 0; h2 < componente3.Length; ++h2)
+			string[] registros = conteudo.Split(ResourceBootstrap.LookupString(7590)[0]);
+			string[] campos;
+			for(int i = 0; i < registros.Length; ++i)
 			{
-				componente4 = componente3[h2].Split(ResourceBootstrap.LookupString(7560)[0]);
-				if(componente4[0] == ResourceBootstrap.LookupString(1323))
+				campos = registros[i].Split(ResourceBootstrap.LookupString(7560)[0]);
+				if(campos[0] == ResourceBootstrap.LookupString(1323))
 				{
-					tmpFinal = int.Parse(componente4[1],numberFormatInfo);
+					tmpFinal = int.Parse(campos[1],numberFormatInfo);
 				}
-				if(componente4[0] == ResourceBootstrap.LookupString(9375))
+				if(campos[0] == ResourceBootstrap.LookupString(9375))
 				{
-					tmpInicio = int.Parse(componente4[1],numberFormatInfo);
+					tmpInicio = int.Parse(campos[1],numberFormatInfo);
 				}
-				if(componente4[0] == ResourceBootstrap.LookupString(1325))
+				if(campos[0] == ResourceBootstrap.LookupString(1325))
 				{
-					audioFrequency = int.Parse(componente4[1],numberFormatInfo);
+					audioFrequency = int.Parse(campos[1],numberFormatInfo);
 				}
-				if(componente4[0] == ResourceBootstrap.LookupString(1302))
+				if(campos[0] == ResourceBootstrap.LookupString(1302))
 				{
-					audioChannels = int.Parse(componente4[1],numberFormatInfo);
+					audioChannels = int.Parse(campos[1],numberFormatInfo);
 				}
 				// The duration key read from the file depends on the pass: one key for the first
 				// view and another for the XML pass.
 				if(!gerandoXML)
 				{
-					if(componente4[0] == ResourceBootstrap.LookupString(1310))
+					if(campos[0] == ResourceBootstrap.LookupString(1310))
 					{
-						duracao = int.Parse(componente4[1],numberFormatInfo);
+						duracao = int.Parse(campos[1],numberFormatInfo);
 					}
 				}
-				else if(componente4[0] == ResourceBootstrap.LookupString(1281))
+				else if(campos[0] == ResourceBootstrap.LookupString(1281))
 				{
-					duracao = int.Parse(componente4[1],numberFormatInfo);
+					duracao = int.Parse(campos[1],numberFormatInfo);
 				}
 			}
 		}
@@ -314,7 +314,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 		{
 			// Start adjustment in seconds turned into interleaved samples. It is only set on the
 			// XML pass, and in that case posBase counts back from tmpFinal by this amount.
-			tm = ajusteInicio * clip.frequency * clip.channels;
+			ajusteInicioAmostras = ajusteInicio * clip.frequency * clip.channels;
 		}
 		// An end mark past the end of the clip marks the recording as unusable. The flow switches
 		// to the failure prompt, and showBar = 0 makes the next tap delete the file and leave.
@@ -371,14 +371,14 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 			}
 			else
 			{
-				posBase = tmpFinal - (int)tm;
+				posBase = tmpFinal - (int)ajusteInicioAmostras;
 			}
 			// Ten boundaries from posBase - 3*restRead to posBase + 6*restRead. They bound nine
 			// segments: three before the start point (left panel), three after it (middle panel)
 			// and three beyond those (right panel).
-			for(int jk = -3; jk < 7; ++jk)
+			for(int k = -3; k < 7; ++k)
 			{
-				posIni[jk+3] = (restRead * jk) + posBase;
+				posIni[k+3] = (restRead * k) + posBase;
 			}
 			samples = new float[restRead];
 			// Segment i runs from posIni[i] to posIni[i+1], so the last boundary only closes the
@@ -484,7 +484,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 						}
 						else
 						{
-							aux.SetPixel((int)(texWidth * (tc - posIni[ic] + adify)/pointTimeIni) , (int)(metadeY/2f), waveformColor);
+							aux.SetPixel(texWidth * (tc - posIni[ic] + adify)/pointTimeIni , (int)(metadeY/2f), waveformColor);
 						}
 					}
 				}
@@ -514,8 +514,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 		// A tap counts only when it starts and ends on the same control. Moving off the control
 		// parks pausepos far off-screen, which cancels the press.
 		Touch touch = new Touch();
-		int contatouchs = Input.touchCount;
-		if(contatouchs == 1)
+		if(Input.touchCount == 1)
 		{
 			touch = Input.GetTouch(0);
 			mousepos = (Vector3)touch.position;
@@ -586,17 +585,17 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 				}
 				else if(multiposs == 1 || multiposs == 2)
 				{
-					Vector3 worldPos2 = Camera.main.ScreenToWorldPoint(new Vector3(mousepos.x,mousepos.y,10));
+					Vector3 worldPos = Camera.main.ScreenToWorldPoint(new Vector3(mousepos.x,mousepos.y,10));
 					// Touches in the lower half of the world drag the slider, and touches in the
 					// upper half act as buttons.
-					if(worldPos2.y < 0)
+					if(worldPos.y < 0)
 					{
 						// Each drag restarts the 3-second idle timer that controls the prompt and
 						// button in the block below.
 						startTime = Time.realtimeSinceStartup;
 						float mdelt = touch.deltaPosition.x;
-						float tbx = GameObject.Find(ResourceBootstrap.LookupString(1995)).transform.position.x;
-						GameObject.Find(ResourceBootstrap.LookupString(1995)).transform.position = new Vector3(tbx+(mdelt*0.0005f),0,0);
+						float sliderX = GameObject.Find(ResourceBootstrap.LookupString(1995)).transform.position.x;
+						GameObject.Find(ResourceBootstrap.LookupString(1995)).transform.position = new Vector3(sliderX+(mdelt*0.0005f),0,0);
 						if(GameObject.Find(ResourceBootstrap.LookupString(1995)).transform.position.x < -0.5)
 						{
 							GameObject.Find(ResourceBootstrap.LookupString(1995)).transform.position = new Vector3(-0.5f,0,0);
@@ -608,14 +607,14 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 						// Maps the slider x in [-0.5, 1.5] to [-1.5*duracao, 1.5*duracao] seconds,
 						// with 0.5 mapping to 0. For example, with duracao 15, x = 1.5 gives 22.5
 						// s.
-						float fin2 = (duracao/2f) * ((GameObject.Find(ResourceBootstrap.LookupString(1995)).transform.position.x * 100)/0.5f)/100 - (duracao/2f);
+						float ajuste = (duracao/2f) * ((GameObject.Find(ResourceBootstrap.LookupString(1995)).transform.position.x * 100)/0.5f)/100 - (duracao/2f);
 						if(multiposs == 1)
 						{
-							ajusteInicio = fin2;
+							ajusteInicio = ajuste;
 						}
 						else if(multiposs == 2)
 						{
-							ajusteFinal = fin2;
+							ajusteFinal = ajuste;
 						}
 					}
 					else
@@ -642,10 +641,10 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 										GameObject.Find(ResourceBootstrap.LookupString(1363)).GetComponent<Animator>().Play(ResourceBootstrap.LookupString(14229));
 										FileNameResolver.SetFloat(ResourceBootstrap.LookupString(13629),ajusteInicio);
 										FileNameResolver.SetFloat(ResourceBootstrap.LookupString(11538),ajusteFinal);
-										string arquivoQualquer2 = ResourceBootstrap.LookupString(1841) + ajusteInicio +
+										string ajustesTxt = ResourceBootstrap.LookupString(1841) + ajusteInicio +
 										ResourceBootstrap.LookupString(1851) + ajusteFinal + 
 										ResourceBootstrap.LookupString(1827) + FileNameResolver.GetString(ResourceBootstrap.LookupString(7570));
-										FileHelper.WriteAllText(baseURL + ResourceBootstrap.LookupString(11577) + FileNameResolver.GetString(ResourceBootstrap.LookupString(7582)) + ResourceBootstrap.LookupString(9879),arquivoQualquer2);
+										FileHelper.WriteAllText(baseURL + ResourceBootstrap.LookupString(11577) + FileNameResolver.GetString(ResourceBootstrap.LookupString(7582)) + ResourceBootstrap.LookupString(9879),ajustesTxt);
 										fadeSc.FadeToLevel(ResourceBootstrap.LookupString(11365));
 									}
 								}
@@ -740,7 +739,7 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 			{
 				if(GameObject.Find(ResourceBootstrap.LookupString(1381)).GetComponent<musSincText>().GetLoadState() == 3)
 				{
-					gerarComGeraFXML(FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500)));
+					abortaPreparo(FileNameResolver.GetInt(ResourceBootstrap.LookupString(13500)));
 					yield break;
 				}
 				yield return null;
@@ -749,24 +748,24 @@ public class AudioWaveFormVisualizer : MonoBehaviour
 		}
 	}
 	
-	void gerarComGeraFXML(int num)
+	void abortaPreparo(int num)
 	{
-		string arquivoQualquer;
+		string nomeArquivo;
 		int maxGer = 1000;
 		// Numbers from 1000 up get an extra suffix in the file name, matching the name built in
 		// preparaTextura.
 		if(num < maxGer)
 		{
-			arquivoQualquer = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + num);
+			nomeArquivo = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + num);
 		}
 		else
 		{
-			arquivoQualquer = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + num + ResourceBootstrap.LookupString(14415));
+			nomeArquivo = FileNameResolver.Md5Sum(ResourceBootstrap.LookupString(14411) + num + ResourceBootstrap.LookupString(14415));
 		}
-		string deletar2 = Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + arquivoQualquer + ResourceBootstrap.LookupString(15291);
-		if(FileHelper.Exists(deletar2))
+		string arquivoDeletar = Application.persistentDataPath + ResourceBootstrap.LookupString(15280) + nomeArquivo + ResourceBootstrap.LookupString(15291);
+		if(FileHelper.Exists(arquivoDeletar))
 		{
-			FileHelper.Delete(deletar2);
+			FileHelper.Delete(arquivoDeletar);
 		}
 		// Setting this flag to 2 means the next Start takes the prompt path instead of starting
 		// preparation again.

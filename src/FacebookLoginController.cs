@@ -13,7 +13,7 @@ public class FacebookLoginController : MonoBehaviour
 	private Dictionary<string, string> ptsGFArray = new Dictionary<string, string>();
 	private Dictionary<string, string> ptsGFdArray = new Dictionary<string, string>();
 	
-	private string http = "https";
+	private string protocolo = "https";
 	
 	public bool deuErro;
 	public bool deuErroLogin;
@@ -241,14 +241,14 @@ public class FacebookLoginController : MonoBehaviour
 		
 		WWWForm form = new WWWForm();
 		
-		int musLibTT = FileNameResolver.GetInt("musLiberadas");
+		int musLibLocal = FileNameResolver.GetInt("musLiberadas");
 
 		form.AddField("idRede", idRede);
 		form.AddField("email", email);
 		form.AddField("nome", nome);
 		form.AddField("rede", "fb");
 		form.AddField("idGFAtual", idGF);
-		form.AddField("musLib", musLibTT);
+		form.AddField("musLib", musLibLocal);
 		
 		
 		if(PlayerPrefs.GetInt("musListAtu") == 1)
@@ -262,10 +262,10 @@ public class FacebookLoginController : MonoBehaviour
 			form.AddField("dataA", FileNameResolver.GetString("idGravaG"));
 		}
 		form.AddField("friends", friendsId);
-		form.AddField("Seg", FileNameResolver.Md5Sum(idRede + "-" + email + "-" + idGF + "-" + musLibTT));
+		form.AddField("Seg", FileNameResolver.Md5Sum(idRede + "-" + email + "-" + idGF + "-" + musLibLocal));
 		
 		
-		WWW requisicao = new WWW(http + "://www.rhythm-game.example/mobile/asp/v1/inicial.asp", form);
+		WWW requisicao = new WWW(protocolo + "://www.rhythm-game.example/mobile/asp/v1/inicial.asp", form);
 		
 		
 		yield return requisicao;
@@ -424,17 +424,14 @@ public class FacebookLoginController : MonoBehaviour
 		
 				
 		bool outroJog = false;
-		int musLibA = 0;
 		
 		if(id == idGFAtual)
 		{
 			outroJog = false;
-			musLibA = musLib;
 		}
 		else
 		{
 			outroJog = true;
-			musLibA = musLib;
 		}
 		
 		if(ScoreStore.GetInt("idGF") == 0)
@@ -452,7 +449,7 @@ public class FacebookLoginController : MonoBehaviour
 		int tamanho = 0;
 		
 
-		if(musLibA == 0)
+		if(musLib == 0)
 		{
 			if(!outroJog)
 			{
@@ -463,9 +460,9 @@ public class FacebookLoginController : MonoBehaviour
 				tamanho = lista.GetRowCount();
 			}
 		}
-		else if(musLibA < lista.GetRowCount())
+		else if(musLib < lista.GetRowCount())
 		{
-			tamanho = musLibA;
+			tamanho = musLib;
 		}
 		else
 		{
@@ -839,7 +836,7 @@ public class FacebookLoginController : MonoBehaviour
 			formD.AddField("ptsInsere", insereMais);
 			formD.AddField("Seg", FileNameResolver.Md5Sum(idGFAtual + "-" + ptsApar + "-" + insereMais));
 			
-			WWW requisicaoD = new WWW(http + "://www.rhythm-game.example/mobile/asp/v1/atualiza.asp", formD);
+			WWW requisicaoD = new WWW(protocolo + "://www.rhythm-game.example/mobile/asp/v1/atualiza.asp", formD);
 			yield return requisicaoD;
 	
 			if(!String.IsNullOrEmpty(requisicaoD.error)) 
