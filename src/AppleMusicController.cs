@@ -22,9 +22,9 @@ public class AppleMusicController : MonoBehaviour
         }
     }
 
-    public void SendBridgeMessage(string result)
+    public void SendBridgeMessage(string artist)
     {
-        NativeMusicBridge.SearchAppleMusic(result);
+        NativeMusicBridge.SearchAppleMusic(artist);
     }
 
     public void CloseBridge()

@@ -114,8 +114,7 @@ public class ScreenFade : MonoBehaviour
 	public void FadeToLevel(string LvlName)
 	{
 		this.black.enabled = true;
-		bool flag = LvlName == ResourceBootstrap.LookupString(13113);
-		if (flag)
+		if (LvlName == ResourceBootstrap.LookupString(13113))
 		{
 			this.carregando.enabled = false;
 			this.loading = true;

@@ -9,21 +9,21 @@ public class ajustaAudio : MonoBehaviour {
 	
 	private bool calc = false;
 	private bool aguarda = false;
-	private bool aux = false;
+	private bool registrando = false;
 	private float[] dif;
-	private float som = 0f;
+	private float soma = 0f;
 	private float adiant = 0f;
 	private int cont = 0;
-	private int ok1 = 0;
+	private int maiorCont = 0;
 	
 	
 	private float[] anda;
 	private float[] bota;
 	
 	private int qtde = 0;
-	private int ajuste1 = 0;
+	private int batida = 0;
 	private GUIText feedback;
-	private ScreenFade fad;
+	private ScreenFade fade;
 	
 	private string resultado;
 	private string lastresult;
@@ -49,16 +49,14 @@ public class ajustaAudio : MonoBehaviour {
 	void Start () {
 		idioma = PlayerPrefs.GetString("idioma");
 		
-		bo(idioma);
+		aplicaIdioma(idioma);
 		
-		fad = this.GetComponent<ScreenFade>();
+		fade = this.GetComponent<ScreenFade>();
 		
 		feedback = GameObject.Find ("feedback").guiText;
 		
-		GameObject a = GameObject.Find ("sair");
-		a.GetComponent<Animator>().Play("buttonOK");
-		GameObject s = GameObject.Find ("SairAjust");
-		s.GetComponent<Animator>().Play ("buttonOK");
+		GameObject.Find ("sair").GetComponent<Animator>().Play("buttonOK");
+		GameObject.Find ("SairAjust").GetComponent<Animator>().Play ("buttonOK");
 		
 		botaoExit = GameObject.Find ("botajust").GetComponent<Animator>();
 		
@@ -116,11 +114,11 @@ public class ajustaAudio : MonoBehaviour {
 					lastaAguarde2 = lastaAguarde+0.2f;
 					lastaAcalc = lastaAguarde+0.8f;
 				} else {
-					if (aux) {
+					if (registrando) {
 						// Only the first tap per slot is kept; a second tap in the same 0.8 s
 						// window is ignored.
-						if (bota[ajuste1]==0f){
-							bota[ajuste1] = lastaAguarde;
+						if (bota[batida]==0f){
+							bota[batida] = lastaAguarde;
 						} else {
 							Debug.Log ("tentou furar");
 						}
@@ -134,17 +132,15 @@ public class ajustaAudio : MonoBehaviour {
 				if (lastaAguarde>lastaAguarde2){
 					
 					audio.Play();
-					anda[ajuste1]=lastaAguarde;
+					anda[batida]=lastaAguarde;
 					
 					
 					// The feedback text walks a fixed countdown; only when it reaches "1" and
-					// clears does aux enable tap recording.
+					// clears is tap recording enabled (registrando).
 					if (feedback.text != string.Empty){
 						if (feedback.text == "OK"){
-							GameObject a = GameObject.Find ("sair");
-							a.GetComponent<Animator>().Play("buttonOK");
-							GameObject b = GameObject.Find ("SairAjust");
-							b.GetComponent<Animator>().Play ("buttonOK");
+							GameObject.Find ("sair").GetComponent<Animator>().Play("buttonOK");
+							GameObject.Find ("SairAjust").GetComponent<Animator>().Play ("buttonOK");
 							
 							feedback.text = "SIM!";
 							
@@ -159,32 +155,30 @@ public class ajustaAudio : MonoBehaviour {
 							
 						} else if (feedback.text == "1"){
 							feedback.text = string.Empty;
-							aux = true;
-							GameObject b = GameObject.Find ("GtaxTr");
-							b.transform.position = new Vector3(1.5f,0.8f,0);
-							GameObject c = GameObject.Find ("miriS");
-							c.transform.position = new Vector3(0f,0f,0);
+							registrando = true;
+							GameObject.Find ("GtaxTr").transform.position = new Vector3(1.5f,0.8f,0);
+							GameObject.Find ("miriS").transform.position = new Vector3(0f,0f,0);
 							
 							temp = 0f;
 						}
-						if (aux){
+						if (registrando){
 							// Resyncs the bar timer to the cue grid each beat, e.g. slot 3 gives
 							// 4*0.8+0.2 = 3.4 s.
-							temp = (ajuste1+1) * 0.8f+0.2f;
+							temp = (batida+1) * 0.8f+0.2f;
 						}
 					
 						
 					} 
 					lastaAguarde2 = lastaAguarde + 0.8f;
 				} else {
-					if (aux) {
+					if (registrando) {
 						temp = temp + Time.deltaTime;
 					}
 				}
 				
 				
 				
-				if (aux){ 
+				if (registrando){ 
 					// Scale reaches 0.8 when temp is 31.8 s, the full width set when calc
 					// finishes.
 					barra.localScale = new Vector3((temp*100f/31.8f * 0.8f)/100f,0.06f,1f);
@@ -194,12 +188,12 @@ public class ajustaAudio : MonoBehaviour {
 				
 			
 				if (lastaAguarde>lastaAcalc) {
-					// ajuste1 advances only after the countdown ends, so countdown beats never
+					// batida advances only after the countdown ends, so countdown beats never
 					// fill slots.
 					if (feedback.text == string.Empty){
-						ajuste1 = ajuste1 + 1;
+						batida = batida + 1;
 					}
-					if (ajuste1<39){
+					if (batida<39){
 						lastaAcalc = lastaAguarde + 0.8f;
 					} else {
 						calc = true;
@@ -222,7 +216,7 @@ public class ajustaAudio : MonoBehaviour {
 							}
 						}
 						
-						string o = string.Empty;
+						string texto = string.Empty;
 						
 						// More than 20 of 39 beats must have a tap, or no result is saved.
 						if (qtde > 20) {
@@ -234,7 +228,7 @@ public class ajustaAudio : MonoBehaviour {
 								for (int j =0; j<39; j++) {
 									if (i !=j && bota[i]!=0 && anda[i]!=0 && bota[j]!=0 && anda[j]!=0 && Mathf.Abs (dif[j] - dif[i])<0.05f) {
 										lastresult = lastresult + " " + dif[j];
-										som = som + dif[j];
+										soma = soma + dif[j];
 										
 										cont++;
 										if (cont % 3 == 0) {
@@ -245,54 +239,53 @@ public class ajustaAudio : MonoBehaviour {
 								}
 							
 								// Strict > keeps the earliest slot on ties.
-								if (cont > ok1) {
-									resultado = resultado + " " + i +  " " + cont + " " + som + "//";
-									ok1 = cont;
-									adiant =som;
+								if (cont > maiorCont) {
+									resultado = resultado + " " + i +  " " + cont + " " + soma + "//";
+									maiorCont = cont;
+									adiant =soma;
 								}
 							
 								cont = 0;
-								som = 0f;
+								soma = 0f;
 								lastresult = string.Empty;
 							}
 							
 							
 							// The winning cluster must hold more than a third of the valid taps.
-							if (ok1 > qtde/3) {
+							if (maiorCont > qtde/3) {
 								
 								// Subtracts 0.166 s from the mean difference and divides by 1/48
 								// s, so a mean of 0.2 s gives (0.034)/0.0208 ≈ 1.63, rounded to 2.
-								float ddd = ((adiant/(float)ok1)-0.166f)/0.020833334f;
-								int eee = (int)Mathf.Round (ddd);
-								PlayerPrefs.SetInt ("deslocamento",eee);
-								o = "Ajuste concluído.\n Média: ";
+								int deslocamento = (int)Mathf.Round (((adiant/(float)maiorCont)-0.166f)/0.020833334f);
+								PlayerPrefs.SetInt ("deslocamento",deslocamento);
+								texto = "Ajuste concluído.\n Média: ";
 								
 								if (idioma =="e") {
-									o = "Adjustment\n completed.\n Average: ";
+									texto = "Adjustment\n completed.\n Average: ";
 								} else if (idioma == "s"){
-									o = "Ajuste\n concluído.\n Promedio: ";
+									texto = "Ajuste\n concluído.\n Promedio: ";
 								}
 								
-								GameObject.Find ("textAjustOk").guiText.text = o + "\n" + (adiant/(float)ok1) + "\nTL: " + eee + " ms";
+								GameObject.Find ("textAjustOk").guiText.text = texto + "\n" + (adiant/(float)maiorCont) + "\nTL: " + deslocamento + " ms";
 							}
 							else {
-								o = "Ajuste não concluído.\n Tente novamente!";
+								texto = "Ajuste não concluído.\n Tente novamente!";
 								if (idioma =="e") {
-									o = "Adjustment\n uncompleted.\n Try again!";
+									texto = "Adjustment\n uncompleted.\n Try again!";
 								} else if (idioma == "s"){
-									o = "Ajuste\n no concluído.\n Intente otra vez!";
+									texto = "Ajuste\n no concluído.\n Intente otra vez!";
 								}
-								GameObject.Find ("textAjustOk").guiText.text = o;
+								GameObject.Find ("textAjustOk").guiText.text = texto;
 							}
 							
 						} else {
-							o = "Ajuste não concluído.\n Tente novamente!";
+							texto = "Ajuste não concluído.\n Tente novamente!";
 							if (idioma =="e") {
-								o = "Adjustment\n uncompleted.\n Try again!";
+								texto = "Adjustment\n uncompleted.\n Try again!";
 							} else if (idioma == "s"){
-								o = "Ajuste\n no concluído.\n Intente otra vez!";
+								texto = "Ajuste\n no concluído.\n Intente otra vez!";
 							}
-							GameObject.Find ("textAjustOk").guiText.text = o;
+							GameObject.Find ("textAjustOk").guiText.text = texto;
 						}
 					} 
 				}
@@ -306,21 +299,14 @@ public class ajustaAudio : MonoBehaviour {
 					fp = new Vector3(3000,3000,0);
 				}
 				if (currentlyTouching) {
-					GameObject a = GameObject.Find ("sair");
-					a.GetComponent<Animator>().Play("buttonOK");
-					GameObject b = GameObject.Find ("SairAjust");
-					b.GetComponent<Animator>().Play ("buttonOK");
+					GameObject.Find ("sair").GetComponent<Animator>().Play("buttonOK");
+					GameObject.Find ("SairAjust").GetComponent<Animator>().Play ("buttonOK");
 					
-					GameObject d = GameObject.Find ("atj1");
-					d.transform.position = new Vector3(0,0,0);
-					GameObject e = GameObject.Find ("atj2");
-					e.transform.position = new Vector3(1f,0,0);
-					GameObject f = GameObject.Find ("GtaxTr");
-					f.transform.position = new Vector3(0.5f,0.8f,0);
-					GameObject g = GameObject.Find ("miriS");
-					g.transform.position = new Vector3(1f,0,0f);
-					GameObject h = GameObject.Find ("miriX");
-					h.transform.position = new Vector3(0.5f,0.1f,0);
+					GameObject.Find ("atj1").transform.position = new Vector3(0,0,0);
+					GameObject.Find ("atj2").transform.position = new Vector3(1f,0,0);
+					GameObject.Find ("GtaxTr").transform.position = new Vector3(0.5f,0.8f,0);
+					GameObject.Find ("miriS").transform.position = new Vector3(1f,0,0f);
+					GameObject.Find ("miriX").transform.position = new Vector3(0.5f,0.1f,0);
 				
 					feedback.text = "OK";
 			
@@ -328,14 +314,14 @@ public class ajustaAudio : MonoBehaviour {
 					// lastaAguarde restarts at zero too.
 					calc = false;
 					aguarda = false;
-					aux = false;
-					ajuste1 = 0;
+					registrando = false;
+					batida = 0;
 					qtde = 0;
 					lastaAguarde = 0f;
 					lastaAguarde2 = 0f;
 					lastaAcalc = 0f;
 					cont = 0;
-					ok1 = 0;
+					maiorCont = 0;
 					adiant = 0f;
 					lastresult = string.Empty;
 					resultado = string.Empty;
@@ -362,7 +348,7 @@ public class ajustaAudio : MonoBehaviour {
 					// Blocks all further Update work while the fade runs.
 					sai = true;
 					
-					fad.FadeToLevel ("ExitLevel");
+					fade.FadeToLevel ("ExitLevel");
 					
 					fp = new Vector3(1000,1000,0);
 				} 
@@ -377,10 +363,8 @@ public class ajustaAudio : MonoBehaviour {
 		// Delays the button animation so the result text shows first.
 		yield return new WaitForSeconds(1.5f);
 		
-		GameObject a = GameObject.Find ("sair");
-		a.GetComponent<Animator>().Play("botaoTrans");
-		GameObject b = GameObject.Find ("SairAjust");
-		b.GetComponent<Animator>().Play ("botaoTrans");
+		GameObject.Find ("sair").GetComponent<Animator>().Play("botaoTrans");
+		GameObject.Find ("SairAjust").GetComponent<Animator>().Play ("botaoTrans");
 		
 		
 	}
@@ -388,30 +372,24 @@ public class ajustaAudio : MonoBehaviour {
 	/// <summary>
 	/// Only "e" and "s" are translated; any other value leaves the scene's default texts.
 	/// </summary>
-	void bo(string valor) {
+	void aplicaIdioma(string valor) {
 		
 		
 		if (valor =="e") {
 			
-			GameObject b = GameObject.Find ("textAjuste");
-			b.guiText.text = "Please, try this \n test again!";
+			GameObject.Find ("textAjuste").guiText.text = "Please, try this \n test again!";
 			
-			GameObject c = GameObject.Find ("GtaxTr");
-			c.guiText.text = "Tap the Ball when \n it passes the \n hoop!";
+			GameObject.Find ("GtaxTr").guiText.text = "Tap the Ball when \n it passes the \n hoop!";
 			
-			GameObject d = GameObject.Find ("miriX");
-			d.guiText.text = "Start";
+			GameObject.Find ("miriX").guiText.text = "Start";
 			
 		} else if (valor =="s") {
 			
-			GameObject b = GameObject.Find ("textAjuste");
-			b.guiText.text = "Por favor, ajuste de nuevo!";
+			GameObject.Find ("textAjuste").guiText.text = "Por favor, ajuste de nuevo!";
 			
-			GameObject c = GameObject.Find ("GtaxTr");
-			c.guiText.text = "Toque en la pelotita cuando \npasar en la mitad!";
+			GameObject.Find ("GtaxTr").guiText.text = "Toque en la pelotita cuando \npasar en la mitad!";
 			
-			GameObject d = GameObject.Find ("miriX");
-			d.guiText.text = "Iniciar";
+			GameObject.Find ("miriX").guiText.text = "Iniciar";
 			
 		}
 		

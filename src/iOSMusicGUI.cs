@@ -17,12 +17,12 @@ public class iOSMusicGUI : MonoBehaviour {
   /// clears the started flag so a later play is treated as a fresh start.
   /// </summary>
   public void StopIfPlaying() {
-    if (iOSMusic.ads.iOSMusicAudioSource.isPlaying) {
-      iOSMusic.ads.iOSMusicAudioSource.Stop();
-      iOSMusic.ads.HasAudioClipStartedPlaying = false;
+    if (iOSMusic.Instance.iOSMusicAudioSource.isPlaying) {
+      iOSMusic.Instance.iOSMusicAudioSource.Stop();
+      iOSMusic.Instance.HasAudioClipStartedPlaying = false;
     }
 
-    NativeMusicBridge.OpenMusicPicker(iOSMusic.ads.ShouldAppendToPlaylist);
+    NativeMusicBridge.OpenMusicPicker(iOSMusic.Instance.ShouldAppendToPlaylist);
   }
 
   public void ResetAudioSession () {
@@ -31,23 +31,21 @@ public class iOSMusicGUI : MonoBehaviour {
 
   public void ResetAudioAndButtons () {
     ResetAudioSession();
-    iOSMusic.ads.HasAudioClipStartedPlaying = false;
+    iOSMusic.Instance.HasAudioClipStartedPlaying = false;
     // Skip and load calls disable the same two buttons; nothing here turns them back on, so that
     // must happen once the native side finishes.
     DisableButtons ();
-    NativeMusicBridge.LoadClip(iOSMusic.ads.ShouldAppendToPlaylist);
+    NativeMusicBridge.LoadClip(iOSMusic.Instance.ShouldAppendToPlaylist);
   }
 
   public void ResetPlaybackState () {
-    iOSMusic music = iOSMusic.ads;
-    music.HasAudioClipStartedPlaying = false;
+    iOSMusic.Instance.HasAudioClipStartedPlaying = false;
     DisableButtons();
     NativeMusicBridge.NextTrack();
   }
 
   public void ClearStartedFlagAndDisable () {
-    iOSMusic music = iOSMusic.ads;
-    music.HasAudioClipStartedPlaying = false;
+    iOSMusic.Instance.HasAudioClipStartedPlaying = false;
     DisableButtons();
     NativeMusicBridge.PreviousTrack();
   }

@@ -5,19 +5,19 @@ using System.Collections;
 public class musSincText : MonoBehaviour {
 
 	Texture2D tex;
-	int dir = 0;
+	int loadState = 0;
 
 	// Use this for initialization
 	void Start () {
 
-		int	randStart = FileNameResolver.GetInt (ResourceBootstrap.LookupString (13500));
+		int	artId = FileNameResolver.GetInt (ResourceBootstrap.LookupString (13500));
 		
-		if(randStart > 0)
-			StartCoroutine(WaitAndGetWord(randStart, false));
+		if(artId > 0)
+			StartCoroutine(WaitAndGetArt(artId, false));
 	
 	}
 
-	IEnumerator WaitAndGetWord(int artId, bool forceReload) {
+	IEnumerator WaitAndGetArt(int artId, bool forceReload) {
 				
 		string variant = string.Empty;
 
@@ -36,18 +36,18 @@ public class musSincText : MonoBehaviour {
 		if(!string.IsNullOrEmpty(request.error))
 		{    
 			Debug.Log("Error getting image: " + request.error); 
-			dir = 3;
+			loadState = 3;
 		}
 		else if (request.texture.width == 8 && request.texture.height == 8)
 		{
-			dir = 3;
+			loadState = 3;
 		}
 		else
 		{
 			if(!forceReload)
-				dir = 1;
+				loadState = 1;
 			else
-				dir = 2;
+				loadState = 2;
 		}
 		// Runs even after an error, so the error image still gets assigned.
 		Debug.Log ("got texture with " + request.texture.width);
@@ -57,10 +57,10 @@ public class musSincText : MonoBehaviour {
 
 	public void ReloadArt() {
 
-		int randStart = FileNameResolver.GetInt (ResourceBootstrap.LookupString (13500));
+		int artId = FileNameResolver.GetInt (ResourceBootstrap.LookupString (13500));
 		
-		if(randStart > 0)
-			StartCoroutine(WaitAndGetWord(randStart, true));
+		if(artId > 0)
+			StartCoroutine(WaitAndGetArt(artId, true));
 	}
 
 	/// <summary>
@@ -69,6 +69,6 @@ public class musSincText : MonoBehaviour {
 	/// </summary>
 	public int GetLoadState() {
 
-		return dir;
+		return loadState;
 	}
 }

@@ -12,8 +12,8 @@ public class verifSinc : MonoBehaviour {
 	private float curx;
 	private float tempo;
 	
-	private Animator su;
-	private Animator gaz;
+	private Animator setaPosAnim;
+	private Animator setaNegAnim;
 	
 	private int first;
 	
@@ -30,8 +30,8 @@ public class verifSinc : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		bol = GameObject.Find("bolinhaSyn").transform;
-		su = GameObject.Find ("setaPos").GetComponent<Animator>();
-		gaz = GameObject.Find ("setaNeg").GetComponent<Animator>();
+		setaPosAnim = GameObject.Find ("setaPos").GetComponent<Animator>();
+		setaNegAnim = GameObject.Find ("setaNeg").GetComponent<Animator>();
 		
 		informAut = GameObject.Find("setaPos1").guiTexture;
 		informMen = GameObject.Find ("setaNeg1").guiTexture;
@@ -109,7 +109,7 @@ public class verifSinc : MonoBehaviour {
 				curx = 0.25f;
 				fim = true;
 				audio.Play ();
-				gaz.Play("ping");
+				setaNegAnim.Play("ping");
 				
 			} else {
 				curx = (tempo*0.25f)/velo;
@@ -123,7 +123,7 @@ public class verifSinc : MonoBehaviour {
 				curx = -0.25f;
 				fim = false;
 				audio.Play();
-				su.Play("ping");
+				setaPosAnim.Play("ping");
 			} else {
 				curx = (tempo*0.25f)/velo;
 			}

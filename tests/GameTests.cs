@@ -82,7 +82,7 @@ public class GameTests : SceneTest
 		}
 	}
 
-	// 3. The game: notes hit with keys and touches, the score and combo, a miss, restart, pause and resume, the results,
+	// The game: notes hit with keys and touches, the score and combo, a miss, restart, pause and resume, the results,
 	// the best saved and uploaded.
 	[Fact]
 	public void Game_ShortChartWithKeysAndTouches_ScoresPausesAndSavesAndUploadsTheBest()
@@ -144,7 +144,7 @@ public class GameTests : SceneTest
 		Assert.Contains(L(13327) + 265, TopList());
 	}
 
-	// 7. The in-game sync offset buttons: steps of 1/48 s within -13 to 13, saved, and the notes move.
+	// The in-game sync offset buttons: steps of 1/48 s within -13 to 13, saved, and the notes move.
 	[Fact]
 	public void SyncButtons_StepTheOffsetWhilePaused_StopAt13AndMinus13_AndMoveTheNotes()
 	{
@@ -176,7 +176,7 @@ public class GameTests : SceneTest
 		Assert.Equal(L(15708) + 0, Ui("combo"));
 	}
 
-	// 8. A fade to another level: quitting fades out over a second, then the menu loads.
+	// A fade to another level: quitting fades out over a second, then the menu loads.
 	[Fact]
 	public void Fade_QuitFromThePausePanel_FadesOutThenLoadsTheMenu_AsDoesAMissingChart()
 	{

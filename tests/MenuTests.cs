@@ -71,7 +71,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		return path;
 	}
 
-	// 1. The catalogue: the built-in table, the update check with nothing newer, then a newer list downloaded and saved;
+	// The catalogue: the built-in table, the update check with nothing newer, then a newer list downloaded and saved;
 	// a login waits for that check.
 	[Fact]
 	public void Catalogue_BuiltInTable_UpdateCheck_NewerListDownloadedAndSaved()
@@ -97,7 +97,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.True(Login(Profile("fb" + Guid.NewGuid().ToString("N"), "Cid", "fbnone", "Dan")).logCorreto);
 	}
 
-	// 2. The menu: unlock a song with earned coins, download it from the server, its ranking, and play it.
+	// The menu: unlock a song with earned coins, download it from the server, its ranking, and play it.
 	[Fact]
 	public void Menu_UnlockWithCoins_DownloadSong_Ranking_LaunchGame()
 	{
@@ -139,7 +139,7 @@ public class MenuTests : SceneTest, IClassFixture<NewerListServer>
 		Assert.True(Driver.RunUntil(() => music.GetTime() > 2f, 10));
 	}
 
-	// 4. Facebook login and score sync: a player with a score signs in (created on the server, the score uploaded); a
+	// Facebook login and score sync: a player with a score signs in (created on the server, the score uploaded); a
 	// friend signs in on another device (friends file) and sees that player in the song's friends ranking; the first
 	// player on a new device gets the score back.
 	[Fact]

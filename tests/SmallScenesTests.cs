@@ -42,7 +42,7 @@ public class SmallScenesTests : SceneTest
 		return Text("textAjustOk");
 	}
 
-	// 5. Latency calibration: every beat tapped 12 frames late gives the mean lead and the offset saved; leaving fades out.
+	// Latency calibration: every beat tapped 12 frames late gives the mean lead and the offset saved; leaving fades out.
 	[Fact]
 	public void Calibration_TapsOnTheBeats_SavesTheOffset_ThenLeaves()
 	{
@@ -99,7 +99,7 @@ public class SmallScenesTests : SceneTest
 		}
 	}
 
-	// 6. The two sync checks. The first: the ball swings between the arrows in a second each way, clicking and pinging
+	// The two sync checks. The first: the ball swings between the arrows in a second each way, clicking and pinging
 	// the arrow at each end; + and - count on the label. The second: the ball goes right to left, and the click comes
 	// 1/48 s earlier for each step of the label.
 	[Fact]
@@ -189,7 +189,7 @@ public class SmallScenesTests : SceneTest
 		return xs;
 	}
 
-	// 9. The bonus alignment screen: the song's waveform, the start and end marks set with the slider, saved for the game.
+	// The bonus alignment screen: the song's waveform, the start and end marks set with the slider, saved for the game.
 	[Fact]
 	public void BonusAlignment_StartAndEndMarks_SavedForTheGame()
 	{
@@ -231,7 +231,7 @@ public class SmallScenesTests : SceneTest
 		Assert.InRange(WaveX((Texture2D)screen.guiTexture.texture).Max(), 400 * 4 / 15f - 2, 400 * 4.1f / 15f);
 	}
 
-	// 10. The art loader: a present image is shown; a missing one (an error) or Unity's 8 x 8 error image ends the screen.
+	// The art loader: a present image is shown; a missing one (an error) or Unity's 8 x 8 error image ends the screen.
 	[Theory]
 	[InlineData(24, 16, 1)]
 	[InlineData(0, 0, 3)]
@@ -253,13 +253,13 @@ public class SmallScenesTests : SceneTest
 		Assert.Equal(2, PlayerPrefs.GetInt(L(3047)));
 	}
 
-	// 11. The music controls: the Unity side stops the clip and disables the buttons; the native calls are skipped off iOS.
+	// The music controls: the Unity side stops the clip and disables the buttons; the native calls are skipped off iOS.
 	[Fact]
 	public void MusicControls_UnitySide_NativeSideSkippedOffIOS()
 	{
 		Assert.True(HostApp.Open("music"));
 		Driver.Step();
-		iOSMusic music = iOSMusic.ads;
+		iOSMusic music = iOSMusic.Instance;
 		AudioSource source = music.iOSMusicAudioSource;
 		Button a = Find(L(32146)).GetComponent<Button>(), b = Find(L(32153)).GetComponent<Button>();
 		// Not playing: the picker opens (natively) and the started flag stays.
@@ -286,7 +286,7 @@ public class SmallScenesTests : SceneTest
 		Assert.Equal(L(32243), Application.loadedLevelName);
 	}
 
-	// 12. The video samples: play, pause, seek and the end on the first, the labels showing the player's position; on
+	// The video samples: play, pause, seek and the end on the first, the labels showing the player's position; on
 	// the sphere a drag turns the view by the pixels dragged, and play and stop.
 	[Fact]
 	public void VideoSamples_PlayPauseSeekEnd_DragTurnsTheSphere()

@@ -64,8 +64,7 @@ static class GameServer
 			byte[] body;
 			try
 			{
-				string text = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-				form = HttpUtility.ParseQueryString(text);
+				form = HttpUtility.ParseQueryString(new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd());
 				body = Handle(path);
 				if (body == null)
 					status = 404;
