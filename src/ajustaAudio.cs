@@ -5,7 +5,7 @@ public class ajustaAudio : MonoBehaviour {
 	
 	private Vector3 fp;
 	private Vector3 tp;
-	private bool currentlyTouching = false;
+	private bool toqueSolto = false;
 	
 	private bool calc = false;
 	private bool aguarda = false;
@@ -77,7 +77,7 @@ public class ajustaAudio : MonoBehaviour {
 			return;
 		}
 		
-		currentlyTouching = false;
+		toqueSolto = false;
 		
 		if (Input.touchCount == 1)
 		{
@@ -92,7 +92,7 @@ public class ajustaAudio : MonoBehaviour {
 	
 			if (toque.phase == TouchPhase.Ended)
 			{
-				currentlyTouching = true;
+				toqueSolto = true;
 			}
 		}
 		
@@ -298,7 +298,7 @@ public class ajustaAudio : MonoBehaviour {
 				if (!GameObject.Find ("SairAjust").GetComponent<GUITexture>().HitTest( tp )){
 					fp = new Vector3(3000,3000,0);
 				}
-				if (currentlyTouching) {
+				if (toqueSolto) {
 					GameObject.Find ("sair").GetComponent<Animator>().Play("buttonOK");
 					GameObject.Find ("SairAjust").GetComponent<Animator>().Play ("buttonOK");
 					
@@ -343,7 +343,7 @@ public class ajustaAudio : MonoBehaviour {
 					fp = new Vector3(3000,3000,0);
 				}
 			
-				if (currentlyTouching == true)
+				if (toqueSolto == true)
 				{
 					// Blocks all further Update work while the fade runs.
 					sai = true;

@@ -19,7 +19,7 @@ public class verifSinc : MonoBehaviour {
 	
 	private Vector3 fp;
 	private Vector3 tp;
-	private bool currentlyTouching;
+	private bool toqueSolto;
 	
 	GUITexture informAut;
 	
@@ -50,7 +50,7 @@ public class verifSinc : MonoBehaviour {
 
 			tp = toque.position;
 			
-			currentlyTouching = false;
+			toqueSolto = false;
 	
 			if (toque.phase == TouchPhase.Began)
 			{
@@ -59,7 +59,7 @@ public class verifSinc : MonoBehaviour {
 	
 			if (toque.phase == TouchPhase.Ended)
 			{
-				currentlyTouching = true;
+				toqueSolto = true;
 			}
 		}
 		
@@ -71,7 +71,7 @@ public class verifSinc : MonoBehaviour {
 						
 			} else {
 				
-				if (currentlyTouching == true)
+				if (toqueSolto == true)
 				{
 					fp = new Vector3(1000,1000,0);	
 					
@@ -89,7 +89,7 @@ public class verifSinc : MonoBehaviour {
 						
 			} else {
 				
-				if (currentlyTouching == true)
+				if (toqueSolto == true)
 				{
 					fp = new Vector3(1000,1000,0);	
 					

@@ -14,7 +14,7 @@ public class verifSinc2 : MonoBehaviour {
 	
 	private Vector3 fp;
 	private Vector3 tp;
-	private bool currentlyTouching;
+	private bool toqueSolto;
 	
 	GUITexture sincOnOff;
 	
@@ -64,7 +64,7 @@ public class verifSinc2 : MonoBehaviour {
 
 			tp = toque.position;
 			
-			currentlyTouching = false;
+			toqueSolto = false;
 	
 			if (toque.phase == TouchPhase.Began)
 			{
@@ -73,7 +73,7 @@ public class verifSinc2 : MonoBehaviour {
 	
 			if (toque.phase == TouchPhase.Ended)
 			{
-				currentlyTouching = true;
+				toqueSolto = true;
 			}
 		}
 		
@@ -106,7 +106,7 @@ public class verifSinc2 : MonoBehaviour {
 						
 			} else {
 				
-				if (currentlyTouching == true)
+				if (toqueSolto == true)
 				{
 					fp = new Vector3(1000,1000,0);
 					
@@ -127,7 +127,7 @@ public class verifSinc2 : MonoBehaviour {
 						
 			} else {
 				
-				if (currentlyTouching == true)
+				if (toqueSolto == true)
 				{
 					fp = new Vector3(1000,1000,0);
 					
