@@ -423,16 +423,7 @@ public class FacebookLoginController : MonoBehaviour
 		}
 		
 				
-		bool outroJog = false;
-		
-		if(id == idGFAtual)
-		{
-			outroJog = false;
-		}
-		else
-		{
-			outroJog = true;
-		}
+		bool outroJog = id != idGFAtual;
 		
 		if(ScoreStore.GetInt("idGF") == 0)
 		{
